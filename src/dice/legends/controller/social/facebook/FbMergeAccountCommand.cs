@@ -1,0 +1,71 @@
+using com.telrania.dice.legends.model.dto;
+using com.telrania.dice.legends.model.user.api;
+using com.telrania.zonk.king.service.network.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.api;
+using com.telrania.dice.legends.service.userservice.api.facebook;
+using UnityEngine;
+using dl_data_keeper = com.telrania.dice.legends.service.persistentstorageproxy.impl.DataKey;
+
+using strange.extensions.command.impl;
+using com.telrania.dice.legends.service.userservice.platform.facebook;
+
+namespace com.telrania.dice.legends.controller.social.facebook
+{
+    /// <summary>
+    /// Links the stored guest account to the Facebook profile on the server and moves the connect
+    /// state machine on.
+    /// </summary>
+    public class FbMergeAccountCommand : Command
+    {
+        [Inject] public IGameServer GameServer { get; set; }
+
+        [Inject] public IUserModel UserModel { get; set; }
+
+        [Inject] public UnityEngine.SocialPlatforms.ISocialPlatform SocialPlatform { get; set; }
+
+        [Inject] public IPersistentStorage<dl_data_keeper> PersistentStorage { get; set; }
+
+        [Inject] public FacebookConnectFsm ConnectFsm { get; set; }
+
+        public override void Execute()
+        {
+            Retain();
+            var userProfile = (IFacebookLocalUser)SocialPlatform.localUser;
+            // The guest token sent in the request lets the server merge the guest's progress into
+            // the social account.
+            var guestAuthToken = PersistentStorage.LoadData<string>(dl_data_keeper.GuestAuthToken);
+
+            GameServer.AddResponseHandler<LoginSocialNetworkAccountResponse>(ServiceType.PROFILE, OnResponse);
+            GameServer.SendRequest(ServiceType.PROFILE,
+		        new LoginSocialNetworkAccountRequest(
+		            guestAuthToken,
+		            userProfile.id,
+		            userProfile.FirstName,
+		            userProfile.LastName,
+		            userProfile.Birthday,
+		            Facebook.Unity.AccessToken.CurrentAccessToken.TokenString,
+                    SocialNetworkType.FACEBOOK
+		        ));
+        }
+
+        void OnResponse(LoginSocialNetworkAccountResponse response)
+        {
+            GameServer.RemoveResponseHandler<LoginSocialNetworkAccountResponse>(ServiceType.PROFILE, OnResponse);
+
+            // Profile data is cleared before the error check, so it is gone even when the server
+            // reports an error.
+            UserModel.ClearProfileData();
+
+            if (response.Result.ErrorCode != 0)
+            {
+                Debug.LogError (string.Format("LoginSocialNetworkAccountResponse, errorCode: {0}, message: {1}", response.Result.ErrorCode, response.Result.ErrorMessage));
+                // On error the command throws and is never released or fired on.
+                throw new System.ArgumentOutOfRangeException();
+            }
+            // The server decides whether the connect flow goes to the bonus step or straight to
+            // progress.
+            ConnectFsm.Fire(response.ProvideBonus ? FacebookConnectFsm.FbTrigger.Bonus : FacebookConnectFsm.FbTrigger.Progress);
+            Release ();
+        }
+	}
+}

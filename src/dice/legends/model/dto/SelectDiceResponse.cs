@@ -1,0 +1,35 @@
+namespace com.telrania.dice.legends.model.dto
+{
+    /// <summary>
+    /// Reply to a dice selection; the outcome is carried in the ErrorData result.
+    /// </summary>
+    public class SelectDiceResponse : Sfs2X.Protocol.Serialization.SerializableSFSType
+    {
+        private ErrorData result;
+
+        public SelectDiceResponse()
+        {
+        }
+
+        public SelectDiceResponse(ErrorData result)
+        {
+            this.result = result;
+        }
+
+        public ErrorData Result
+        {
+            get { return result; }
+            set { result = value; }
+        }
+
+        public ErrorData getResult()
+        {
+            return this.result;
+        }
+
+        public void setResult(ErrorData value)
+        {
+            this.result = value;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace com.telrania.dice.legends.service.gift.api {
+    public enum GiftsTab {
+        Send,
+        Collect
+    }
+}

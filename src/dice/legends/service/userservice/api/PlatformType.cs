@@ -1,0 +1,11 @@
+namespace com.telrania.dice.legends.service.userservice.api {
+    /// <summary>
+    /// Login platforms; None means no active login.
+    /// </summary>
+    public enum PlatformType {
+        None,
+        Guest,
+        Facebook,
+        GPlay
+    }
+}

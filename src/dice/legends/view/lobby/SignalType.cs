@@ -1,0 +1,5 @@
+namespace com.telrania.dice.legends.view.lobby {
+    public enum SignalType {
+        ScrollLobby
+    }
+}

@@ -1,0 +1,75 @@
+using com.telrania.dice.legends.model.user;
+using strange.extensions.context.impl;
+using UnityEngine;
+
+namespace test.gameplay.dialog.result
+{
+    /// <summary>
+    /// Previews the end-of-match dialog for a jackpot win, where only the winner takes part.
+    /// </summary>
+    public class JackpotResultTest : ContextView
+    {
+        [SerializeField] private Texture2D _winnerImage;
+        [SerializeField] private int _winnerScore;
+        [SerializeField] private double _coinBalance;
+        [SerializeField] private double _coinBalanceDelta;
+        [SerializeField] private float _levelProgressDelta;
+
+        [SerializeField] private int _levelExpirience;
+        [SerializeField] private int _previousLevelExpirience;
+        [SerializeField] private int _nextLevelExpirience;
+
+        public class Context : MVCSContext
+        {
+            public Context(MonoBehaviour view, bool autoMapping) : base(view, autoMapping)
+            {
+            }
+
+            /// <summary>
+            /// Left empty because the context only has to exist, so the dialog views below this
+            /// object have one to attach to.
+            /// </summary>
+            protected override void mapBindings()
+            {
+            }
+        }
+
+        public void Awake()
+        {
+            context = new Context(this, true);
+            context.Start();
+        }
+        public void Start()
+        {
+            UserModel winner = new UserModel() { Image = _winnerImage, CoinsBalance = _coinBalance };
+            winner.SetLevelProgress(_levelExpirience, _previousLevelExpirience, _nextLevelExpirience);
+                                               
+            // Unlike the duel preview, the score table holds a single entry and Loser is left
+            // unset.
+            var gameplayResult = new com.telrania.zonk.king.model.game.impl.GameplayResult()
+            {
+                ScoreTable = new System.Collections.Generic.Dictionary<com.telrania.dice.legends.model.user.api.IUserModel, int>()
+                {
+                    {winner, _winnerScore}
+                },
+                Winner = winner,
+                CoinBalanceDelta = _coinBalanceDelta,
+                LevelProgressDelta = _levelProgressDelta,
+            };
+
+            var settings = new com.telrania.dice.legends.view.gameplay.common.GameplayResultDialog.Settings
+            (
+                false,
+                gameplayResult,
+                winner,
+                null,
+                null
+            );
+                        
+            // Finds the first active IWidget on this object or its children. Without one this
+            // returns null and Setup throws.
+            var component = GetComponentInChildren<com.telrania.dice.legends.view.common.widgets.IWidget>();
+            component.Setup( settings);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using com.telrania.zonk.king.model.login.api;
+
+namespace com.telrania.zonk.king.model.login
+{
+    public class LoginModel : ILoginModel
+    {
+        public string ConfigPath { get; set; }
+    }
+}
