@@ -1,0 +1,141 @@
+// Replacement for the SmartFox client library (Sfs2X): SFSObject, a typed key/value container with class (de)serialization.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Sfs2X.Protocol.Serialization;
+using Sfs2X.Protocol.Serialization.DefaultSerializer;
+using Sfs2X.Protocol.Serialization.SpecialSerializers;
+using Sfs2X.Util;
+
+namespace Sfs2X.Protocol.Serialization
+{
+    /// <summary>Marks a class that PutClass/GetClass may carry.</summary>
+    public interface SerializableSFSType
+    {
+    }
+}
+
+namespace Sfs2X.Entities.Data
+{
+    public interface ISFSObject
+    {
+        bool ContainsKey(string key);
+        string[] GetKeys();
+        int Size();
+        bool IsNull(string key);
+
+        int GetInt(string key);
+        long GetLong(string key);
+        double GetDouble(string key);
+        bool GetBool(string key);
+        string GetUtfString(string key);
+        ISFSObject GetSFSObject(string key);
+        ISFSArray GetSFSArray(string key);
+        object GetClass(string key);
+
+        void PutNull(string key);
+        void PutInt(string key, int value);
+        void PutLong(string key, long value);
+        void PutDouble(string key, double value);
+        void PutBool(string key, bool value);
+        void PutUtfString(string key, string value);
+        void PutSFSObject(string key, ISFSObject value);
+        void PutSFSArray(string key, ISFSArray value);
+        void PutClass(string key, object value);
+
+        ByteArray ToBinary();
+        string ToJson();
+    }
+
+    /// <summary>
+    /// Values are kept as boxed primitives (bool, byte, short, int, long, float, double), strings,
+    /// SFSObject, SFSArray or null. A class put with PutClass is kept as an SFSObject of its fields
+    /// plus its full class name under <see cref="ClassKey"/>.
+    /// </summary>
+    public class SFSObject : ISFSObject
+    {
+        internal const string ClassKey = "$C";
+
+        private readonly Dictionary<string, object> _data = new Dictionary<string, object>();
+
+        public static SFSObject NewInstance()
+        {
+            return new SFSObject();
+        }
+
+        public static ISFSObject NewFromBinaryData(ByteArray data)
+        {
+            return (ISFSObject)SFSBinaryCodec.Decode(data, typeof(SFSObject));
+        }
+
+        internal bool IsClass
+        {
+            get { return _data.TryGetValue(ClassKey, out var name) && name is string; }
+        }
+
+        internal IEnumerable<KeyValuePair<string, object>> Entries
+        {
+            get { return _data; }
+        }
+
+        internal object Get(string key)
+        {
+            return _data.TryGetValue(key, out var value) ? value : null;
+        }
+
+        internal void Put(string key, object value)
+        {
+            _data[key] = value;
+        }
+
+        public bool ContainsKey(string key) { return _data.ContainsKey(key); }
+        public string[] GetKeys() { return _data.Keys.ToArray(); }
+        public int Size() { return _data.Count; }
+        public bool IsNull(string key) { return Get(key) == null; }
+
+        public int GetInt(string key) { return (int)Get(key); }
+        public long GetLong(string key) { return (long)Get(key); }
+        public double GetDouble(string key) { return (double)Get(key); }
+        public bool GetBool(string key) { return (bool)Get(key); }
+        public string GetUtfString(string key) { return (string)Get(key); }
+        public ISFSObject GetSFSObject(string key) { return (ISFSObject)Get(key); }
+        public ISFSArray GetSFSArray(string key) { return (ISFSArray)Get(key); }
+
+        public object GetClass(string key)
+        {
+            var value = Get(key);
+            return value == null ? null : DefaultSFSDataSerializer.ObjectToClass((SFSObject)value);
+        }
+
+        public void PutNull(string key) { Put(key, null); }
+        public void PutInt(string key, int value) { Put(key, value); }
+        public void PutLong(string key, long value) { Put(key, value); }
+        public void PutDouble(string key, double value) { Put(key, value); }
+        public void PutBool(string key, bool value) { Put(key, value); }
+        public void PutUtfString(string key, string value) { Put(key, value); }
+        public void PutSFSObject(string key, ISFSObject value) { Put(key, value); }
+        public void PutSFSArray(string key, ISFSArray value) { Put(key, value); }
+
+        public void PutClass(string key, object value)
+        {
+            Put(key, value == null ? null : DefaultSFSDataSerializer.ClassToObject(value));
+        }
+
+        public ByteArray ToBinary()
+        {
+            return SFSBinaryCodec.Encode(this);
+        }
+
+        public string ToJson()
+        {
+            var sb = new StringBuilder();
+            SFSJsonWriter.Write(sb, this);
+            return sb.ToString();
+        }
+
+        public override string ToString()
+        {
+            return ToJson();
+        }
+    }
+}
