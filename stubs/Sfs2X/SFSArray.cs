@@ -13,7 +13,6 @@ namespace Sfs2X.Entities.Data
     {
         int Count { get; }
         int Size();
-        bool IsNull(int index);
         object GetElementAt(int index);
         void RemoveElementAt(int index);
 
@@ -26,7 +25,6 @@ namespace Sfs2X.Entities.Data
         ISFSArray GetSFSArray(int index);
         object GetClass(int index);
 
-        void AddNull();
         void AddInt(int value);
         void AddLong(long value);
         void AddDouble(double value);
@@ -48,11 +46,6 @@ namespace Sfs2X.Entities.Data
     {
         private readonly List<object> _data = new List<object>();
 
-        public static SFSArray NewInstance()
-        {
-            return new SFSArray();
-        }
-
         public static ISFSArray NewFromBinaryData(ByteArray data)
         {
             return (ISFSArray)SFSBinaryCodec.Decode(data, typeof(SFSArray));
@@ -70,7 +63,6 @@ namespace Sfs2X.Entities.Data
 
         public int Count { get { return _data.Count; } }
         public int Size() { return _data.Count; }
-        public bool IsNull(int index) { return _data[index] == null; }
         public object GetElementAt(int index) { return _data[index]; }
         public void RemoveElementAt(int index) { _data.RemoveAt(index); }
 
@@ -88,7 +80,6 @@ namespace Sfs2X.Entities.Data
             return value == null ? null : DefaultSFSDataSerializer.ObjectToClass((SFSObject)value);
         }
 
-        public void AddNull() { Add(null); }
         public void AddInt(int value) { Add(value); }
         public void AddLong(long value) { Add(value); }
         public void AddDouble(double value) { Add(value); }

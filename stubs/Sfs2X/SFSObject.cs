@@ -1,6 +1,5 @@
 // Replacement for the SmartFox client library (Sfs2X): SFSObject, a typed key/value container with class (de)serialization.
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using Sfs2X.Protocol.Serialization;
 using Sfs2X.Protocol.Serialization.DefaultSerializer;
@@ -20,9 +19,7 @@ namespace Sfs2X.Entities.Data
     public interface ISFSObject
     {
         bool ContainsKey(string key);
-        string[] GetKeys();
         int Size();
-        bool IsNull(string key);
 
         int GetInt(string key);
         long GetLong(string key);
@@ -33,7 +30,6 @@ namespace Sfs2X.Entities.Data
         ISFSArray GetSFSArray(string key);
         object GetClass(string key);
 
-        void PutNull(string key);
         void PutInt(string key, int value);
         void PutLong(string key, long value);
         void PutDouble(string key, double value);
@@ -57,11 +53,6 @@ namespace Sfs2X.Entities.Data
         internal const string ClassKey = "$C";
 
         private readonly Dictionary<string, object> _data = new Dictionary<string, object>();
-
-        public static SFSObject NewInstance()
-        {
-            return new SFSObject();
-        }
 
         public static ISFSObject NewFromBinaryData(ByteArray data)
         {
@@ -89,9 +80,7 @@ namespace Sfs2X.Entities.Data
         }
 
         public bool ContainsKey(string key) { return _data.ContainsKey(key); }
-        public string[] GetKeys() { return _data.Keys.ToArray(); }
         public int Size() { return _data.Count; }
-        public bool IsNull(string key) { return Get(key) == null; }
 
         public int GetInt(string key) { return (int)Get(key); }
         public long GetLong(string key) { return (long)Get(key); }
@@ -107,7 +96,6 @@ namespace Sfs2X.Entities.Data
             return value == null ? null : DefaultSFSDataSerializer.ObjectToClass((SFSObject)value);
         }
 
-        public void PutNull(string key) { Put(key, null); }
         public void PutInt(string key, int value) { Put(key, value); }
         public void PutLong(string key, long value) { Put(key, value); }
         public void PutDouble(string key, double value) { Put(key, value); }
