@@ -1,4 +1,5 @@
 // Replacement for StrangeIoC: event dispatchers (a context's own and the cross-context one) and their event.
+using System;
 using System.Collections.Generic;
 using strange.extensions.command.impl;
 
@@ -17,6 +18,8 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
 
     public delegate void EmptyCallback();
 
+    public delegate void EventCallback(IEvent payload);
+
     /// <summary>What an EventCommand receives as evt: the data given to Dispatch.</summary>
     public interface IEvent
     {
@@ -27,6 +30,8 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
     {
         void AddListener(object key, EmptyCallback callback);
         void RemoveListener(object key, EmptyCallback callback);
+        void AddListener(object key, EventCallback callback);
+        void RemoveListener(object key, EventCallback callback);
     }
 }
 
@@ -46,11 +51,12 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 
     /// <summary>
     /// Dispatch runs the commands bound to the key in each attached command binder (a context's
-    /// own binder; every live context's binder for the cross-context dispatcher), then the listeners.
+    /// own binder; every live context's binder for the cross-context dispatcher), then the listeners
+    /// (EventCallback ones get the data as IEvent).
     /// </summary>
     public class EventDispatcher : IEventDispatcher
     {
-        private readonly Dictionary<object, List<EmptyCallback>> _listeners = new Dictionary<object, List<EmptyCallback>>();
+        private readonly Dictionary<object, List<Delegate>> _listeners = new Dictionary<object, List<Delegate>>();
         internal readonly List<CommandBinder> CommandBinders = new List<CommandBinder>();
 
         public void Dispatch(object key)
@@ -68,21 +74,48 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
             {
                 foreach (var callback in callbacks.ToArray())
                 {
-                    callback();
+                    if (callback is EventCallback eventCallback)
+                    {
+                        eventCallback(new DispatchedEvent(data));
+                    }
+                    else
+                    {
+                        ((EmptyCallback)callback)();
+                    }
                 }
             }
         }
 
         public void AddListener(object key, EmptyCallback callback)
         {
+            Add(key, callback);
+        }
+
+        public void AddListener(object key, EventCallback callback)
+        {
+            Add(key, callback);
+        }
+
+        public void RemoveListener(object key, EmptyCallback callback)
+        {
+            Remove(key, callback);
+        }
+
+        public void RemoveListener(object key, EventCallback callback)
+        {
+            Remove(key, callback);
+        }
+
+        private void Add(object key, Delegate callback)
+        {
             if (!_listeners.TryGetValue(key, out var callbacks))
             {
-                _listeners[key] = callbacks = new List<EmptyCallback>();
+                _listeners[key] = callbacks = new List<Delegate>();
             }
             callbacks.Add(callback);
         }
 
-        public void RemoveListener(object key, EmptyCallback callback)
+        private void Remove(object key, Delegate callback)
         {
             if (_listeners.TryGetValue(key, out var callbacks))
             {

@@ -39,6 +39,7 @@ using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.dice.legends.view.gameplay.common;
 using com.telrania.dice.legends.view.overlay;
 using com.telrania.dice.legends.view.overlay.popup;
+using com.telrania.dice.legends.view.preloader.components;
 using com.telrania.zonk.king.model.login;
 using com.telrania.zonk.king.service.assetmanagement;
 using com.telrania.zonk.king.service.assetmanagement.api;
@@ -112,6 +113,7 @@ namespace com.telrania.dice.legends
             MapModel();
             MapServices();
             MapSignals();
+            mediationBinder.Bind<PreloaderPopupView>().ToMediator<PreloaderPopupMediator>();
         }
 
         private void MapCommands()

@@ -21,17 +21,6 @@ using UnityEngine.CrashLog;
 namespace com.telrania.dice.legends
 {
     /// <summary>
-    /// Preloader must stay first: as the default value, it is what CurrentScene holds before the
-    /// first load.
-    /// </summary>
-    public enum Scene
-    {
-        Preloader,
-        Lobby,
-        Gameplay,
-    }
-
-    /// <summary>
     /// Root view for the whole session. It also runs coroutines for services that are not
     /// MonoBehaviours.
     /// </summary>

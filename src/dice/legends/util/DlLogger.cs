@@ -86,7 +86,7 @@ namespace com.telrania.dice.legends.util {
 		/// Only Info, Warning and Error are valid here; passing Exception or None throws once past
 		/// the filters.
 		/// </summary>
-		public static void Log(LogLevel level, LogCategory category, object message, Object context) {
+		public static void Log(LogLevel level, LogCategory category, object message, Object context = null) {
 			if (_logLevel > level || _categoryFilter != null && !_categoryFilter.Contains(category))
 				return;
 

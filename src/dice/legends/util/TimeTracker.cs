@@ -41,7 +41,7 @@ namespace com.telrania.dice.legends.util {
 			DlLogger.LogInfo(DlLogger.LogCategory.TimeTracking, string.Format("TimerTracker.StartTimer: {0}", name));
 		}
 
-		public static void CompleteTimer(Elements name, bool sendToGa){
+		public static void CompleteTimer(Elements name, bool sendToGa = true){
 			CompleteTimer(name.ToString(), sendToGa);
 		}
 

@@ -1,4 +1,5 @@
 using com.telrania.dice.legends.model.config;
+using com.telrania.dice.legends.util;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
@@ -20,6 +21,7 @@ namespace com.telrania.dice.legends.controller.application
 			Retain();
 
 			var isMaintenanceMode = RuntimeConfig.NetworkConfig.GetServerVariable<bool>(ServerVariables.MaintenanceMode);
+			DlLogger.LogInfo(DlLogger.LogCategory.Init, "Maintenance mode: " + isMaintenanceMode);
 			if (isMaintenanceMode)
 			{
 				// Shows the maintenance message on the preloader.

@@ -39,7 +39,7 @@ namespace com.telrania.dice.legends.controller.application
             var platform = PlatformFactory.GetDefaultPlatform();
             // A first run or a cleared profile goes to the login screen and records an install
             // hit. The command does not retain in this branch, so it ends at once.
-            if (platform == PlatformType.NOT_DEFINED)
+            if (platform == PlatformType.None)
             {
                 TimeTracker.StartTimer(TimeTracker.Elements.LoginScreen);
                 AssetProvider.LoadSceneSilent(Scene.Login.ToString(), (() => TimeTracker.CompleteTimer(TimeTracker.Elements.LoginScreen)));

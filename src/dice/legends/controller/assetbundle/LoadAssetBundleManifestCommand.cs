@@ -14,7 +14,7 @@ namespace com.telrania.dice.legends.controller.assetbundle {
     /// machine once it has loaded without error.
     /// </summary>
     public class LoadAssetBundleManifestCommand : EventCommand {
-        private IAssetBundleLoader _loader;
+        private IAssetLoader _loader;
 
         [Inject]
         public IAssetBundleProxy AssetBundleProxy { get; set; }

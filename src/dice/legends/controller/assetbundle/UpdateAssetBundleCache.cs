@@ -1,5 +1,6 @@
 using com.telrania.dice.legends.service.persistentstorageproxy.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.impl;
+using com.telrania.dice.legends.util;
 using com.telrania.zonk.king.service.assetmanagement.api;
 using strange.extensions.command.impl;
 using System;
@@ -21,6 +22,7 @@ namespace com.telrania.dice.legends.controller.assetbundle {
         public IPersistentStorage<DataKey> PersistantStorage { get; set; }
 
         public override void Execute() {
+            DlLogger.LogInfo( DlLogger.LogCategory.Preloading, "updating asset bundle cache" );
             // First run, with nothing stored yet: only record the current hashes, because there is
             // nothing to compare against.
             if( !PersistantStorage.HasKey( DataKey.AssetBundleManifest ) ) {

@@ -9,7 +9,6 @@ using com.telrania.dice.legends.service.userservice.api;
 using com.telrania.dice.legends.service.userservice.api.facebook;
 using com.telrania.dice.legends.util;
 using com.telrania.dice.legends.view.gameplay.common;
-using com.telrania.dice.legends.view.util;
 using com.telrania.zonk.king.service.network.api;
 using strange.extensions.command.impl;
 using UnityEngine;

@@ -1,6 +1,4 @@
-using com.telrania.zonk.king.model.config;
 using com.telrania.dice.legends.service.network.api;
-using com.telrania.zonk.king.model.dto;
 using com.telrania.zonk.king.service.network.api;
 using strange.extensions.command.impl;
 

@@ -11,7 +11,7 @@ namespace com.telrania.dice.legends.model.config
 		[XmlArrayItem("request", typeof (CApiConfig.Request))]
 		public Request[] Requests { get; set; }
 
-		public enum RequestType
+		[XmlType("capi-request-type")] public enum RequestType
 		{
 			[XmlEnum("get-payment-page")]
 			GetPaymentPage = 0,
@@ -39,7 +39,7 @@ namespace com.telrania.dice.legends.model.config
 			}
 		}
 
-		public class Request
+		[XmlType("capi-request")] public class Request
 		{
 			[XmlAttribute("type")]
 			public RequestType RequestType { get; set; }

@@ -15,7 +15,7 @@ namespace com.telrania.dice.legends.model.config
 		/// These enum values have no explicit numbers, so reordering them changes their integer
 		/// values; the XML names stay the same.
 		/// </summary>
-		public enum RequestType
+		[XmlType("coupon-request-type")] public enum RequestType
 		{
 			[XmlEnum("coupons")]
 			Coupons,
@@ -58,7 +58,7 @@ namespace com.telrania.dice.legends.model.config
 			}
 		}
 
-		public class Request
+		[XmlType("coupon-request")] public class Request
 		{
 			[XmlAttribute("type")]
 			public RequestType RequestType { get; set; }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using com.telrania.dice.legends.common.service.restservice;
 using com.telrania.zonk.king.service.restservice;
 using UnityEngine;
 

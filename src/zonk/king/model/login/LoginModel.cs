@@ -1,5 +1,3 @@
-using com.telrania.zonk.king.model.login.api;
-
 namespace com.telrania.zonk.king.model.login
 {
     public class LoginModel : ILoginModel

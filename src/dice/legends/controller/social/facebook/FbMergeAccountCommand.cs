@@ -64,7 +64,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
             }
             // The server decides whether the connect flow goes to the bonus step or straight to
             // progress.
-            ConnectFsm.Fire(response.ProvideBonus ? FacebookConnectFsm.FbTrigger.Bonus : FacebookConnectFsm.FbTrigger.Progress);
+            ConnectFsm.Fire(response.ProvideBonus ? FacebookConnectFsm.FbTrigger.GotBonus : FacebookConnectFsm.FbTrigger.Complete);
             Release ();
         }
 	}

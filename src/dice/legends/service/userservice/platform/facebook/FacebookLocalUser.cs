@@ -164,7 +164,7 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
                 var dict = (IDictionary) Json.Deserialize(result.RawResult);
                 var friendList = ((IEnumerable) dict["data"]).Cast<IDictionary>();
 
-                friends = friendList.Select(f => new UserProfile((string)f["name"], (string)f["id"], true)).Cast<IUserProfile>().ToArray();
+                friends = friendList.Select(f => new UnityEngine.SocialPlatforms.Impl.UserProfile((string)f["name"], (string)f["id"], true)).Cast<IUserProfile>().ToArray();
                 callback(true);
             };
 

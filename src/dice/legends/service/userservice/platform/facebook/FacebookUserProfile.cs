@@ -4,7 +4,7 @@ using Facebook.MiniJSON;
 using System.Collections.Generic;
 
 namespace com.telrania.dice.legends.service.userservice.platform.facebook {
-    class FacebookUserProfile : UserProfile {
+    class FacebookUserProfile : UnityEngine.SocialPlatforms.Impl.UserProfile {
 
         public FacebookUserProfile() {
             SetImage(null);
@@ -36,8 +36,8 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
             LastName = dic.TryGetValue("last_name", out o) ? (string) o : string.Empty;
 
             var gender = dic.TryGetValue("gender", out o) ? (string) o : string.Empty;
-            // Any value other than "male" or "female", including a missing one, maps to Other.
-            Gender = gender == "male" ? GenderType.Male : (gender == "female" ? GenderType.Female : GenderType.Other);
+            // Any value other than "male" or "female", including a missing one, maps to UNKNOWN.
+            Gender = gender == "male" ? GenderType.MALE : (gender == "female" ? GenderType.FEMALE : GenderType.UNKNOWN);
                  
             Link = dic.TryGetValue("link", out o) ? (string) o : string.Empty;
             Locale = dic.TryGetValue("locale", out o) ? (string) o : string.Empty;

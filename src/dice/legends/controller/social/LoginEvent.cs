@@ -1,0 +1,8 @@
+namespace com.telrania.dice.legends.controller.social
+{
+    public enum LoginEvent
+    {
+        LoginCancel,
+        LoginFail
+    }
+}
