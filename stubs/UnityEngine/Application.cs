@@ -262,6 +262,11 @@ namespace UnityEngine
         {
             return false;
         }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return false;
+        }
     }
 }
 

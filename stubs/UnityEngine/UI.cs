@@ -56,6 +56,7 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
+        public Texture texture { get; set; }
     }
 
     public class Text : Graphic
