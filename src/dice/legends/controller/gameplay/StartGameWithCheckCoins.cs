@@ -8,7 +8,6 @@ using com.telrania.dice.legends.util;
 using com.telrania.dice.legends.view.common.components.api;
 using com.telrania.dice.legends.view.gameplay.common;
 using com.telrania.dice.legends.view.overlay.popup;
-using com.telrania.dice.legends.view.widget.common;
 using com.telrania.zonk.king.service.network.api;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
@@ -16,6 +15,7 @@ using Sfs2X.Entities.Variables;
 using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
 using UnityEngine;
+using com.telrania.dice.legends.view.common.widgets;
 
 namespace com.telrania.dice.legends.controller.gameplay {
     /// <summary>
@@ -66,6 +66,24 @@ namespace com.telrania.dice.legends.controller.gameplay {
         private bool _itemBoughtFromMarket;
         private bool _itemReceivedToProfile;
 
+        /// <summary>
+        /// Starts the game at once when the coins cover its cost; otherwise opens the payment page
+        /// and waits for a purchase.
+        /// </summary>
+        public override void Execute() {
+            _settings = (Settings) evt.data;
+            if( IsCoinsEnough() ) {
+                StartGame();
+                return;
+            }
+
+            Retain();
+            GameServer.AddResponseHandler<ProgressDataPush>( ServiceType.PROFILE, HandleUserProfileProgress );
+            PaymentService.BuyItemSuccess += OnBuyItemSuccess;
+            PaymentService.BuyItemFailed += Fail;
+            ShowPopupSignal.Dispatch( new PopupData( Widget.PaymentPage, PopupAssetRegistry ) );
+        }
+
         private void OnBuyItemSuccess() {
             _itemBoughtFromMarket = true;
             TryToStartGame();
@@ -86,7 +104,8 @@ namespace com.telrania.dice.legends.controller.gameplay {
             DlLogger.LogInfo( DlLogger.LogCategory.Payments, "StartGameWithCheckCoins, BuyItemSuccess" );
             if( IsCoinsEnough() ) {
                 DlLogger.LogInfo( DlLogger.LogCategory.Payments, "StartGameWithCheckCoins, IsCoinsEnough" );
-                Fail();
+                StartGame();
+                Release();
             }
             else {
                 DlLogger.LogInfo( DlLogger.LogCategory.Payments, "StartGameWithCheckCoins, Not Enough coins after purchase" );

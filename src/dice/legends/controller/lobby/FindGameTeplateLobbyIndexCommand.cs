@@ -68,7 +68,7 @@ namespace com.telrania.dice.legends.controller.lobby
             // Asks for the page after the highest one already requested, so pages load in order.
             // Max throws on an empty sequence, so at least one page must already be requested.
             var page = LobbyModel.RequestedPages.Max () + 1;
-            LobbyService.RequestTemplateRange (page, _pageSize);
+            LobbyService.RequestTemplateRange (page * _pageSize, _pageSize);
         }
 
         private void OnTemplateRangeLoaded ()

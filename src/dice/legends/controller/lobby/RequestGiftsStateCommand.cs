@@ -1,6 +1,4 @@
-using com.telrania.dice.legends.model.bonus.api;
 using com.telrania.dice.legends.model.dto;
-using com.telrania.dice.legends.model.gift.api;
 using com.telrania.dice.legends.service.gift.api;
 using com.telrania.dice.legends.util;
 using com.telrania.zonk.king.service.network.api;

@@ -1,4 +1,3 @@
-using com.telrania.dice.legends.model.bonus.api;
 using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.service.bonus.api;
 using com.telrania.dice.legends.util;

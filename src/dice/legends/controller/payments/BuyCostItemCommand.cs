@@ -1,4 +1,3 @@
-using com.telrania.dice.legends.model.common;
 using com.telrania.dice.legends.service.payments.api;
 using com.telrania.dice.legends.util;
 using com.telrania.dice.legends.view.common.components.api;
@@ -29,7 +28,7 @@ namespace com.telrania.dice.legends.controller.payments
         public override void Execute()
         {
             Retain();
-            var args = (service.CostItem)evt.data;
+            var args = (service::CostItem)evt.data;
 
             PaymentService.BuyItemStart += PurchaseProcessStart;
             PaymentService.BuyItemSuccess += Success;

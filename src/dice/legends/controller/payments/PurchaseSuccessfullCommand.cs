@@ -25,7 +25,7 @@ namespace com.telrania.dice.legends.controller.payments
         {
             GoogleAnalytics.Client.SendEventHit("Lobby", "PP Payment", string.Empty, -1, false);
 
-            var costItem = (service.CostItem)evt.data;
+            var costItem = (service::CostItem)evt.data;
 
             GoogleAnalytics.Client.SendScreenHit ("Popup_PurchaseSuccess");
 

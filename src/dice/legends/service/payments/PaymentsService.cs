@@ -288,6 +288,7 @@ namespace com.telrania.dice.legends.service.payments
 
             OpenIABEventManager.purchaseSucceededEvent -= PurchaseSucceededEvent;
             OpenIABEventManager.purchaseFailedEvent -= PurchaseFailedEvent;
+            CompletePurchase(false, errorMessage);
         }
 
         /// <summary>

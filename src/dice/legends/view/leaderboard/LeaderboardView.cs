@@ -4,7 +4,6 @@ using System.Linq;
 using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.view.common;
 using com.telrania.dice.legends.view.common.widgets;
-using com.telrania.zonk.king.util.extensions;
 using com.telrania.zonk.king.view.gameplay.components;
 using com.telrania.zonk.king.view.leaderboard;
 using TMPro;

@@ -1,7 +1,6 @@
 using System;
 using com.telrania.dice.legends.service.gift.api;
 using UnityEngine.SocialPlatforms;
-using Assets._app.src.infrastructure.view_container.api;
 using strange.extensions.mediation.impl;
 
 namespace com.telrania.dice.legends.service.gift.dto {

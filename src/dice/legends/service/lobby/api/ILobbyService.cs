@@ -10,9 +10,9 @@ namespace com.telrania.dice.legends.service.lobby.api {
     public interface ILobbyService {
         event Action<IEnumerable<GameTemplate>> GamesUnlocked;
         /// <summary>
-        /// The page index and pageSize together give the range of templates requested.
+        /// Requests the count templates from index on, page by page.
         /// </summary>
-        void RequestTemplateRange(int page, int pageSize);
+        void RequestTemplateRange(int index, int count);
         void SelectGame(GameTemplate template);
     }
 }

@@ -61,7 +61,7 @@ namespace com.telrania.dice.legends.view.gifts.collect
         /// </summary>
         private void OnCollectDalyGift(CollectDailyGiftResponse response)
         {
-            if (response.Result.ErrorCode != Error.NoError)
+            if (response.Result.ErrorCode != ErrorCode.OK)
             {
                 return;
             }

@@ -1,5 +1,4 @@
 using System.Security.Cryptography.X509Certificates;
-using com.telrania.dice.legends.controller.gifts;
 using com.telrania.dice.legends.service.gift.api;
 using com.telrania.dice.legends.service.userservice.api;
 using com.telrania.dice.legends.util;

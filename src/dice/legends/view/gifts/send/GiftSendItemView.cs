@@ -1,6 +1,5 @@
 using System;
 using com.telrania.dice.legends.service.gift.dto;
-using com.telrania.zonk.king.api.userprofile;
 using com.telrania.zonk.king.view.common.components;
 using strange.extensions.mediation.impl;
 using TMPro;

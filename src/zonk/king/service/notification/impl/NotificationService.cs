@@ -27,8 +27,12 @@ namespace com.telrania.zonk.king.service.notification.impl
             _notificationCreators = new Dictionary<ServiceType, INotificationCreator[]>
             {
                 {
+                    ServiceType.JACKPOT,
+                    new INotificationCreator[] { new JackpotNotificationCreator() }
+                },
+                {
                     ServiceType.TOURNAMENT,
-                    new INotificationCreator[] { new JackpotNotificationCreator(), new TournamentNotificationCreator() }
+                    new INotificationCreator[] { new TournamentNotificationCreator() }
                 },
                 {
                     ServiceType.PROFILE,

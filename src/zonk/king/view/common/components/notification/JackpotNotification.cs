@@ -1,7 +1,7 @@
 using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.service.network.api;
-using com.telrania.dice.legends.service.network.api.request;
 using com.telrania.dice.legends.view.common.widgets;
+using com.telrania.zonk.king.service.notification.impl.notification;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,8 +9,8 @@ using UnityEngine.UI;
 namespace com.telrania.zonk.king.view.common.components.notification
 {
   /// <summary>
-  /// Jackpot pop-up widget; Setup expects a FinishJackpotPush and throws InvalidCastException for
-  /// any other data.
+  /// Jackpot pop-up widget; Setup expects a JackpotResultNotification and throws
+  /// InvalidCastException for any other data.
   /// </summary>
   public class JackpotNotification : MonoBehaviour, IWidget
   {
@@ -22,7 +22,7 @@ namespace com.telrania.zonk.king.view.common.components.notification
 
     public void Setup(object data)
     {
-      var finishedJackpot = (FinishJackpotPush)data;
+      var finishedJackpot = (JackpotResultNotification)data;
       _textField.text = string.Format("template:{0}", finishedJackpot.GameTemplate.Id);
     }
   }

@@ -1,7 +1,6 @@
 using System;
 using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.service.network.api;
-using com.telrania.dice.legends.service.network.api.request;
 using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.zonk.king.service.notification.impl.notification;
 using strange.extensions.mediation.impl;
