@@ -6,6 +6,9 @@ using com.telrania.dice.legends.service.gift.dto;
 using com.telrania.dice.legends.service.payments;
 using com.telrania.dice.legends.service.payments.dto;
 using com.telrania.dice.legends.view.lobby.bottompanel;
+using com.telrania.zonk.king.service.notification.api;
+using com.telrania.zonk.king.service.notification.creator;
+using com.telrania.zonk.king.view.common.components.notification;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -67,8 +70,7 @@ namespace Game.Tests
             go.SetActive(false);
             var view = go.AddComponent<LobbyBonusPanelView>();
             var text = go.AddComponent<TextMeshProUGUI>();
-            typeof(LobbyBonusPanelView).GetField("_timeText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(view, text);
+            SetField(view, "_timeText", text);
             go.SetActive(true);
 
             view.UpdateWaitingTime(3725);
@@ -82,6 +84,28 @@ namespace Game.Tests
             Assert.Equal("FREE COINS IN 0:00:01", text.text);
             RunSeconds(2);
             Assert.Equal("COLLECT FREE CHIPS", text.text);
+        }
+
+        [Fact]
+        public void JackpotResultNotificationShowsItsTemplate()
+        {
+            EngineHost.Reset();
+            var view = new GameObject("jackpot notification").AddComponent<JackpotNotification>();
+            var text = view.gameObject.AddComponent<TextMeshProUGUI>();
+            SetField(view, "_textField", text);
+            INotificationCreator creator = new JackpotNotificationCreator();
+            object notification;
+
+            Assert.True(creator.TryCreateNotification(new FinishJackpotPush(new GameTemplate { Id = 7 }), out notification));
+            view.Setup(notification);
+
+            Assert.Equal("template:7", text.text);
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(target, value);
         }
 
         private static void RunSeconds(int seconds)
