@@ -11,8 +11,8 @@ namespace com.telrania.zonk.king.service.notification.impl
     using System.Collections.Generic;
 
     /// <summary>
-    /// Turns tournament and profile server pushes into notification objects and queues them until a
-    /// view handles them.
+    /// Turns jackpot, tournament and profile server pushes into notification objects and queues them
+    /// until a view handles them.
     /// </summary>
     public class NotificationService : INotificationService
     {
