@@ -75,7 +75,7 @@ namespace com.telrania.dice.legends.service.network.impl
 
         private void SendToLog(DlLogger.LogLevel level, string message)
         {
-            DlLogger.Log(level, DlLogger.LogCategory.Sfs, message);
+            DlLogger.Log(level, DlLogger.LogCategory.Sfs, message, null);
         }
 
     }

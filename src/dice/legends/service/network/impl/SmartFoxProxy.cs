@@ -213,28 +213,28 @@ namespace com.telrania.dice.legends.service.network.impl
         {
             var extension = _networkExtensions[service];
 
-            extension.AddResponseHandler(messageType, handler);
+            extension.AddResponseHandler(messageType, handler, null, false);
         }
 
         public void RemoveResponseHandler(ServiceType service, Type messageType, Action<SerializableSFSType> handler)
         {
             var extension = _networkExtensions[service];
 
-            extension.RemoveResponseHandler(messageType, handler);
+            extension.RemoveResponseHandler(messageType, handler, null);
         }
 
         public void AddResponseHandler<T>(ServiceType service, Action<T> handler) where T : SerializableSFSType
         {
             var extension = _networkExtensions[service];
 
-            extension.AddResponseHandler(handler);
+            extension.AddResponseHandler(handler, null, false);
         }
 
         public void RemoveResponseHandler<T>(ServiceType service, Action<T> handler) where T : SerializableSFSType
         {
             var extension = _networkExtensions[service];
 
-            extension.RemoveResponseHandler(handler);
+            extension.RemoveResponseHandler(handler, null);
         }
 
         /// <summary>

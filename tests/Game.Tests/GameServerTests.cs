@@ -1,0 +1,214 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using com.telrania.dice.legends;
+using com.telrania.dice.legends.model.config;
+using com.telrania.dice.legends.model.dto;
+using com.telrania.dice.legends.service.network.api;
+using com.telrania.dice.legends.view.gameplay.common;
+using com.telrania.zonk.king.service.network.api;
+using Sfs2X.Entities;
+using Sfs2X.Entities.Data;
+using strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class GameServerTests : IDisposable
+    {
+        private readonly GameServer.Server _server;
+        private readonly Client _client = new Client();
+
+        /// <summary>What LoginGameServerCommand is injected with.</summary>
+        public class Client
+        {
+            [Inject] public IGameServer GameServer { get; set; }
+            [Inject(PlayerType.Me)] public ISfsUserProxy<GameUserVariable> Me { get; set; }
+        }
+
+        /// <summary>The program started as the host starts it, up to the Login scene.</summary>
+        public GameServerTests()
+        {
+            EngineHost.Reset();
+            EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid());
+            EngineHost.SceneLoader = name => new GameObject[0];
+            _server = GameServer.Server.Start();
+            var root = new GameObject("Preloader", typeof(ApplicationRoot)).GetComponent<ApplicationRoot>();
+            Frames(30);
+            ((MVCSContext)root.context).injectionBinder.injector.Inject(_client);
+        }
+
+        public void Dispose()
+        {
+            _server.Stop();
+        }
+
+        private IGameServer Proxy { get { return _client.GameServer; } }
+
+        private static void Frames(int count = 3)
+        {
+            for (var i = 0; i < count; i++)
+                EngineHost.Frame(0.02f);
+        }
+
+        private User LogIn(string socialId, SocialNetworkType network = SocialNetworkType.NONE)
+        {
+            var connected = false;
+            User me = null;
+            Proxy.ConnectionEstablish += () => connected = true;
+            Proxy.LoginSuccess += user => me = user;
+            var endPoint = RuntimeConfig.NetworkConfig.GetSfsEndPoints(NetworkConfig.ConnectionType.Tcp).First();
+            Proxy.Connect(endPoint.Host, endPoint.Port);
+            Frames();
+            Assert.True(connected);
+
+            Proxy.Login(socialId, new LoginCommand(socialId, "Guest", null, null, null, null, GenderType.UNKNOWN, network, new ArrayList()));
+            Frames();
+            Assert.Equal(socialId, me.Name);
+            _client.Me.User = me;
+            return me;
+        }
+
+        private TResponse Ask<TRequest, TResponse>(ServiceType service, TRequest request)
+            where TRequest : Sfs2X.Protocol.Serialization.SerializableSFSType where TResponse : Sfs2X.Protocol.Serialization.SerializableSFSType
+        {
+            var response = default(TResponse);
+            Proxy.SendRequest<TRequest, TResponse>(service, request, r => response = r);
+            Frames();
+            Assert.NotNull(response);
+            return response;
+        }
+
+        private ProfileDataResponse ProfileVariable()
+        {
+            return (ProfileDataResponse)_client.Me.GetVariable<ISFSObject>(GameUserVariable.PROFILE).GetClass("data");
+        }
+
+        [Fact]
+        public void ProfileRequestAfterLoginFillsThePROFILEVariableBeforeItsHandlerRuns()
+        {
+            LogIn("guest-1");
+            ProfileDataResponse fromVariable = null;
+            var replies = 0;
+            Action<ProfileDataResponse> handler = null;
+            handler = response =>
+            {
+                replies++;
+                Proxy.RemoveResponseHandler(ServiceType.PROFILE, handler);
+                fromVariable = ProfileVariable();
+            };
+            Proxy.AddResponseHandler(ServiceType.PROFILE, handler);
+
+            Proxy.SendRequest(ServiceType.PROFILE, new ProfileDataRequest());
+            Frames();
+            Proxy.SendRequest(ServiceType.PROFILE, new ProfileDataRequest());
+            Frames();
+
+            Assert.Equal(1, replies);
+            Assert.Equal("guest-1", fromVariable.UserProfile.SocialNumberId);
+            Assert.Equal(5000, fromVariable.UserBalance.Chips);
+            Assert.Equal(1, fromVariable.UserBalance.Level);
+        }
+
+        [Fact]
+        public void BonusCollectedTwiceAnswersTheSecondWithItsErrorCode()
+        {
+            LogIn("guest-1");
+            ProgressDataPush push = null;
+            Proxy.AddResponseHandler<ProgressDataPush>(ServiceType.PROFILE, p => push = p);
+            Assert.Equal(0, Ask<AvailableBonusRequest, AvailableBonusResponse>(ServiceType.BONUS, new AvailableBonusRequest()).NextCollectBonus);
+
+            var first = Ask<CollectBonusRequest, CollectBonusResponse>(ServiceType.BONUS, new CollectBonusRequest());
+            var second = Ask<CollectBonusRequest, CollectBonusResponse>(ServiceType.BONUS, new CollectBonusRequest());
+            var state = Ask<AvailableBonusRequest, AvailableBonusResponse>(ServiceType.BONUS, new AvailableBonusRequest());
+
+            Assert.Equal(ErrorCode.OK, first.Result.ErrorCode);
+            Assert.Equal(BalanceTransactionType.COLLECT_BONUS, push.TransactionType);
+            Assert.Equal(5000 + first.CollectBonus, ProfileVariable().UserBalance.Chips);
+            Assert.Equal(ErrorCode.COLLECT_BONUS_ERROR, second.Result.ErrorCode);
+            Assert.InRange(state.NextCollectBonus, 3500, 3600);
+            Assert.Equal(1, state.CountCollectBonus);
+        }
+
+        [Fact]
+        public void ServerGoingAwayRaisesConnectionLost()
+        {
+            LogIn("guest-1");
+            var lost = false;
+            Proxy.ConnectionLost += () => lost = true;
+
+            _server.Stop();
+            Frames();
+
+            Assert.True(lost);
+            Assert.False(Proxy.IsConnected);
+        }
+
+        [Fact]
+        public void DailyGiftsAreCollectedOneByOneUntilNoneIsLeft()
+        {
+            LogIn("guest-1");
+            var gifts = Ask<GetDailyGiftRequest, GetDailyGiftResponse>(ServiceType.GIFT, new GetDailyGiftRequest()).Gifts;
+
+            var codes = Enumerable.Range(0, gifts.Count + 1)
+                .Select(i => Ask<CollectDailyGiftRequest, CollectDailyGiftResponse>(ServiceType.GIFT, new CollectDailyGiftRequest()).Result.ErrorCode)
+                .ToList();
+
+            Assert.Equal(Enumerable.Repeat(ErrorCode.OK, gifts.Count).Concat(new[] { ErrorCode.COLLECT_GIFT_ERROR }), codes);
+            Assert.Equal(5000 + gifts.Sum(g => g.GitfAmount), ProfileVariable().UserBalance.Chips);
+            Assert.Empty(Ask<GetDailyGiftRequest, GetDailyGiftResponse>(ServiceType.GIFT, new GetDailyGiftRequest()).Gifts);
+        }
+
+        [Fact]
+        public void LobbyRepliesFollowTheRequestAndTheUsersState()
+        {
+            LogIn("guest-1");
+
+            var index = Ask<UserGameTemplateIndexRequest, UserGameTemplateIndexResponse>(ServiceType.LOBBY, new UserGameTemplateIndexRequest(3));
+            var page = Ask<GameTemplatePageRequest, GameTemplatePageResponse>(ServiceType.LOBBY, new GameTemplatePageRequest(1, 2));
+            var all = Ask<GameTemplatePageRequest, GameTemplatePageResponse>(ServiceType.LOBBY, new GameTemplatePageRequest(0, index.TotalSize)).GameTemplates.ToList();
+            var tournaments = all.Where(t => t.GameType == GameType.TOURNAMENT).ToList();
+            var rounds = Ask<GameTemplateRoundRequest, GameTemplateRoundResponse>(ServiceType.LOBBY, new GameTemplateRoundRequest(tournaments[1].Id)).GameTemplatesRounds;
+            var top3 = Ask<GetTopRatingTournamentRequest, GetTopRatingTournamentResponse>(ServiceType.TOURNAMENT,
+                new GetTopRatingTournamentRequest(tournaments[0].Id, TopRatingLimitType.TOP_3)).TopUserRating;
+
+            Assert.Equal(all.FindLastIndex(t => t.GameLevel <= 3), index.TemplateIndex);
+            Assert.Equal(1, page.Page);
+            Assert.Equal(all.Skip(2).Take(2).Select(t => t.Id), page.GameTemplates.Select(t => t.Id));
+            Assert.Equal(Enumerable.Range(1, tournaments[1].RoundNumber), rounds.Select(r => r.RoundNumber));
+            Assert.Equal(rounds.Select(r => r.Cost <= 5000), rounds.Select(r => r.Available));
+            Assert.Equal(3, top3.Count);
+            Assert.True(top3.First().Count >= top3.Last().Count);
+        }
+
+        [Fact]
+        public void AccountsAreKeptBySocialIdAndAGuestMergesIntoANewSocialAccountOnce()
+        {
+            var guest = LogIn("guest-1");
+            Ask<SaveTutorialStatusRequest, SaveTutorialStatusResponse>(ServiceType.PROFILE, new SaveTutorialStatusRequest("lobby:2"));
+            var friends = Ask<ValidateExistSnIdRequest, ValidateExistSnIdResponse>(ServiceType.PROFILE,
+                new ValidateExistSnIdRequest(new ArrayList { "10000000000002", "10000000000004" })).SnIds;
+
+            var merged = Ask<LoginSocialNetworkAccountRequest, LoginSocialNetworkAccountResponse>(ServiceType.PROFILE,
+                new LoginSocialNetworkAccountRequest("guest-1", "fb-1", "Ann", "Lee", null, "token", SocialNetworkType.FACEBOOK));
+            var again = Ask<LoginSocialNetworkAccountRequest, LoginSocialNetworkAccountResponse>(ServiceType.PROFILE,
+                new LoginSocialNetworkAccountRequest("guest-1", "fb-1", "Ann", "Lee", null, "token", SocialNetworkType.FACEBOOK));
+            var unknown = Ask<LoginSocialNetworkAccountRequest, LoginSocialNetworkAccountResponse>(ServiceType.PROFILE,
+                new LoginSocialNetworkAccountRequest("guest-9", "fb-9", "Bo", "Lee", null, "token", SocialNetworkType.FACEBOOK));
+            Assert.Equal("Ann", ProfileVariable().UserProfile.FirstName);
+            Proxy.Disconnect();
+            Frames();
+            var social = LogIn("fb-1", SocialNetworkType.FACEBOOK);
+
+            Assert.Equal(new[] { "10000000000002" }, friends.Keys);
+            Assert.True(merged.MargeStatus && merged.ProvideBonus);
+            Assert.False(again.MargeStatus || again.ProvideBonus);
+            Assert.Equal(ErrorCode.GENERIC_ERROR, unknown.Result.ErrorCode);
+            Assert.Equal(guest.Id, social.Id);
+            Assert.Equal("lobby:2", Ask<GetTutorialStatusRequest, GetTutorialStatusResponse>(ServiceType.PROFILE, new GetTutorialStatusRequest()).Status);
+        }
+    }
+}
