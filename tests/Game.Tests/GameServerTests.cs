@@ -1,10 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.telrania.dice.legends;
 using com.telrania.dice.legends.model.config;
 using com.telrania.dice.legends.model.dto;
+using com.telrania.dice.legends.model.user.api;
+using com.telrania.dice.legends.service.bonus.api;
 using com.telrania.dice.legends.service.network.api;
 using com.telrania.dice.legends.view.gameplay.common;
 using com.telrania.zonk.king.service.network.api;
@@ -22,11 +25,13 @@ namespace Game.Tests
         private readonly GameServer.Server _server;
         private readonly Client _client = new Client();
 
-        /// <summary>What LoginGameServerCommand is injected with.</summary>
+        /// <summary>What LoginGameServerCommand and LobbyBonusPanelMediator are injected with.</summary>
         public class Client
         {
             [Inject] public IGameServer GameServer { get; set; }
             [Inject(PlayerType.Me)] public ISfsUserProxy<GameUserVariable> Me { get; set; }
+            [Inject] public IBonusService Bonus { get; set; }
+            [Inject] public IBonusState BonusState { get; set; }
         }
 
         /// <summary>The program started as the host starts it, up to the Login scene.</summary>
@@ -114,23 +119,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BonusCollectedTwiceAnswersTheSecondWithItsErrorCode()
+        public void SecondBonusCollectReachesBonusServicesFailurePath()
         {
             LogIn("guest-1");
             ProgressDataPush push = null;
             Proxy.AddResponseHandler<ProgressDataPush>(ServiceType.PROFILE, p => push = p);
-            Assert.Equal(0, Ask<AvailableBonusRequest, AvailableBonusResponse>(ServiceType.BONUS, new AvailableBonusRequest()).NextCollectBonus);
+            var results = new List<bool>();
+            _client.Bonus.RequestBonusState();
+            Frames();
+            var availableAtFirst = _client.BonusState.IsBonusAvailable;
 
-            var first = Ask<CollectBonusRequest, CollectBonusResponse>(ServiceType.BONUS, new CollectBonusRequest());
-            var second = Ask<CollectBonusRequest, CollectBonusResponse>(ServiceType.BONUS, new CollectBonusRequest());
-            var state = Ask<AvailableBonusRequest, AvailableBonusResponse>(ServiceType.BONUS, new AvailableBonusRequest());
+            _client.Bonus.CollectBonus(results.Add);
+            Frames();
+            _client.Bonus.CollectBonus(results.Add);
+            Frames();
 
-            Assert.Equal(ErrorCode.OK, first.Result.ErrorCode);
+            Assert.True(availableAtFirst);
+            Assert.Equal(new[] { true, false }, results);
+            Assert.False(_client.BonusState.IsBonusAvailable);
+            Assert.InRange(_client.BonusState.NextBonusWaitingTime, 3500, 3600);
             Assert.Equal(BalanceTransactionType.COLLECT_BONUS, push.TransactionType);
-            Assert.Equal(5000 + first.CollectBonus, ProfileVariable().UserBalance.Chips);
-            Assert.Equal(ErrorCode.COLLECT_BONUS_ERROR, second.Result.ErrorCode);
-            Assert.InRange(state.NextCollectBonus, 3500, 3600);
-            Assert.Equal(1, state.CountCollectBonus);
+            Assert.Equal(5000 + push.Amount, ProfileVariable().UserBalance.Chips);
         }
 
         [Fact]
