@@ -1,5 +1,4 @@
 using com.telrania.dice.legends.model.user.api;
-using com.telrania.dice.legends.view.common.extension;
 using com.telrania.zonk.king.view.common.components;
 using TMPro;
 using UnityEngine;

@@ -3,9 +3,9 @@ using com.telrania.dice.legends.view.common.components.api;
 using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.dice.legends.view.gameplay.common;
 using com.telrania.dice.legends.view.overlay.popup;
-using com.telrania.dice.legends.view.widget.common;
 using com.telrania.zonk.king.model.game.api;
 using com.telrania.zonk.king.service.network.api;
+using com.telrania.zonk.king.view.common.components;
 using com.telrania.zonk.king.view.util;
 using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
@@ -31,6 +31,17 @@ namespace com.telrania.dice.legends.controller.gameplay {
 
         [Inject]
         public ISfsRoomProxy<GameRoomVariable> RoomModel { get; set; }
+
+        /// <summary>
+        /// Confirming releases the command, so the sequence goes on to leave the game.
+        /// </summary>
+        public override void Execute() {
+            Retain();
+            RoomModel.AddVariableChangedHandler<GameStatus>( GameRoomVariable.GAME_STATUS, OnGameStatusChange );
+            ShowPopupSignal.Dispatch( new PopupData( Widget.Dialog, PopupAssetRegistry,
+                new Dialog.Settings( Widget.Dialog, "LEAVING THE GAME", "Are you sure you want\nto leave the game?", Release, OnCancel, false ),
+                PopupContainer.ScreenLockType.Tint ) );
+        }
 
         private void OnGameStatusChange( GameStatus status ) {
             // Once the game reaches WAIT_CLIENT_READY, the leave dialog is closed.

@@ -21,7 +21,7 @@ namespace com.telrania.dice.legends.service.searchgame {
                 ServiceType.H2H,
                 new H2hSearchGameRequest(LobbyModel.SelectedGame.Id),
                 (response) => {
-                    if (response.Result.ErrorCode == ErrorCode.Ok) {
+                    if (response.Result.ErrorCode == ErrorCode.OK) {
                         DlLogger.LogInfo(DlLogger.LogCategory.Gameplay, "Opponent found");
                     } else {
                         DlLogger.LogError(DlLogger.LogCategory.Gameplay, "MatchMaking Error: " + response.Result.ErrorMessage);
@@ -38,7 +38,7 @@ namespace com.telrania.dice.legends.service.searchgame {
                 ServiceType.H2H,
                 new H2hSearchGameCancelRequest(),
                 (response) => {
-                    if (response.Result.ErrorCode == ErrorCode.Ok) {
+                    if (response.Result.ErrorCode == ErrorCode.OK) {
                         DlLogger.LogInfo(DlLogger.LogCategory.Gameplay, "Cearching opponent Interrupted");
                     } else {
                         DlLogger.LogError(DlLogger.LogCategory.Gameplay, string.Format("MatchMaking Cancelling Error: {0}, {1}", response.Result.ErrorCode, response.Result.ErrorMessage));

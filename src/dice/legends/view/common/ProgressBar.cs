@@ -14,6 +14,13 @@ namespace com.telrania.dice.legends.view.common {
 		}
 
 		/// <summary>
+		/// Shows the fraction at once, without animating.
+		/// </summary>
+		public void SetValue(float value) {
+			Tween.Setup(value, value);
+		}
+
+		/// <summary>
 		/// Takes a fraction: 0.42 shows as a whole percent, 42 %.
 		/// </summary>
 		public float Text {

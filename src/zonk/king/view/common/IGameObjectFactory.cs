@@ -1,4 +1,3 @@
-using com.telrania.dice.legends.view.ut;
 using UnityEngine;
 
 namespace com.telrania.zonk.king.view.common

@@ -1,7 +1,6 @@
 using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.model.lobby.api;
 using com.telrania.dice.legends.service.lobby.api;
-using com.telrania.zonk.king.model.dto.data;
 using com.telrania.zonk.king.model.lobby;
 using com.telrania.zonk.king.service.network.api;
 using JetBrains.Annotations;

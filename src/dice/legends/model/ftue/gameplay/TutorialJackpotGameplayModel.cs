@@ -164,7 +164,7 @@ namespace com.telrania.dice.legends.model.ftue.gameplay
 				}
 			});
 			// The share option is offered only on the Facebook platform.
-			var settings = new GameplayResultDialog.Settings(SocialProxy.ActivePlatformType == PlatformType.Facebook, Result, UserModel, callback);
+			var settings = new GameplayResultDialog.Settings(SocialProxy.ActivePlatformType == PlatformType.Facebook, Result, UserModel, callback, null);
 
 			var popupData = new PopupData(Widget.FinishJackpotTutorialPopup, PopupAssetRegistry, settings, PopupContainer.ScreenLockType.Tint);
             GoogleAnalytics.Client.SendEventHit("FTUE", "Tutor_WinJackpotPopup", string.Empty, -1, false);

@@ -236,7 +236,7 @@ namespace com.telrania.dice.legends.model.game.h2h
 			var data = new GameplayResultDialog.Settings (SocialProxy.ActivePlatformType == PlatformType.Facebook, GameplayResult, UserModel, share => ReplayGame (winner.IsItMe, share), () => ExitGame (winner.IsItMe));
 			// The popup data is kept so that a replay can pass the same popup on to
 			// StartGameWithCheckCoins.
-			_resulPopupData = new PopupData (winner.IsItMe ? Widget.Win : Widget.Lose, PopupAssetRegistry, data, PopupContainer.ScreenLockType.Tint);
+			_resulPopupData = new PopupData (winner.IsItMe ? Widget.WinHeadToHeadPopup : Widget.LoseHeadToHeadPopup, PopupAssetRegistry, data, PopupContainer.ScreenLockType.Tint);
 			ShowPopupSignal.Dispatch (_resulPopupData);
 		}
 

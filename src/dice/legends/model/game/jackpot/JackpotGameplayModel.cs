@@ -214,7 +214,7 @@ namespace com.telrania.dice.legends.model.game.jackpot
 		        () => ExitGame(isWin));
 
 		    // The popup data is kept so a replay can pass it on to StartGameWithCheckCoins.
-		    _resulPopupData = new PopupData(isWin ? Widget.WinIngamePopup : Widget.LoseIngamePopup, 
+		    _resulPopupData = new PopupData(isWin ? Widget.WinJackpotPopup : Widget.LoseJackpotPopup, 
                 PopupAssetRegistry, resultSettings, PopupContainer.ScreenLockType.Tint);
 		    ShowPopupSignal.Dispatch(_resulPopupData);
         }

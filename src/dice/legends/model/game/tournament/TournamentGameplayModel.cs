@@ -207,7 +207,7 @@ namespace com.telrania.dice.legends.model.game.tournament
                 b =>
                 {
                     GoogleAnalytics.Client.SetEventLabel("Play Again");
-                    Dispatcher.Dispatch(typeof(StartGameWithCheckCoins), LobbyModel.SelectedGame);
+                    Dispatcher.Dispatch(typeof(StartGameWithCheckCoins), new StartGameWithCheckCoins.Settings(null, LobbyModel.SelectedGame));
                 },
                 () =>
                 {

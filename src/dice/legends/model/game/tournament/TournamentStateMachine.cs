@@ -3,20 +3,27 @@ using com.telrania.zonk.king.model.game.api;
 
 namespace com.telrania.dice.legends.model.game.tournament
 {
-    /// <summary>
-    /// Starts in Matchmaking; no transitions out of Matchmaking or into Entrance are configured
-    /// here.
-    /// </summary>
     public class TournamentStateMachine : GameplayStateMachine
     {
-        public TournamentStateMachine() : base(GameplayState.Matchmaking)
+        [Inject]
+        public RollDiceTrigger RollDiceTrigger { get; set; }
+
+        public TournamentStateMachine() : base(GameplayState.Entrance)
         {
             Configure(GameplayState.Entrance)
                 .Permit(GameplayTrigger.GameReady, GameplayState.Turn);
 
             Configure(GameplayState.Turn)
                 .PermitReentry(GameplayTrigger.CollectDice)
+                .Permit(GameplayTrigger.Synchronize, GameplayState.Synchronization)
                 .Permit(GameplayTrigger.Farkle, GameplayState.Farkle)
+                .Permit(GameplayTrigger.OutOfTurns, GameplayState.Observe)
+                .Permit(GameplayTrigger.FinishGame, GameplayState.Finish);
+
+            Configure(GameplayState.Synchronization)
+                .Permit(GameplayTrigger.CollectDice, GameplayState.Turn)
+                .PermitDynamic(GameplayTrigger.RollDice, () => RollDiceTrigger.GetDestinationState())
+                .PermitDynamic(GameplayTrigger.RevertTransition, GetPreviousState)
                 .Permit(GameplayTrigger.OutOfTurns, GameplayState.Observe)
                 .Permit(GameplayTrigger.FinishGame, GameplayState.Finish);
 

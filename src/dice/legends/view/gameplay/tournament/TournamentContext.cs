@@ -10,6 +10,7 @@ using com.telrania.zonk.king.model.game.api;
 using com.telrania.zonk.king.model.tournament.api;
 using com.telrania.zonk.king.view.gameplay.common;
 using com.telrania.zonk.king.view.gameplay.components;
+using com.telrania.zonk.king.view.gameplay.tournament;
 using com.telrania.zonk.king.view.gameplay.tournament.components;
 using com.telrania.zonk.king.view.gameplay.tournament.round.components;
 using strange.extensions.context.api;

@@ -5,7 +5,6 @@ using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 
 using com.telrania.dice.legends.model.dto;
-using com.telrania.dice.legends.model.scoreitem;
 using com.telrania.dice.legends.model.user.api;
 using com.telrania.dice.legends.service.gameplay.api;
 

@@ -23,14 +23,16 @@ namespace com.telrania.zonk.king.model.game.jackpot
 		public void Configure()
 		{
             Configure(GameplayState.Entrance)
-                .Permit(GameplayTrigger.GameReady, GameplayState.Turn);
+                .Permit(GameplayTrigger.GameReady, GameplayState.Turn)
+                .Permit(GameplayTrigger.FinishGame, GameplayState.Finish);
             Configure(GameplayState.Farkle)
 				.PermitDynamicIf(GameplayTrigger.ExitTime, FarkleExitTrigger.GetDestinationState, () => FarkleExitTrigger.Guard(StateTime));
 			Configure(GameplayState.Turn)
                 .Permit(GameplayTrigger.Synchronize, GameplayState.Synchronization);
             Configure(GameplayState.Synchronization)
                 .PermitDynamic(GameplayTrigger.CollectDice, CollectDiceTrigger.GetDestinationState)
-			 	.PermitDynamic(GameplayTrigger.RollDice, RollDiceTrigger.GetDestinationState);
+			 	.PermitDynamic(GameplayTrigger.RollDice, RollDiceTrigger.GetDestinationState)
+                .PermitDynamic(GameplayTrigger.RevertTransition, GetPreviousState);
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace com.telrania.zonk.king.view.gameplay.common {
 		/// away.
 		/// </summary>
 		private void OnButtonBack() {
-			dispatcher.Dispatch(typeof(ShowLeaveGameDialogCommand));
+			dispatcher.Dispatch(typeof(ExitToLobbyCommand));
 		}
 	}
 }

@@ -101,7 +101,7 @@ namespace com.telrania.zonk.king.view.gameplay.components {
 			View.ButtonRoll.interactable = isComboAvailable || !GameplayModel.RoundDice.Any();
 
 			var playerScore = GameplayModel.GetPlayerModel(UserModel.User).RoundScore;
-			var deckScore = GameplayModel.ScoringCombinations.Sum(c => c.Score);
+			var deckScore = GameplayModel.ScoringCombinations != null ? GameplayModel.ScoringCombinations.Sum(c => c.Score) : 0;
 
 			// Banking needs a valid selection and at least 300 points in total, e.g. round score
 			// 150 plus selection 200 gives 350.

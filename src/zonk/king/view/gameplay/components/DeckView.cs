@@ -224,7 +224,7 @@ namespace com.telrania.zonk.king.view.gameplay.components {
 				}
 				// Removing shrinks the list, so j stays put while Count falls, deleting every
 				// extra die.
-				for(; j < _dice[i].Count; j++) {
+				for(; j < _dice[i].Count;) {
 					RemoveDie(_dice[i][j]);
 				}
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using com.telrania.dice.legends.service.pool.api;
 using com.telrania.dice.legends.view.gameplay.common.components.table;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using com.telrania.dice.legends.model.tournament;
-using com.telrania.dice.legends.model.tournament.api;
+using com.telrania.zonk.king.view.gameplay.tournament.round.components;
 using com.telrania.zonk.king.view.common.components;
 using strange.extensions.mediation.impl;
 using UnityEngine;

@@ -32,7 +32,7 @@ namespace com.telrania.zonk.king.view.tournament.components
 
     private void EnterRound(RoundTemplate template)
     {
-      // The chosen template is not passed on; the command is dispatched by type alone.
+      TournamentLobbyModel.SelectRound(template);
       dispatcher.Dispatch(typeof (SearchTournamentCommand));
     }
 

@@ -85,7 +85,7 @@ namespace com.telrania.zonk.king.model.game.h2h.impl
 		/// </summary>
 		private void ProcessUnhandledTrigger (GameplayState state, GameplayTrigger trigger)
 		{
-			DlLogger.Log (DlLogger.LogLevel.Warning, DlLogger.LogCategory.Gameplay, string.Format ("Unhandled trigger {0} in state {1}.", trigger, state));
+			DlLogger.Log (DlLogger.LogLevel.Warning, DlLogger.LogCategory.Gameplay, string.Format ("Unhandled trigger {0} in state {1}.", trigger, state), null);
 			Fire (GameplayTrigger.Restore);
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.telrania.dice.legends.model.user.api;
+using com.telrania.dice.legends.view.common;
 using com.telrania.zonk.king.view.common.components;
 using TMPro;
 using UnityEngine;
