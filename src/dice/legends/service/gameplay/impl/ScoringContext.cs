@@ -8,7 +8,7 @@ namespace com.telrania.dice.legends.service.gameplay.impl {
     /// <summary>
     /// The scoring table: a single 1 scores 100 and a single 5 scores 50; three of a kind score
     /// the face times 100 (three 1s 1000), four, five and six of a kind two, three and four times
-    /// that; three pairs score 750 and earn a bonus of 500.
+    /// that; three pairs score 750 and earn the bonus of 1000 (the round's +1000 label).
     /// </summary>
     public class ScoringContext {
         public class Rule {
@@ -31,7 +31,7 @@ namespace com.telrania.dice.legends.service.gameplay.impl {
                 }
             }
             Add(new ThreePair(), 750);
-            Bonuses[typeof(ThreePair)] = 500;
+            Bonuses[typeof(ThreePair)] = 1000;
         }
 
         private void Add(IScoringCombination combination, int score, int face = 0) {
