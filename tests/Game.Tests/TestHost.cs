@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using com.telrania.dice.legends;
+using strange.extensions.context.impl;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the program as start/ does (game server stand-in, ApplicationRoot with the overlay,
+    /// scenes from start's table) and gives tests the engine's frames and the scene's parts.
+    /// </summary>
+    public sealed class TestHost : IDisposable
+    {
+        public readonly List<string> Loaded = new List<string>();
+        public readonly GameServer.Server Server;
+        public readonly ApplicationRoot Root;
+
+        public TestHost(string dataPath = null, string configXml = null)
+        {
+            EngineHost.Reset();
+            EngineHost.PersistentDataPath = dataPath ?? NewDataPath();
+            Web.WebServer.NetworkConfigXml = configXml;
+            Server = GameServer.Server.Start();
+            Root = Start.Program.Boot();
+            EngineHost.SceneLoader = name =>
+            {
+                Loaded.Add(name);
+                return Start.Program.LoadScene(name);
+            };
+            Frames(60);
+        }
+
+        public static string NewDataPath()
+        {
+            return Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            Web.WebServer.NetworkConfigXml = null;
+        }
+
+        public static void Frames(int count = 5)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                EngineHost.Frame(1f / 30);
+            }
+        }
+
+        public T Get<T>()
+        {
+            return ((MVCSContext)Root.context).injectionBinder.GetInstance<T>();
+        }
+
+        /// <summary>The root view of the scene last loaded with that name.</summary>
+        public static T SceneRoot<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>A child object holding one component, as a scene or prefab would.</summary>
+        public static T Part<T>(GameObject parent, string name) where T : Component
+        {
+            var part = new GameObject(name);
+            part.transform.SetParent(parent.transform, false);
+            return part.AddComponent<T>();
+        }
+
+        /// <summary>Sets a serialized field, as the engine does from a scene or prefab.</summary>
+        public static void Set(object target, string field, object value)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+    }
+}
