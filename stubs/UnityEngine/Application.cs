@@ -253,7 +253,7 @@ namespace UnityEngine
         Escape = 27,
     }
 
-    /// <summary>No pointer or keys: nothing is ever pressed.</summary>
+    /// <summary>No pointer; a key reads as pressed for the frame after the host presses it.</summary>
     public static class Input
     {
         public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -263,9 +263,11 @@ namespace UnityEngine
             return false;
         }
 
+        internal static readonly System.Collections.Generic.HashSet<KeyCode> _keysDown = new System.Collections.Generic.HashSet<KeyCode>();
+
         public static bool GetKeyDown(KeyCode key)
         {
-            return false;
+            return _keysDown.Contains(key);
         }
     }
 }

@@ -36,6 +36,13 @@ namespace UnityEngine
         public static void Frame(float deltaTime)
         {
             Engine.Frame(deltaTime);
+            Input._keysDown.Clear();
+        }
+
+        /// <summary>The key reads as pressed (GetKeyDown) during the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input._keysDown.Add(key);
         }
 
         /// <summary>Makes the object a stored asset (a prefab): out of the scene, it gets no messages.</summary>
@@ -82,6 +89,7 @@ namespace UnityEngine
             AssetBundle._registered.Clear();
             Caching.CleanCache();
             PlayerPrefs.Clear();
+            Input._keysDown.Clear();
             SceneManager.Reset();
             QuitRequested = false;
             Application.targetFrameRate = -1;

@@ -4,8 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using com.telrania.dice.legends;
+using com.telrania.dice.legends.view.login;
+using com.telrania.zonk.king.view.login.components;
 using strange.extensions.context.impl;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Game.Tests
 {
@@ -62,6 +65,25 @@ namespace Game.Tests
         public static T SceneRoot<T>() where T : Component
         {
             return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>
+        /// Builds the Login scene's buttons under its root, presses one (Guest or Facebook) and
+        /// runs frames until the login chain has loaded its next scene.
+        /// </summary>
+        public void LogIn(bool facebook = false)
+        {
+            var buttons = new GameObject("LoginButtons");
+            buttons.SetActive(false);
+            buttons.transform.SetParent(SceneRoot<LoginScreenView>().transform, false);
+            var view = buttons.AddComponent<LoginButtons>();
+            var facebookLogin = Part<Button>(buttons, "Facebook");
+            var guestLogin = Part<Button>(buttons, "Guest");
+            Set(view, "_facebookLogin", facebookLogin);
+            Set(view, "_guestLogin", guestLogin);
+            buttons.SetActive(true);
+            (facebook ? facebookLogin : guestLogin).onClick.Invoke();
+            Frames(60);
         }
 
         /// <summary>A child object holding one component, as a scene or prefab would.</summary>
