@@ -112,10 +112,11 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
         }
 
-        /// <summary>An authResponse from an earlier login's RawResult resumes that session.</summary>
+        /// <summary>Starts signed out: only an authResponse from an earlier login's RawResult resumes that session.</summary>
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
+            AccessToken.CurrentAccessToken = null;
             if (!string.IsNullOrEmpty(authResponse))
             {
                 var login = (Dictionary<string, object>)MiniJSON.Json.Deserialize(authResponse);

@@ -3,6 +3,19 @@ using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.model.user.api;
 using com.telrania.dice.legends.service.gift.api;
 using com.telrania.zonk.king.service.ftue;
+using com.telrania.dice.legends.service.persistentstorageproxy.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.impl;
+using com.telrania.dice.legends.view.common.components.api;
+using com.telrania.dice.legends.service.userservice.api;
+using com.telrania.dice.legends.view.common;
+using com.telrania.dice.legends.view.lobby;
+using com.telrania.dice.legends.view.overlay;
+using com.telrania.dice.legends.view.overlay.popup;
+using com.telrania.zonk.king.service.network.api;
+using com.telrania.zonk.king.view.common.components;
+using strange.extensions.context.impl;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -24,6 +37,136 @@ namespace Game.Tests
                 Assert.False(host.Get<ITutorialService>().IsPassed("GameplayTutorial"));
                 Assert.Equal("TutorialJackpotGameplay", host.Loaded.Last());
             }
+        }
+
+        [Fact]
+        public void FacebookButtonLogsInWithTheFacebookProfile()
+        {
+            using (var host = new TestHost())
+            {
+                host.LogIn(facebook: true);
+
+                var user = host.Get<IUserModel>();
+                Assert.NotEqual(0, user.UserId);
+                Assert.Equal("10000000000001", user.User.Name);
+                Assert.Equal("Alex", user.SnProfile.userName);
+                Assert.Equal("Alex", user.Name);
+                Assert.Equal("TutorialJackpotGameplay", host.Loaded.Last());
+            }
+        }
+
+        [Fact]
+        public void SecondStartLogsInByItselfWithTheStoredGuestToTheSameScene()
+        {
+            var data = TestHost.NewDataPath();
+            string guest, scene;
+            using (var host = new TestHost(data))
+            {
+                host.LogIn();
+                guest = host.Get<IUserModel>().User.Name;
+                scene = host.Loaded.Last();
+            }
+            using (var host = new TestHost(data))
+            {
+                Assert.Equal(new[] { "Preloader", scene }, host.Loaded);
+                Assert.Equal(guest, host.Get<IUserModel>().User.Name);
+            }
+        }
+
+        [Fact]
+        public void LostConnectionBringsTheWatchDogDialogWhoseReconnectReturnsToTheLobby()
+        {
+            PopupContainer popups;
+            using (var host = InLobby(false, out popups))
+            {
+                host.Server.Stop();
+                TestHost.Frames(5);
+                var dialog = popups.GetComponentInChildren<Dialog>();
+                Assert.Equal("Great!\nTo keep playing, please reconnect!", dialog.GetComponentsInChildren<Text>().Single(t => t.name == "Message").text);
+
+                var server = GameServer.Server.Start();
+                dialog.GetComponentsInChildren<Button>().Single(b => b.name == "Confirm").onClick.Invoke();
+                TestHost.Frames(60);
+                server.Stop();
+
+                Assert.True(host.Get<IGameServer>().IsLoggedIn);
+                Assert.Null(popups.GetComponentInChildren<Dialog>());
+                Assert.Null(GameObject.Find("Tint"));
+                Assert.Equal(new[] { "Lobby", "Lobby" }, host.Loaded.Skip(host.Loaded.Count - 2));
+            }
+        }
+
+        [Fact]
+        public void FacebookLogoutInTheLobbyLogsOutAndBackInAsGuest()
+        {
+            PopupContainer popups;
+            using (var host = InLobby(true, out popups))
+            {
+                // The bare Lobby scene's root has no popup registry either: the same one is bound.
+                var lobby = TestHost.SceneRoot<LobbyScreenView>();
+                ((MVCSContext)lobby.context).injectionBinder.Bind<IAssetRegistry>().ToValue(host.Root.SystemDialogsRegistry);
+                var loggedOut = 0;
+                host.Get<IGameServer>().LogoutSuccess += () => loggedOut++;
+                var parts = new GameObject("DropdownMenu");
+                parts.SetActive(false);
+                parts.transform.SetParent(lobby.transform, false);
+                var menu = parts.AddComponent<DropdownMenu>();
+                foreach (var toggle in new[] { "_mainToggleButton", "_soundToggle", "_musicToggle" })
+                {
+                    TestHost.Set(menu, toggle, TestHost.Part<Toggle>(parts, toggle));
+                }
+                foreach (var button in new[] { "_fbConnect", "_fbDisconnect", "_gameRulesButton", "_aboutButton", "_rateUsButton" })
+                {
+                    TestHost.Set(menu, button, TestHost.Part<Button>(parts, button));
+                }
+                parts.SetActive(true);
+
+                menu.FbDisconnectButton.onClick.Invoke();
+                TestHost.Frames(3);
+                popups.GetComponentInChildren<Dialog>().GetComponentsInChildren<Button>().Single(b => b.name == "Confirm").onClick.Invoke();
+                TestHost.Frames(30);
+
+                var user = host.Get<IUserModel>();
+                Assert.Equal(1, loggedOut);
+                Assert.False(Facebook.Unity.FB.IsLoggedIn);
+                Assert.Equal(PlatformType.Guest, host.Get<ISocialPlatformProxy>().ActivePlatformType);
+                Assert.NotEqual("10000000000001", user.User.Name);
+                Assert.Equal(user.User.Id, user.UserId);
+            }
+        }
+
+        /// <summary>
+        /// Logs in to the lobby (both tutorials passed on this device), with the root's
+        /// system dialogs registry naming a Dialog prefab and the overlay's popup container.
+        /// TestHost wakes the root before a scene could set its field, so the value is bound as
+        /// ApplicationContext binds it.
+        /// </summary>
+        private static TestHost InLobby(bool facebook, out PopupContainer popups)
+        {
+            var host = new TestHost();
+            var registry = new AssetRegistry();
+            TestHost.Set(registry, "_assets", new[] { new AssetRegistry.Entry { Name = "Dialog", Path = "Assets/Popups/Dialog.prefab", Bundle = "popups" } });
+            TestHost.Set(host.Root, "_systemDialogsRegistry", registry);
+            ((MVCSContext)host.Root.context).injectionBinder.Bind<IAssetRegistry>().ToValue(host.Root.SystemDialogsRegistry);
+            var prefab = EngineHost.NewPrefab("Dialog");
+            var dialog = prefab.AddComponent<Dialog>();
+            TestHost.Set(dialog, "_title", TestHost.Part<Text>(prefab, "Title"));
+            TestHost.Set(dialog, "_message", TestHost.Part<Text>(prefab, "Message"));
+            TestHost.Set(dialog, "_confirm", TestHost.Part<Button>(prefab, "Confirm"));
+            TestHost.Set(dialog, "_cancel", TestHost.Part<Button>(prefab, "Cancel"));
+            EngineHost.RegisterAsset("popups", "Dialog.prefab", prefab);
+            popups = TestHost.Part<PopupContainer>(TestHost.SceneRoot<OverlayContextView>().gameObject, "Popups");
+            foreach (var part in new[] { "Tint", "Preloader" })
+            {
+                var lockPart = new GameObject(part);
+                lockPart.transform.SetParent(popups.transform, false);
+                TestHost.Set(popups, "_" + part.ToLower(), lockPart);
+            }
+
+            host.Get<IPersistentStorage<DataKey>>().SaveData<object>(DataKey.TutorialState, "GameplayTutorial,LobbyTutorial,");
+            host.LogIn(facebook);
+            Assert.Equal("Lobby", host.Loaded.Last());
+            return host;
         }
     }
 }

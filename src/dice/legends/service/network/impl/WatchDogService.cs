@@ -103,6 +103,7 @@ namespace com.telrania.dice.legends.service.network.impl
                                    // while the command runs.
                                    ShowPreloader.Dispatch(PopupContainer.ScreenLockType.Tint);
                                    GoogleAnalytics.Client.SendEventHit("Game", "Reconnect", "Reconnect", -1, false);
+                                   GameServer.ConnectionEstablish += OnReconnected;
                                    Dispatcher.Dispatch(typeof(ReconnectGameServerCommand));
                                }, 
                                delegate
@@ -115,6 +116,12 @@ namespace com.telrania.dice.legends.service.network.impl
                                },
                                false),
                        PopupContainer.ScreenLockType.Tint));
+        }
+
+        private void OnReconnected()
+        {
+            GameServer.ConnectionEstablish -= OnReconnected;
+            HidePreloader.Dispatch();
         }
     }
 }
