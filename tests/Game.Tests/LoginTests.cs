@@ -1,4 +1,5 @@
 using System.Linq;
+using com.telrania.dice.legends;
 using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.model.user.api;
 using com.telrania.dice.legends.service.gift.api;
@@ -102,24 +103,11 @@ namespace Game.Tests
             PopupContainer popups;
             using (var host = InLobby(true, out popups))
             {
-                // The bare Lobby scene's root has no popup registry either: the same one is bound.
-                var lobby = TestHost.SceneRoot<LobbyScreenView>();
-                ((MVCSContext)lobby.context).injectionBinder.Bind<IAssetRegistry>().ToValue(host.Root.SystemDialogsRegistry);
                 var loggedOut = 0;
                 host.Get<IGameServer>().LogoutSuccess += () => loggedOut++;
-                var parts = new GameObject("DropdownMenu");
-                parts.SetActive(false);
-                parts.transform.SetParent(lobby.transform, false);
-                var menu = parts.AddComponent<DropdownMenu>();
-                foreach (var toggle in new[] { "_mainToggleButton", "_soundToggle", "_musicToggle" })
-                {
-                    TestHost.Set(menu, toggle, TestHost.Part<Toggle>(parts, toggle));
-                }
-                foreach (var button in new[] { "_fbConnect", "_fbDisconnect", "_gameRulesButton", "_aboutButton", "_rateUsButton" })
-                {
-                    TestHost.Set(menu, button, TestHost.Part<Button>(parts, button));
-                }
-                parts.SetActive(true);
+                // The settings menu opens, as its toggle in the scene does.
+                var menu = TestHost.SceneRoot<LobbyScreenView>().transform.GetChild(0).GetComponent<DropdownMenu>();
+                menu.gameObject.SetActive(true);
 
                 menu.FbDisconnectButton.onClick.Invoke();
                 TestHost.Frames(3);
@@ -136,18 +124,45 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Logs in to the lobby (both tutorials passed on this device), with the root's
-        /// system dialogs registry naming a Dialog prefab and the overlay's popup container.
-        /// TestHost wakes the root before a scene could set its field, so the value is bound as
-        /// ApplicationContext binds it.
+        /// Logs in to the lobby (both tutorials passed on this device). The Preloader scene holds
+        /// the root's system dialogs registry (naming a Dialog prefab) and the overlay's popup
+        /// container; the Lobby scene its popup registry and the settings menu.
         /// </summary>
         private static TestHost InLobby(bool facebook, out PopupContainer popups)
         {
-            var host = new TestHost();
             var registry = new AssetRegistry();
             TestHost.Set(registry, "_assets", new[] { new AssetRegistry.Entry { Name = "Dialog", Path = "Assets/Popups/Dialog.prefab", Bundle = "popups" } });
-            TestHost.Set(host.Root, "_systemDialogsRegistry", registry);
-            ((MVCSContext)host.Root.context).injectionBinder.Bind<IAssetRegistry>().ToValue(host.Root.SystemDialogsRegistry);
+            PopupContainer container = null;
+            var host = new TestHost(preloaderLayout: scene =>
+            {
+                TestHost.Set(scene.GetComponent<ApplicationRoot>(), "_systemDialogsRegistry", registry);
+                container = TestHost.Part<PopupContainer>(scene.transform.GetChild(0).gameObject, "Popups");
+                foreach (var part in new[] { "Tint", "Preloader" })
+                {
+                    var lockPart = new GameObject(part);
+                    lockPart.transform.SetParent(container.transform, false);
+                    TestHost.Set(container, "_" + part.ToLower(), lockPart);
+                }
+            });
+            host.Layouts["Lobby"] = lobby =>
+            {
+                TestHost.Set(lobby.GetComponent<LobbyScreenView>(), "_popupPrefabRegistry", registry);
+                var parts = new GameObject("DropdownMenu");
+                parts.transform.SetParent(lobby.transform, false);
+                var menu = parts.AddComponent<DropdownMenu>();
+                foreach (var toggle in new[] { "_mainToggleButton", "_soundToggle", "_musicToggle" })
+                {
+                    TestHost.Set(menu, toggle, TestHost.Part<Toggle>(parts, toggle));
+                }
+                foreach (var button in new[] { "_fbConnect", "_fbDisconnect", "_gameRulesButton", "_aboutButton", "_rateUsButton" })
+                {
+                    TestHost.Set(menu, button, TestHost.Part<Button>(parts, button));
+                }
+                var fbContainer = new GameObject("FbContainer");
+                fbContainer.transform.SetParent(parts.transform, false);
+                TestHost.Set(menu, "_fbContainer", fbContainer);
+                TestHost.Set(lobby.GetComponent<LobbyScreenView>(), "_dropdownMenu", menu);
+            };
             var prefab = EngineHost.NewPrefab("Dialog");
             var dialog = prefab.AddComponent<Dialog>();
             TestHost.Set(dialog, "_title", TestHost.Part<Text>(prefab, "Title"));
@@ -155,13 +170,7 @@ namespace Game.Tests
             TestHost.Set(dialog, "_confirm", TestHost.Part<Button>(prefab, "Confirm"));
             TestHost.Set(dialog, "_cancel", TestHost.Part<Button>(prefab, "Cancel"));
             EngineHost.RegisterAsset("popups", "Dialog.prefab", prefab);
-            popups = TestHost.Part<PopupContainer>(TestHost.SceneRoot<OverlayContextView>().gameObject, "Popups");
-            foreach (var part in new[] { "Tint", "Preloader" })
-            {
-                var lockPart = new GameObject(part);
-                lockPart.transform.SetParent(popups.transform, false);
-                TestHost.Set(popups, "_" + part.ToLower(), lockPart);
-            }
+            popups = container;
 
             host.Get<IPersistentStorage<DataKey>>().SaveData<object>(DataKey.TutorialState, "GameplayTutorial,LobbyTutorial,");
             host.LogIn(facebook);

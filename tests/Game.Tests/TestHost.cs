@@ -19,20 +19,24 @@ namespace Game.Tests
     public sealed class TestHost : IDisposable
     {
         public readonly List<string> Loaded = new List<string>();
+        /// <summary>What a scene holds besides its root view, set up before the root wakes.</summary>
+        public readonly Dictionary<string, Action<GameObject>> Layouts = new Dictionary<string, Action<GameObject>>();
         public readonly GameServer.Server Server;
         public readonly ApplicationRoot Root;
 
-        public TestHost(string dataPath = null, string configXml = null)
+        public TestHost(string dataPath = null, string configXml = null, Action<GameObject> preloaderLayout = null)
         {
             EngineHost.Reset();
             EngineHost.PersistentDataPath = dataPath ?? NewDataPath();
             Web.WebServer.NetworkConfigXml = configXml;
             Server = GameServer.Server.Start();
-            Root = Start.Program.Boot();
+            Root = Start.Program.Boot(preloaderLayout);
             EngineHost.SceneLoader = name =>
             {
                 Loaded.Add(name);
-                return Start.Program.LoadScene(name);
+                Action<GameObject> layout;
+                Layouts.TryGetValue(name, out layout);
+                return Start.Program.LoadScene(name, layout);
             };
             Frames(60);
         }
