@@ -114,7 +114,7 @@ namespace strange.extensions.command.impl
             return this;
         }
 
-        /// <summary>The binding is removed when it is first triggered.</summary>
+        /// <summary>The binding is removed once its commands have run; a sequence that fails stays bound.</summary>
         public CommandBinding Once()
         {
             IsOnce = true;
@@ -159,15 +159,15 @@ namespace strange.extensions.command.impl
             {
                 return;
             }
-            if (binding.IsOnce)
-            {
-                _bindings.Remove(key);
-            }
             var evt = new DispatchedEvent(data);
             if (binding.IsSequence)
             {
-                RunFrom(binding, binding.Commands.ToArray(), 0, evt);
+                RunFrom(key, binding, binding.Commands.ToArray(), 0, evt);
                 return;
+            }
+            if (binding.IsOnce)
+            {
+                _bindings.Remove(key);
             }
             foreach (var type in binding.Commands.ToArray())
             {
@@ -175,11 +175,15 @@ namespace strange.extensions.command.impl
             }
         }
 
-        private void RunFrom(CommandBinding binding, Type[] sequence, int index, IEvent evt)
+        private void RunFrom(object key, CommandBinding binding, Type[] sequence, int index, IEvent evt)
         {
             if (index < sequence.Length)
             {
-                Run(binding, sequence[index], evt, () => RunFrom(binding, sequence, index + 1, evt));
+                Run(binding, sequence[index], evt, () => RunFrom(key, binding, sequence, index + 1, evt));
+            }
+            else if (binding.IsOnce && _bindings.TryGetValue(key, out var bound) && bound == binding)
+            {
+                _bindings.Remove(key);
             }
         }
 

@@ -119,7 +119,7 @@ namespace com.telrania.dice.legends.model.ftue.gameplay
 			}
 
 			SetRoundDice(diceList);
-			FillRoundResults(UserModel.User, _scorePanel);
+			FillRoundResults(UserModel.User, _scorePanel.Select(p => new ScorePanel(p.Score, p.Farkle, p.Label)));
 			// Synchronize fires before RollDice so views see the new dice and scores before the
 			// roll transition.
 			GameplayStateMachine.Fire(GameplayTrigger.Synchronize);
@@ -135,13 +135,14 @@ namespace com.telrania.dice.legends.model.ftue.gameplay
 
 			_scorePanel[_scorePanel.Count - 1].Score = _playerModel.RoundScore;
 			_scorePanel[_scorePanel.Count - 1].Label += ScoringProcessor.GetBonusScore(ScoringCombinations);
+			FillRoundResults(UserModel.User, _scorePanel.Select(p => new ScorePanel(p.Score, p.Farkle, p.Label)));
 			// The selection is cleared only after its score and bonus label are recorded.
 			Clear();
 			// Reaching GoalScore marks the game finished through the player variable; the state
 			// machine then heads to Finish.
 			if(_playerModel.TotalScore >= GoalScore)
 			{
-			    PlayerProxy.SetVariable<int>(GameUserVariable.GAME_STATUS, (int) GameStateType.Finished);
+			    PlayerProxy.SetVariable<int>(GameUserVariable.GAME_STATUS, (int) GameStatus.FINISH);
 			}
 			GameplayStateMachine.Fire(GameplayTrigger.Synchronize);
 			GameplayStateMachine.Fire(GameplayTrigger.CollectDice);

@@ -4,11 +4,9 @@ namespace com.telrania.dice.legends.view.ftue.gameplay
     using com.telrania.dice.legends.model.dto;
     using com.telrania.dice.legends.model.ftue.gameplay;
     using com.telrania.dice.legends.model.game.common;
-    using com.telrania.dice.legends.model.game.common.history;
     using com.telrania.dice.legends.model.game.jackpot;
     using com.telrania.dice.legends.model.game.tutorial;
     using com.telrania.dice.legends.model.lobby.api;
-    using com.telrania.dice.legends.service.cache.api;
     using com.telrania.dice.legends.service.gameplay.api;
     using com.telrania.dice.legends.service.gameplay.impl;
     using com.telrania.dice.legends.service.network.api;
@@ -16,8 +14,6 @@ namespace com.telrania.dice.legends.view.ftue.gameplay
     using com.telrania.dice.legends.util;
     using com.telrania.dice.legends.view.common.components.api;
     using com.telrania.dice.legends.view.gameplay.common;
-    using com.telrania.dice.legends.view.gameplay.common.components.jackpothistorytable;
-    using com.telrania.dice.legends.view.gameplay.common.components.sfx;
     using com.telrania.dice.legends.view.gameplay.common.components.userpanel;
     using com.telrania.dice.legends.view.gameplay.jackpot;
     using com.telrania.zonk.king.model.game.api;
@@ -33,7 +29,6 @@ namespace com.telrania.dice.legends.view.ftue.gameplay
     using com.telrania.zonk.king.view.gameplay.components;
     using com.telrania.zonk.king.view.gameplay.tournament.components;
     using com.telrania.zonk.king.view.gameplay.tournament.jackpot.components;
-    using com.telrania.zonk.king.view.imagecache;
     using strange.extensions.context.api;
     using strange.extensions.context.impl;
     using strange.extensions.signal.impl;

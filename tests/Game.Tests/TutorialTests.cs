@@ -1,0 +1,289 @@
+using System.Globalization;
+using System.Linq;
+using com.telrania.dice.legends;
+using com.telrania.dice.legends.model.dto;
+using com.telrania.dice.legends.model.ftue;
+using com.telrania.dice.legends.model.game.tutorial;
+using com.telrania.dice.legends.model.user.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.impl;
+using com.telrania.dice.legends.view.debug;
+using com.telrania.dice.legends.view.ftue.lobby;
+using com.telrania.dice.legends.view.gameplay.common;
+using com.telrania.dice.legends.view.lobby;
+using com.telrania.dice.legends.view.overlay;
+using com.telrania.dice.legends.view.overlay.popup;
+using com.telrania.zonk.king.model.game.api;
+using com.telrania.zonk.king.service.ftue;
+using com.telrania.zonk.king.service.network.api;
+using com.telrania.zonk.king.view.common.components;
+using com.telrania.zonk.king.view.ftue;
+using com.telrania.zonk.king.view.ftue.statemachinebehaviour;
+using com.telrania.zonk.king.view.gameplay.common;
+using com.telrania.zonk.king.view.gameplay.common.components;
+using com.telrania.zonk.king.view.gameplay.components;
+using com.telrania.zonk.king.view.gameplay.headtohead.components;
+using strange.extensions.context.impl;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Game.Tests.TestHost;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The tutorials as the program joins them. Their script, an animator controller, is not here:
+    /// the tests enter its states' behaviours in script order, as the engine would.
+    /// </summary>
+    [Collection("Engine")]
+    public class TutorialTests
+    {
+        private static TestHost Host()
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            var host = new TestHost();
+            EngineHost.SceneLoader = name =>
+            {
+                host.Loaded.Add(name);
+                return name == "TutorialJackpotGameplay" ? new[] { TutorialScene() } : Start.Program.LoadScene(name);
+            };
+            var lobbyTutorial = EngineHost.NewPrefab("LobbyTutorial");
+            var controller = lobbyTutorial.AddComponent<LobbyTutorial>();
+            Set(controller, "_name", "LobbyTutorial");
+            Set(controller, "_screenLock", Part<Image>(lobbyTutorial, "Lock").gameObject);
+            EngineHost.RegisterAsset("tutorial", "LobbyTutorial", lobbyTutorial);
+            return host;
+        }
+
+        /// <summary>The scene's root with the parts the tutorial drives, as its scene file would set them.</summary>
+        private static GameObject TutorialScene()
+        {
+            var root = new GameObject("TutorialJackpotGameplay");
+            root.SetActive(false);
+            var view = root.AddComponent<TutorialJackpotContextView>();
+            Set(view, "_goalScore", 1000);
+            Set(view, "_roundCount", 3);
+            Set(view, "_jackpot", 50000.0);
+            var table = Part<TableView>(root, "Table");
+            Set(table, "_cup", new GameObject("Cup", typeof(Animator)));
+            Set(view, "_tableView", table);
+            var registry = new AssetRegistry();
+            Set(registry, "_assets", new[] { new AssetRegistry.Entry { Name = "FinishJackpotTutorialPopup", Path = "FinishJackpotTutorialPopup", Bundle = "popups" } });
+            Set(view, "_popupAssetRegistry", registry);
+            var entrance = Part<JackpotEntrance>(root, "Entrance");
+            Set(entrance, "_textRules", "{0} in {1}");
+            Set(entrance, "_rules", Part<TextMeshProUGUI>(entrance.gameObject, "Rules"));
+            Set(entrance, "_jackpot", Part<TextMeshProUGUI>(entrance.gameObject, "Jackpot"));
+            var controls = Part<ControlsBar>(root, "Controls");
+            Set(controls, "_buttonRoll", Part<Button>(controls.gameObject, "Roll"));
+            var save = Part<MagicButton>(controls.gameObject, "Save");
+            Set(save, "_targetButton", save.GetComponent<Button>());
+            Set(save, "_animator", save.GetComponent<Animator>());
+            Set(controls, "_buttonSave", save);
+            Set(controls, "_alert300", Part<Animation>(controls.gameObject, "Alert"));
+            var tutorial = Part<GameplayTutorial>(root, "Tutorial");
+            Set(tutorial, "_name", "GameplayTutorial");
+            Set(tutorial, "_screenLock", new GameObject("Lock"));
+            var panel = Part<CombinationsPanel>(root, "Combinations");
+            Set(panel, "_toggle", Part<Toggle>(panel.gameObject, "Toggle"));
+            Set(panel, "_cross", Part<Image>(panel.gameObject, "Cross"));
+            Set(panel, "_ask", Part<Image>(panel.gameObject, "Ask"));
+            Set(tutorial, "_scoringCombinations", panel);
+            root.SetActive(true);
+            return root;
+        }
+
+        private static void Enter(StateMachineBehaviour behaviour, Animator animator, string state, params object[] fields)
+        {
+            for (var i = 0; i < fields.Length; i += 2)
+            {
+                Set(behaviour, (string)fields[i], fields[i + 1]);
+            }
+            animator.Play(state);
+            behaviour.OnStateEnter(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+        }
+
+        private static void Press(string button)
+        {
+            GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
+        }
+
+        /// <summary>The status the game server keeps, asked for through the game's own server proxy.</summary>
+        private static string ServerStatus(TestHost host)
+        {
+            string status = null;
+            host.Get<IGameServer>().SendRequest<GetTutorialStatusRequest, GetTutorialStatusResponse>(ServiceType.PROFILE,
+                new GetTutorialStatusRequest(host.Get<IUserModel>().UserId), r => status = r.Status);
+            Frames(10);
+            return status;
+        }
+
+        [Fact]
+        public void GameplayTutorialRunsFromTheFirstLoginToTheLobby()
+        {
+            using (var host = Host())
+            {
+                var container = Part<PopupContainer>(Object.FindObjectOfType<OverlayContextView>().gameObject, "Popups");
+                Set(container, "_tint", new GameObject("Tint"));
+                Set(container, "_preloader", new GameObject("Preloader"));
+                var prefab = EngineHost.NewPrefab("FinishJackpotTutorialPopup");
+                var dialog = prefab.AddComponent<GameplayResultDialog>();
+                var winner = Part<ResultPlayerInfo>(prefab, "Winner");
+                Set(winner, "_level", Part<TextMeshProUGUI>(prefab, "Level"));
+                Set(winner, "_score", Part<TextMeshProUGUI>(prefab, "Score"));
+                Set(dialog, "_winner", winner);
+                Set(dialog, "_replayButton", Part<Button>(prefab, "Continue"));
+                Set(dialog, "_shareToggle", Part<Toggle>(prefab, "Share"));
+                EngineHost.RegisterAsset("popups", "FinishJackpotTutorialPopup", prefab);
+
+                host.LogIn();
+                var root = SceneRoot<TutorialJackpotContextView>();
+                var injector = ((MVCSContext)root.context).injectionBinder;
+                var model = injector.GetInstance<ITutorialGamplayModel>();
+                int[] history = null;
+                model.RoundHistoryChanged += (user, panels) => history = panels.Select(p => p.Score).ToArray();
+                root.FireAnimatorEvent(GameplayContextView.AnimatorEventType.AnimationComplete);
+                var animator = root.GetComponentInChildren<GameplayTutorial>().Animator;
+                Assert.True(animator.enabled);
+
+                Enter(new Checkpoint(), animator, "Welcome");
+                int step;
+                Assert.True(host.Get<ITutorialService>().GetTutorialState("GameplayTutorial", out step));
+                Assert.Equal(animator.GetCurrentAnimatorStateInfo(0).shortNameHash, step);
+                Enter(new EnableControls(), animator, "Roll", "_rollButton", true);
+                var guide = new ButtonGuide();
+                Enter(guide, animator, "Roll", "_buttonName", "Roll");
+                Assert.Same(animator.transform, GameObject.Find("Roll").transform.parent);
+                Press("Roll");
+                guide.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                Enter(new RollDice(), animator, "FirstRoll", "_dice", new[] { 1, 1, 1, 2, 3, 4 });
+                model.SelectDie(1);
+                model.SelectDie(1);
+                model.SelectDie(1);
+                Enter(new EnableControls(), animator, "Reroll", "_rollButton", true);
+                Press("Roll");
+                Enter(new RollDice(), animator, "SecondRoll", "_dice", new[] { 5, 2, 3 });
+                model.SelectDie(5);
+                // While collecting is disabled the Save button only tells the script it was pressed.
+                var disable = new DisableCollect();
+                Enter(disable, animator, "Wait");
+                Enter(new EnableControls(), animator, "Wait", "_saveButton", true);
+                Press("Save");
+                Assert.Equal(0, model.GetCurrentPlayer().TotalScore);
+                disable.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                Enter(new EnableControls(), animator, "Collect", "_saveButton", true);
+                Press("Save");
+
+                Assert.Equal(1050, model.GetCurrentPlayer().TotalScore);
+                Assert.Equal(new[] { 1050 }, history);
+                Assert.True(injector.GetInstance<IGameplayStateMachine>().IsInState(GameplayState.Finish));
+                Enter(new PassTutorial(), animator, "Pass");
+                Assert.True(host.Get<ITutorialService>().IsPassed("GameplayTutorial"));
+                Frames(5);
+
+                var shown = container.GetComponentInChildren<GameplayResultDialog>();
+                Assert.Equal("1,050", shown.GetComponentsInChildren<TextMeshProUGUI>().Single(t => t.name == "Score").text);
+                Assert.False(shown.GetComponentsInChildren<Toggle>(true).Single().gameObject.activeSelf);
+                shown.GetComponentInChildren<Button>().onClick.Invoke();
+                Frames(90);
+
+                Assert.Equal(new[] { "Preloader", "Lobby" }, host.Loaded.Skip(4));
+                Assert.StartsWith("GameplayTutorial,", ServerStatus(host));
+                Assert.NotNull(SceneRoot<LobbyScreenView>().GetComponentInChildren<LobbyTutorialMediator>());
+            }
+        }
+
+        [Fact]
+        public void LobbyTutorialResumesAtItsCheckpointAndSavesItsSteps()
+        {
+            using (var host = Host())
+            {
+                // What an earlier run left on the device: the gameplay tutorial passed, the lobby one at a step.
+                host.Get<IPersistentStorage<DataKey>>().SaveData<object>(DataKey.TutorialState, "GameplayTutorial,LobbyTutorial:42");
+                host.LogIn();
+
+                Assert.Equal("Lobby", host.Loaded.Last());
+                Assert.Equal("GameplayTutorial,LobbyTutorial:42", ServerStatus(host));
+                var tutorial = SceneRoot<LobbyScreenView>().GetComponentInChildren<LobbyTutorial>();
+                Assert.NotNull(tutorial.GetComponent<LobbyTutorialMediator>());
+                var animator = tutorial.GetComponent<Animator>();
+                Assert.Equal(42, animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+
+                Enter(new Checkpoint(), animator, "SelectGame");
+                Assert.Equal("GameplayTutorial,LobbyTutorial:" + animator.GetCurrentAnimatorStateInfo(0).shortNameHash, ServerStatus(host));
+                Enter(new PassTutorial(), animator, "Done");
+                Assert.Equal("GameplayTutorial,LobbyTutorial,", ServerStatus(host));
+            }
+        }
+
+        [Fact]
+        public void TutorialStateTextFormReadsBack()
+        {
+            var state = new TutorialState();
+            state.Deserialize("intro,jackpot:3,bad:1:2");
+            Assert.Equal(new[] { "intro" }, state.PassedTutorials);
+            Assert.Equal(3, state.ActiveTutorialState["jackpot"]);
+            Assert.Equal("intro,jackpot:3", state.Serialize());
+
+            state.PassTutorial("jackpot");
+            var readBack = new TutorialState();
+            readBack.Deserialize(state.Serialize());
+            Assert.Equal(new[] { "intro", "jackpot" }, readBack.PassedTutorials);
+            Assert.Empty(readBack.ActiveTutorialState);
+
+            readBack.Deserialize(null);
+            Assert.Empty(readBack.PassedTutorials);
+        }
+    }
+
+    /// <summary>The result dialog previews of src/test and the Debug scene.</summary>
+    [Collection("Engine")]
+    public class PreviewTests
+    {
+        [Fact]
+        public void HeadToHeadPreviewSetsUpItsDialog()
+        {
+            EngineHost.Reset();
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            var root = new GameObject("Preview");
+            root.SetActive(false);
+            var preview = root.AddComponent<test.gameplay.dialog.result.HeadToHeadResultTest>();
+            Set(preview, "_winnerScore", 2500);
+            Set(preview, "_loserScore", 1200);
+            Set(preview, "_coinBalance", 10000.0);
+            Set(preview, "_coinBalanceDelta", 800.0);
+            var dialog = Part<GameplayResultDialog>(root, "Dialog");
+            foreach (var side in new[] { "_winner", "_looser" })
+            {
+                var info = Part<ResultPlayerInfo>(dialog.gameObject, side);
+                Set(info, "_level", Part<TextMeshProUGUI>(info.gameObject, "Level"));
+                Set(info, "_score", Part<TextMeshProUGUI>(info.gameObject, "Score"));
+                Set(dialog, side, info);
+            }
+            Set(dialog, "_winAmount", Part<TextMeshProUGUI>(dialog.gameObject, "WinAmount"));
+            Set(dialog, "_shareToggle", Part<Toggle>(dialog.gameObject, "Share"));
+            root.SetActive(true);
+            Frames(2);
+
+            var texts = dialog.GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
+            Assert.Equal(new[] { "0", "2,500", "0", "1,200", "800" }, texts);
+            Assert.False(dialog.GetComponentsInChildren<Toggle>(true).Single().gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DebugSceneMediatesItsLoginPanel()
+        {
+            using (var host = new TestHost())
+            {
+                var machine = host.Root.ApplicationStateMachine;
+                machine.Fire(machine.SceneTransitionTrigger, Scene.Debug);
+                Frames(5);
+
+                var panel = Part<DebugLoginPanel>(SceneRoot<DebugScreenView>().gameObject, "Login");
+                Assert.NotNull(panel.GetComponent<DebugLoginPanelMediator>());
+            }
+        }
+    }
+}
