@@ -159,6 +159,7 @@ namespace Game.Tests
                 Press("Roll");
                 guide.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
                 Enter(new RollDice(), animator, "FirstRoll", "_dice", new[] { 1, 1, 1, 2, 3, 4 });
+                Enter(new HighlightTableDice(), animator, "PickOnes", "_dices", new[] { 1, 1, 1 });
                 model.SelectDie(1);
                 model.SelectDie(1);
                 model.SelectDie(1);
