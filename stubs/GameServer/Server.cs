@@ -163,7 +163,7 @@ namespace GameServer
         }
 
         /// <summary>Adds to the balance and tells every session of the account: PROFILE, then the progress push.</summary>
-        private void Credit(Account account, double amount, BalanceTransactionType transaction)
+        private void Credit(Account account, double amount, BalanceTransactionType transaction, ArrayList unlocked = null)
         {
             var profile = account.Profile;
             profile.UserBalance.Chips += amount;
@@ -171,7 +171,7 @@ namespace GameServer
             {
                 SetProfileVariable(player);
                 Send(player, ServiceType.PROFILE, new ProgressDataPush(profile.UserBalance, transaction, amount,
-                    profile.PreviousExperience, profile.NextLevel, profile.NextExperience, new ArrayList()));
+                    profile.PreviousExperience, profile.NextLevel, profile.NextExperience, unlocked ?? new ArrayList()));
             }
         }
 

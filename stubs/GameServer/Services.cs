@@ -12,6 +12,7 @@ namespace GameServer
     {
         private const double BonusAmount = 500;
         private const double SocialLoginBonus = 1000;
+        private const double LevelUpBonus = 500;
         private static readonly TimeSpan BonusPeriod = TimeSpan.FromHours(1);
 
         /// <summary>The lobby's games, by level.</summary>
@@ -32,12 +33,20 @@ namespace GameServer
             new DailyGift(150, "Carl Sample", Picture("10000000000003", SocialNetworkType.FACEBOOK))
         };
 
-        /// <summary>Other players, two of them the Facebook stand-in user's friends.</summary>
+        /// <summary>Other players, past the tutorials, two of them the Facebook stand-in user's friends.</summary>
         private void SeedPlayers()
         {
-            NewAccount("10000000000002", "Bea", "Sample", SocialNetworkType.FACEBOOK, 4, 12000).Profile.UserStatistic = new UserStatistic(20, 11, 41000, 14);
-            NewAccount("10000000000003", "Carl", "Sample", SocialNetworkType.FACEBOOK, 7, 54000).Profile.UserStatistic = new UserStatistic(55, 30, 96000, 31);
-            NewAccount("guest-eve", "Eve", "Player", SocialNetworkType.NONE, 2, 3100).Profile.UserStatistic = new UserStatistic(4, 6, 9000, 2);
+            var players = new[]
+            {
+                NewAccount("10000000000002", "Bea", "Sample", SocialNetworkType.FACEBOOK, 4, 12000),
+                NewAccount("10000000000003", "Carl", "Sample", SocialNetworkType.FACEBOOK, 7, 54000),
+                NewAccount("guest-eve", "Eve", "Player", SocialNetworkType.NONE, 2, 150)
+            };
+            players[0].Profile.UserStatistic = new UserStatistic(20, 11, 41000, 14);
+            players[1].Profile.UserStatistic = new UserStatistic(55, 30, 96000, 31);
+            players[2].Profile.UserStatistic = new UserStatistic(4, 6, 9000, 2);
+            foreach (var player in players)
+                player.TutorialStatus = "GameplayTutorial,LobbyTutorial,";
         }
 
         private void MapHandlers()
@@ -73,6 +82,38 @@ namespace GameServer
 
             On<GetDailyGiftRequest>((p, r) => new GetDailyGiftResponse(new ArrayList(p.Account.Gifts)));
             On<CollectDailyGiftRequest>(CollectDailyGift);
+        }
+
+        /// <summary>
+        /// What a finished game does to the account of the social id (tests and game rooms call
+        /// it): raises its level, pays the level-up bonus per level and unlocks the games of the
+        /// levels reached, told in the level-up progress push.
+        /// </summary>
+        public void LevelUp(string socialId, int levels)
+        {
+            lock (_lock)
+            {
+                var account = _accounts[socialId];
+                var profile = account.Profile;
+                var from = profile.UserBalance.Level;
+                var level = from + levels;
+                profile.UserBalance.Level = level;
+                profile.UserBalance.Experience = profile.PreviousExperience = ExperiencePerLevel * (level - 1);
+                profile.NextLevel = level + 1;
+                profile.NextExperience = ExperiencePerLevel * level;
+                Credit(account, LevelUpBonus * levels, BalanceTransactionType.LEVEL_UP_BONUS,
+                    new ArrayList(Templates.Where(t => t.GameLevel > from && t.GameLevel <= level).ToList()));
+            }
+        }
+
+        /// <summary>Sends a push (a game's result) to every session of the account of the social id.</summary>
+        public void Push(string socialId, ServiceType service, SerializableSFSType message)
+        {
+            lock (_lock)
+            {
+                foreach (var player in _players.Values.Where(p => p.Account == _accounts[socialId]))
+                    Send(player, service, message);
+            }
         }
 
         /// <summary>

@@ -70,8 +70,8 @@ namespace com.telrania.dice.legends.model.lobby
         }
 
         /// <summary>
-        /// Linear scan by reference; returns -1 when not found. With duplicates, dictionary order
-        /// decides which index wins.
+        /// Linear scan by template id, so a template from a push matches the one a page loaded;
+        /// returns -1 when not found. With duplicates, dictionary order decides which index wins.
         /// </summary>
         public bool TryGetTemplateIndex(GameTemplate template, out int index)
         {
@@ -79,7 +79,7 @@ namespace com.telrania.dice.legends.model.lobby
             {
                 index = kvp.Key;
 
-                if (kvp.Value == template)
+                if (kvp.Value.Id == template.Id)
                 {
                     return true;
                 }

@@ -45,14 +45,14 @@ namespace com.telrania.dice.legends.view.common {
 			View.GameRulesButton.onClick.AddListener(OnRulesButton);
 			View.AboutButton.onClick.AddListener(OnAboutButton);
 			View.RateUsButton.onClick.AddListener(OnRateUsButton);
-			View.Enabled += OnEnable;
+			View.Enabled += OnMenuEnabled;
 		}
 
 		public override void OnRemove() {
-			View.Enabled -= OnEnable;
+			View.Enabled -= OnMenuEnabled;
 		}
 
-		private void OnEnable() {
+		private void OnMenuEnabled() {
 			// Toggles show "on" for unmuted, the inverse of the stored mute flag; a missing key
 			// counts as unmuted.
 			View.SoundToggle.isOn = !(PersistentStorage.HasKey(DataKey.MuteSound) && PersistentStorage.LoadData<bool>(DataKey.MuteSound));

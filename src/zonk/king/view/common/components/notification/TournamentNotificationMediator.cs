@@ -18,6 +18,8 @@ namespace com.telrania.zonk.king.view.common.components.notification
     public override void OnRegister()
     {
       View.SettedUp += OnSettedUp;
+      // The bar sets the notification up as it instantiates it, before this registers.
+      if (View.GameTemplate != null) OnSettedUp();
     }
 
     public override void OnRemove()

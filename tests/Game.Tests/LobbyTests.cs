@@ -1,0 +1,439 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using com.telrania.dice.legends.model.lobby.api;
+using com.telrania.dice.legends.model.user.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.impl;
+using com.telrania.dice.legends.view.common;
+using com.telrania.dice.legends.view.common.widgets;
+using com.telrania.dice.legends.view.lobby;
+using com.telrania.dice.legends.view.lobby.gameselector;
+using com.telrania.dice.legends.view.overlay;
+using com.telrania.dice.legends.view.overlay.popup;
+using com.telrania.dice.legends.view.pp;
+using com.telrania.dice.legends.service.payments.api;
+using com.telrania.zonk.king.view.common.components;
+using com.telrania.zonk.king.view.lobby.userbar;
+using com.telrania.zonk.king.view.overlay.notification;
+using com.telrania.zonk.king.view.common.components.notification;
+using com.telrania.dice.legends.model.dto;
+using com.telrania.dice.legends.view.audio;
+using com.telrania.zonk.king.service.network.api;
+using UnityEngine.Audio;
+using com.telrania.zonk.king.view.leaderboard;
+using com.telrania.dice.legends.view.leaderboard;
+using com.telrania.dice.legends.view.lobby.bottompanel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class LobbyTests
+    {
+        private readonly ITestOutputHelper _out;
+        public LobbyTests(ITestOutputHelper output) { _out = output; }
+
+        [Fact]
+        public void LobbyStartShowsThePlayersGamesAndALevelUpScrollsToTheGamesItUnlocks()
+        {
+            GameTemplateScroll scroll = null;
+            UserBar bar = null;
+            using (var lobby = new Lobby(root =>
+            {
+                scroll = Carousel(root);
+                bar = Build<UserBar>(root, "UserBar");
+            }))
+            {
+                var model = lobby.Host.Get<ILobbyModel>();
+                Assert.Equal("Lobby", lobby.Host.Loaded.Last());
+                Assert.Equal(6, model.TemplateCount);
+                Assert.Equal(new[] { 0 }, model.RequestedPages);
+                Assert.Equal(new[] { "Beginner Duel", "Lucky Jackpot", "Rookie Cup", "Pro Duel" }, Shown(scroll));
+                Assert.Equal(new[] { true, true, true, false }, Unlocked(scroll));
+                Assert.Equal("2", Get<TextMeshProUGUI>(bar, "_level").text);
+                Assert.Equal("150", Get<TextMeshProUGUI>(bar, "_balance").text);
+
+                lobby.Host.Server.LevelUp("guest-eve", 3);
+                TestHost.Frames(90);
+
+                Assert.Equal(new[] { 0, 1 }, model.RequestedPages);
+                Assert.Equal(new[] { "Pro Duel", "High Roller Jackpot", "Masters Cup" }, Shown(scroll));
+                Assert.Equal(new[] { true, true, false }, Unlocked(scroll));
+                Assert.Equal("5", Get<TextMeshProUGUI>(bar, "_level").text);
+                Assert.Equal("1,650", Get<TextMeshProUGUI>(bar, "_balance").text);
+
+                scroll.GetComponent<ScrollRect>().horizontalNormalizedPosition = 0;
+                TestHost.Frames(5);
+                Assert.Equal(new[] { "Beginner Duel", "Lucky Jackpot", "Rookie Cup", "Pro Duel" }, Shown(scroll));
+                Assert.Equal(new[] { 0, 1 }, model.RequestedPages);
+            }
+        }
+
+        [Fact]
+        public void SelectingAGameTheCoinsDoNotCoverOpensThePaymentPageAndAnAffordableOneItsScene()
+        {
+            GameTemplateScroll scroll = null;
+            using (var lobby = new Lobby(root => scroll = Carousel(root)))
+            {
+                Popup<PaymentPageView>(Widget.PaymentPage, page =>
+                {
+                    var item = Get<Button>(page, "_itemPrefab").gameObject;
+                    TestHost.Part<TextMeshProUGUI>(item, "Amount");
+                    TestHost.Part<TextMeshProUGUI>(item, "Price");
+                });
+                Popup<PurchaseSuccessView>(Widget.PurchaseSuccess);
+
+                Get<Button>(Slots(scroll).Single(b => b.GameTemplate.Title == "Lucky Jackpot"), "_button").onClick.Invoke();
+                TestHost.Frames(10);
+
+                var page = lobby.Popups.GetComponentInChildren<PaymentPageView>();
+                var offers = Get<RectTransform>(page, "_itemsContainer").GetComponentsInChildren<Button>();
+                Assert.Equal(new[] { "15,000", "6,000", "1,000" }, offers.Select(o => o.GetComponentInChildren<TextMeshProUGUI>().text));
+                offers[0].onClick.Invoke();
+                TestHost.Frames(10);
+
+                var failure = lobby.Popups.GetComponentInChildren<PurchaseSuccessView>();
+                Assert.True(Get<GameObject>(failure, "_failContent").activeSelf);
+                Assert.False(Get<GameObject>(failure, "_successContent").activeSelf);
+                Assert.Null(Get<Action>(lobby.Host.Get<IPaymentsService>(), "BuyItemFailed"));
+                Assert.Equal("Lobby", lobby.Host.Loaded.Last());
+
+                Get<Button>(Slots(scroll).Single(b => b.GameTemplate.Title == "Beginner Duel"), "_button").onClick.Invoke();
+                TestHost.Frames(10);
+                Assert.Equal("Beginner Duel", lobby.Host.Get<ILobbyModel>().SelectedGame.Title);
+                Assert.Equal("HeadToHeadGameplay", lobby.Host.Loaded.Last());
+            }
+        }
+
+        [Fact]
+        public void BottomPanelCollectsTheHourlyBonusCountsGiftsAndOpensTheLeaderboard()
+        {
+            LobbyBottomPanelView panel = null;
+            UserBar bar = null;
+            using (var lobby = new Lobby(root =>
+            {
+                panel = Build<LobbyBottomPanelView>(root, "BottomPanel");
+                bar = Build<UserBar>(root, "UserBar");
+            }))
+            {
+                Popup<LeaderboardView>(Widget.LeaderboardPopup, board => TestHost.Set(Get<LeaderboarItem>(board, "_itemPrefab"), "_defaultAvatar", new Texture2D(1, 1)));
+                var bonus = Get<LobbyBonusPanelView>(panel, "_bonusPanel");
+                var particles = new GameObject("Coins");
+                particles.SetActive(false);
+                TestHost.Set(Get<ParticleSystemController>(bonus, "_particleSystemController"), "_particles", new[] { particles });
+                TestHost.Frames(5);
+                Assert.Equal("2", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
+                Assert.Equal("COLLECT FREE CHIPS", Get<TextMeshProUGUI>(bonus, "_timeText").text);
+
+                bonus.CollectButton.onClick.Invoke();
+                TestHost.Frames(70);
+                Assert.True(particles.activeSelf);
+                Assert.False(bonus.CollectButton.interactable);
+                Assert.Equal("FREE COINS IN 0:59:58", Get<TextMeshProUGUI>(bonus, "_timeText").text);
+                Assert.Equal("650", Get<TextMeshProUGUI>(bar, "_balance").text);
+
+                Get<Button>(panel, "_friendsButton").onClick.Invoke();
+                TestHost.Frames(5);
+                var leaderboard = lobby.Popups.GetComponentInChildren<LeaderboardView>();
+                Assert.Equal(new[] { "Carl", "Bea", "Eve" }, Rows(leaderboard));
+                var friends = Get<Toggle>(leaderboard, "_toggleFriends");
+                friends.onValueChanged.AddListener(leaderboard.ChangeFilter);
+                friends.isOn = true;
+                TestHost.Frames(5);
+                Assert.Empty(Rows(leaderboard));
+                Assert.True(Get<Image>(leaderboard, "_logo").gameObject.activeSelf);
+            }
+        }
+
+        private static string[] Rows(LeaderboardView leaderboard)
+        {
+            return Get<RectTransform>(leaderboard, "_itemsContainer").GetComponentsInChildren<LeaderboarItem>()
+                .Select(row => Get<TextMeshProUGUI>(row, "_name").text).ToArray();
+        }
+
+        [Fact]
+        public void SettingsMenuMutesMusicAndSoundShowsHelpAndAboutAndRatesAndTheBackKeyQuits()
+        {
+            AudioMixer mixer = null;
+            using (var lobby = new Lobby(root =>
+            {
+                Build<AudioSystem>(root, "Audio", audio => TestHost.Set(audio, "_audioMixer", mixer = new AudioMixer()));
+                Build<InputListener>(root, "Input");
+            }))
+            {
+                Popup<AnimatedDialog>(Widget.HelpPopup);
+                Popup<AboutDialog>(Widget.AboutPopup);
+                Popup<Dialog>(Widget.Dialog);
+                var menu = lobby.Root.GetComponentsInChildren<DropdownMenu>(true).Single();
+                menu.gameObject.SetActive(true);
+                Assert.True(menu.MusicToggle.isOn && menu.SoundToggle.isOn);
+                Assert.True(menu.FbConnectButton.gameObject.activeSelf);
+
+                menu.MusicToggle.isOn = false;
+                Assert.Equal("MuteMusic", Get<AudioMixerSnapshot>(mixer, "_current").name);
+                menu.SoundToggle.isOn = false;
+                Assert.Equal("Mute", Get<AudioMixerSnapshot>(mixer, "_current").name);
+                menu.Hide();
+                menu.gameObject.SetActive(true);
+                Assert.False(menu.MusicToggle.isOn || menu.SoundToggle.isOn);
+
+                menu.GameRulesButton.onClick.Invoke();
+                TestHost.Frames(3);
+                Assert.False(menu.gameObject.activeSelf);
+                Assert.Contains("HelpPopup(Clone)", lobby.Popups.GetComponentsInChildren<AnimatedDialog>().Select(d => d.name));
+                menu.AboutButton.onClick.Invoke();
+                TestHost.Frames(3);
+                Get<Button>(lobby.Popups.GetComponentInChildren<AboutDialog>(), "_supportButton").onClick.Invoke();
+                menu.RateUsButton.onClick.Invoke();
+                Assert.Contains("Application.OpenURL: https://support.example/dice_legends_support_pc_main.do?user_id=3&user_name=Eve", lobby.Log);
+                Assert.Contains("Application.OpenURL: market://details?id=com.telrania.dicelegends", lobby.Log);
+
+                EngineHost.PressKey(KeyCode.Escape);
+                TestHost.Frames(3);
+                var dialog = lobby.Popups.GetComponentInChildren<Dialog>();
+                Assert.Equal("Are you sure you want\nto quit the game?", Get<Text>(dialog, "_message").text);
+                Get<Button>(dialog, "_confirm").onClick.Invoke();
+                TestHost.Frames(3);
+                Assert.True(EngineHost.QuitRequested);
+                Assert.False(lobby.Host.Get<IGameServer>().IsLoggedIn);
+            }
+        }
+
+        [Fact]
+        public void NotificationBarShowsLevelUpJackpotAndTournamentResultsOneAtATime()
+        {
+            using (var lobby = new Lobby())
+            {
+                var bar = Build<NotificationBar>(lobby.Popups.transform.parent.gameObject, "Notifications", view =>
+                {
+                    TestHost.Set(view, "_timeToLive", 1f);
+                    TestHost.Set(view, "_prefabRegistry", NewRegistry(new[] { "LevelUpNotification", "JackpotResultNotification", "TournamentResultNotification" }, "notifications"));
+                });
+                Notification<LevelUpNotificationView>("LevelUpNotification");
+                Notification<JackpotNotification>("JackpotResultNotification");
+                Notification<TournamentNotification>("TournamentResultNotification");
+                var rookieCup = new GameTemplate { Id = 3, Title = "Rookie Cup", BundleName = "templates", AssetName = "tournament_rookie" };
+
+                lobby.Host.Server.LevelUp("guest-eve", 1);
+                lobby.Host.Server.Push("guest-eve", ServiceType.JACKPOT, new FinishJackpotPush(new GameTemplate { Id = 2 }));
+                lobby.Host.Server.Push("guest-eve", ServiceType.TOURNAMENT, new TournamentFinishGamePush(1, 1500, null, rookieCup));
+                TestHost.Frames(5);
+                var levelUp = bar.GetComponentInChildren<LevelUpNotificationView>();
+                Assert.Equal(new[] { "3", "500" }, new[] { "_level", "_bonusCoins" }.Select(f => Get<TextMeshProUGUI>(levelUp, f).text));
+                Assert.Single(bar.transform);
+
+                TestHost.Frames(30);
+                Assert.Equal("template:2", Get<TextMeshProUGUI>(bar.GetComponentInChildren<JackpotNotification>(), "_textField").text);
+                TestHost.Frames(30);
+                var tournament = bar.GetComponentInChildren<TournamentNotification>();
+                Assert.Equal("Rookie Cup", Get<TextMeshProUGUI>(tournament, "_tournamentTitle").text);
+                Assert.Equal("1,500", Get<TextMeshProUGUI>(tournament, "_prize").text);
+                Assert.Single(Get<RectTransform>(tournament, "_iconContainer"));
+                Assert.Single(bar.transform);
+            }
+        }
+
+        private static void Notification<T>(string name) where T : Component
+        {
+            var prefab = EngineHost.NewPrefab(name);
+            Fill(prefab.AddComponent<T>());
+            EngineHost.RegisterAsset("notifications", name, prefab);
+        }
+
+        /// <summary>The game carousel, with its slot, button and template artwork prefabs.</summary>
+        private static GameTemplateScroll Carousel(GameObject root)
+        {
+            foreach (var type in new[] { "H2H", "Tournament", "Jackpot" })
+            {
+                var button = EngineHost.NewPrefab(type);
+                Fill(button.AddComponent<GameTemplateButton>());
+                EngineHost.RegisterAsset("buttons", type, button);
+            }
+            foreach (var art in new[] { "h2h_beginner", "jackpot_lucky", "tournament_rookie", "h2h_pro", "jackpot_high", "tournament_masters" })
+            {
+                EngineHost.RegisterAsset("templates", art, EngineHost.NewPrefab(art).AddComponent<Animator>().gameObject);
+            }
+            return Build<GameTemplateScroll>(root, "Games", scroll =>
+            {
+                var slot = EngineHost.NewPrefab("Slot");
+                Fill(slot.AddComponent<GameTemplateContainer>());
+                slot.AddComponent<LayoutElement>().preferredWidth = 800;
+                TestHost.Set(scroll, "_gameTemplateContainerPrefab", slot);
+                Get<RectTransform>(scroll, "_buttonsContainer").gameObject.AddComponent<HorizontalLayoutGroup>();
+            });
+        }
+
+        private static IEnumerable<GameTemplateButton> Slots(GameTemplateScroll scroll)
+        {
+            return Enumerable.Range(0, scroll.PageSize).Select(scroll.GetButton)
+                .Where(slot => slot.gameObject.activeSelf && slot.View != null).Select(slot => slot.View);
+        }
+
+        private static string[] Shown(GameTemplateScroll scroll)
+        {
+            return Slots(scroll).Select(b => b.GameTemplate.Title).ToArray();
+        }
+
+        private static bool[] Unlocked(GameTemplateScroll scroll)
+        {
+            return Slots(scroll).Select(b => Get<Button>(b, "_button").interactable).ToArray();
+        }
+
+        /// <summary>
+        /// The program on Eve's device: her guest token is kept, the Login scene's Guest button logs
+        /// her in, and the Lobby scene is made of its root with the menu and the views given.
+        /// </summary>
+        private sealed class Lobby : IDisposable
+        {
+            public readonly TestHost Host;
+            public readonly PopupContainer Popups;
+            public readonly AssetRegistry Registry;
+            public readonly List<string> Errors = new List<string>();
+            public readonly List<string> Log = new List<string>();
+            public GameObject Root;
+
+            public Lobby(Action<GameObject> sceneViews = null)
+            {
+                EngineHost.Logged += OnLogged;
+                var data = TestHost.NewDataPath();
+                EngineHost.PersistentDataPath = data;
+                new PersistentStorageProxy().SaveData(DataKey.GuestAuthToken, "guest-eve");
+                Host = new TestHost(data);
+                Registry = NewRegistry(Enum.GetNames(typeof(Widget)), "popups");
+                Popups = Build<PopupContainer>(TestHost.SceneRoot<OverlayContextView>().gameObject, "Popups");
+                EngineHost.SceneLoader = name =>
+                {
+                    Host.Loaded.Add(name);
+                    return name == "Lobby" ? new[] { Root = BuildScene(sceneViews) } : Start.Program.LoadScene(name);
+                };
+                Host.LogIn();
+            }
+
+            private GameObject BuildScene(Action<GameObject> sceneViews)
+            {
+                var root = new GameObject("Lobby");
+                root.SetActive(false);
+                root.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
+                var view = root.AddComponent<LobbyScreenView>();
+                TestHost.Set(view, "_popupPrefabRegistry", Registry);
+                TestHost.Set(view, "_buttonViewPrefabRegistry", NewRegistry(new[] { "H2H", "Tournament", "Jackpot" }, "buttons"));
+                TestHost.Set(view, "_dropdownMenu", Build<DropdownMenu>(root, "Menu"));
+                if (sceneViews != null)
+                {
+                    sceneViews(root);
+                }
+                root.SetActive(true);
+                return root;
+            }
+
+            private void OnLogged(LogType type, string message)
+            {
+                Log.Add(message);
+                if (type == LogType.Error || type == LogType.Exception)
+                {
+                    Errors.Add(message);
+                }
+            }
+
+            public void Dispose()
+            {
+                EngineHost.Logged -= OnLogged;
+                System.Console.WriteLine("ERRORS:\n" + string.Join("\n", Errors));
+                Host.Dispose();
+            }
+        }
+
+        private static T Get<T>(object target, string field)
+        {
+            for (var type = target.GetType(); ; type = type.BaseType)
+            {
+                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (info != null)
+                {
+                    return (T)info.GetValue(target);
+                }
+            }
+        }
+
+        private static AssetRegistry NewRegistry(IEnumerable<string> names, string bundle)
+        {
+            var registry = new AssetRegistry();
+            TestHost.Set(registry, "_assets", names.Select(n => new AssetRegistry.Entry { Name = n, Path = n, Bundle = bundle }).ToArray());
+            return registry;
+        }
+
+        /// <summary>A view under the parent, its serialized parts made and set before it wakes.</summary>
+        private static T Build<T>(GameObject parent, string name, Action<T> setup = null) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.transform.SetParent(parent.transform, false);
+            var view = Fill(go.AddComponent<T>());
+            setup?.Invoke(view);
+            go.SetActive(true);
+            return view;
+        }
+
+        /// <summary>A popup's prefab under its widget name in the popups bundle.</summary>
+        private static T Popup<T>(Widget widget, Action<T> setup = null) where T : Component
+        {
+            var prefab = EngineHost.NewPrefab(widget.ToString());
+            var view = Fill(prefab.AddComponent<T>());
+            setup?.Invoke(view);
+            EngineHost.RegisterAsset("popups", widget.ToString(), prefab);
+            return view;
+        }
+
+        /// <summary>
+        /// Gives each empty serialized field a part: a child object holding that component (filled
+        /// the same way), or a prefab of it when the field names a prefab.
+        /// </summary>
+        private static T Fill<T>(T component, int depth = 0) where T : Component
+        {
+            for (var type = component.GetType(); type.Assembly == typeof(LobbyScreenView).Assembly; type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var part = (field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(component) == null && depth < 3
+                        ? Part(component.gameObject, field.Name, field.FieldType, depth)
+                        : null;
+                    if (part != null)
+                    {
+                        field.SetValue(component, part);
+                    }
+                }
+            }
+            return component;
+        }
+
+        private static object Part(GameObject parent, string name, Type type, int depth)
+        {
+            if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract))
+            {
+                return null;
+            }
+            GameObject go;
+            if (name.Contains("Prefab"))
+            {
+                go = EngineHost.NewPrefab(name);
+            }
+            else
+            {
+                go = new GameObject(name);
+                go.transform.SetParent(parent.transform, false);
+            }
+            var rect = go.AddComponent<RectTransform>();
+            if (type == typeof(GameObject))
+            {
+                return go;
+            }
+            return typeof(Transform).IsAssignableFrom(type) ? rect : Fill(go.AddComponent(type), depth + 1);
+        }
+    }
+}
