@@ -1,14 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
+using com.telrania.dice.legends.controller.lobby;
 using com.telrania.dice.legends.model.dto;
+using com.telrania.dice.legends.model.lobby;
 using com.telrania.dice.legends.service.gift;
 using com.telrania.dice.legends.service.gift.dto;
+using com.telrania.dice.legends.service.lobby.impl;
 using com.telrania.dice.legends.service.payments;
 using com.telrania.dice.legends.service.payments.dto;
 using com.telrania.dice.legends.view.lobby.bottompanel;
-using com.telrania.zonk.king.service.notification.api;
-using com.telrania.zonk.king.service.notification.creator;
-using com.telrania.zonk.king.view.common.components.notification;
+using strange.extensions.dispatcher.eventdispatcher.impl;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -87,19 +88,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void JackpotResultNotificationShowsItsTemplate()
+        public void TemplateRangeAsksEachPageItSpansOnceAndNothingPastTheLastTemplate()
         {
-            EngineHost.Reset();
-            var view = new GameObject("jackpot notification").AddComponent<JackpotNotification>();
-            var text = view.gameObject.AddComponent<TextMeshProUGUI>();
-            SetField(view, "_textField", text);
-            INotificationCreator creator = new JackpotNotificationCreator();
-            object notification;
+            var model = new LobbyModel();
+            model.SetTemplateCount(10);
+            var dispatcher = new EventDispatcher();
+            var pages = new List<int>();
+            dispatcher.AddListener(typeof(LoadGameTemplatePageCommand), e => pages.Add(((LoadGameTemplatePageCommand.Args)e.data).Page));
+            var service = new LobbyService { LobbyModel = model, Dispatcher = dispatcher };
 
-            Assert.True(creator.TryCreateNotification(new FinishJackpotPush(new GameTemplate { Id = 7 }), out notification));
-            view.Setup(notification);
+            service.RequestTemplateRange(3, 4);
+            service.RequestTemplateRange(6, 4);
+            service.RequestTemplateRange(8, 4);
 
-            Assert.Equal("template:7", text.text);
+            Assert.Equal(new[] { 0, 1, 2 }, pages);
+            Assert.Equal(new[] { 0, 1, 2 }, model.RequestedPages);
         }
 
         private static void SetField(object target, string name, object value)

@@ -2,43 +2,52 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Facebook.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+using Xunit;
+using com.telrania.dice.legends;
+using com.telrania.dice.legends.controller.social.facebook;
+using com.telrania.dice.legends.model.config;
+using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.model.lobby.api;
 using com.telrania.dice.legends.model.user.api;
+using com.telrania.dice.legends.service.lobby.api;
+using com.telrania.dice.legends.service.lobby.impl;
+using com.telrania.dice.legends.service.payments.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.impl;
+using com.telrania.dice.legends.service.userservice.api;
+using com.telrania.dice.legends.service.userservice.platform.facebook;
+using com.telrania.dice.legends.view.audio;
 using com.telrania.dice.legends.view.common;
 using com.telrania.dice.legends.view.common.widgets;
+using com.telrania.dice.legends.view.gifts;
+using com.telrania.dice.legends.view.gifts.collect;
+using com.telrania.dice.legends.view.gifts.send;
+using com.telrania.dice.legends.view.leaderboard;
 using com.telrania.dice.legends.view.lobby;
+using com.telrania.dice.legends.view.lobby.bottompanel;
 using com.telrania.dice.legends.view.lobby.gameselector;
 using com.telrania.dice.legends.view.overlay;
 using com.telrania.dice.legends.view.overlay.popup;
 using com.telrania.dice.legends.view.pp;
-using com.telrania.dice.legends.service.payments.api;
+using com.telrania.zonk.king.service.network.api;
 using com.telrania.zonk.king.view.common.components;
+using com.telrania.zonk.king.view.common.components.notification;
+using com.telrania.zonk.king.view.facebook;
+using com.telrania.zonk.king.view.leaderboard;
 using com.telrania.zonk.king.view.lobby.userbar;
 using com.telrania.zonk.king.view.overlay.notification;
-using com.telrania.zonk.king.view.common.components.notification;
-using com.telrania.dice.legends.model.dto;
-using com.telrania.dice.legends.view.audio;
-using com.telrania.zonk.king.service.network.api;
-using UnityEngine.Audio;
-using com.telrania.zonk.king.view.leaderboard;
-using com.telrania.dice.legends.view.leaderboard;
-using com.telrania.dice.legends.view.lobby.bottompanel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-using Xunit.Abstractions;
+using strange.extensions.context.impl;
 
 namespace Game.Tests
 {
     [Collection("Engine")]
     public class LobbyTests
     {
-        private readonly ITestOutputHelper _out;
-        public LobbyTests(ITestOutputHelper output) { _out = output; }
-
         [Fact]
         public void LobbyStartShowsThePlayersGamesAndALevelUpScrollsToTheGamesItUnlocks()
         {
@@ -81,19 +90,13 @@ namespace Game.Tests
             GameTemplateScroll scroll = null;
             using (var lobby = new Lobby(root => scroll = Carousel(root)))
             {
-                Popup<PaymentPageView>(Widget.PaymentPage, page =>
-                {
-                    var item = Get<Button>(page, "_itemPrefab").gameObject;
-                    TestHost.Part<TextMeshProUGUI>(item, "Amount");
-                    TestHost.Part<TextMeshProUGUI>(item, "Price");
-                });
+                PaymentPage();
                 Popup<PurchaseSuccessView>(Widget.PurchaseSuccess);
 
                 Get<Button>(Slots(scroll).Single(b => b.GameTemplate.Title == "Lucky Jackpot"), "_button").onClick.Invoke();
                 TestHost.Frames(10);
 
-                var page = lobby.Popups.GetComponentInChildren<PaymentPageView>();
-                var offers = Get<RectTransform>(page, "_itemsContainer").GetComponentsInChildren<Button>();
+                var offers = Offers(lobby);
                 Assert.Equal(new[] { "15,000", "6,000", "1,000" }, offers.Select(o => o.GetComponentInChildren<TextMeshProUGUI>().text));
                 offers[0].onClick.Invoke();
                 TestHost.Frames(10);
@@ -173,7 +176,7 @@ namespace Game.Tests
                 var menu = lobby.Root.GetComponentsInChildren<DropdownMenu>(true).Single();
                 menu.gameObject.SetActive(true);
                 Assert.True(menu.MusicToggle.isOn && menu.SoundToggle.isOn);
-                Assert.True(menu.FbConnectButton.gameObject.activeSelf);
+                Assert.False(menu.FbDisconnectButton.gameObject.activeSelf);
 
                 menu.MusicToggle.isOn = false;
                 Assert.Equal("MuteMusic", Get<AudioMixerSnapshot>(mixer, "_current").name);
@@ -239,11 +242,151 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The payment page's prefab: an offer is a button with the amount and the price.</summary>
+        private static void PaymentPage()
+        {
+            Popup<PaymentPageView>(Widget.PaymentPage, page =>
+            {
+                var item = Get<Button>(page, "_itemPrefab").gameObject;
+                TestHost.Part<TextMeshProUGUI>(item, "Amount");
+                TestHost.Part<TextMeshProUGUI>(item, "Price");
+            });
+        }
+
+        private static Button[] Offers(Lobby lobby)
+        {
+            return Get<RectTransform>(lobby.Popups.GetComponentInChildren<PaymentPageView>(), "_itemsContainer").GetComponentsInChildren<Button>();
+        }
+
         private static void Notification<T>(string name) where T : Component
         {
             var prefab = EngineHost.NewPrefab(name);
             Fill(prefab.AddComponent<T>());
             EngineHost.RegisterAsset("notifications", name, prefab);
+        }
+
+        [Fact]
+        public void FacebookConnectFromTheGiftsPopupMergesTheGuestAndItsGiftsAreCollectedAndSent()
+        {
+            LobbyBottomPanelView panel = null;
+            using (var lobby = new Lobby(root => panel = Build<LobbyBottomPanelView>(root, "BottomPanel")))
+            {
+                Popup<GiftsDialogView>(Widget.GiftsPopup);
+                Popup<FbSuccessView>(Widget.FbSuccess);
+                Popup<Dialog>(Widget.Dialog);
+                Web.WebServer.Handle(RuntimeConfig.NetworkConfig.GetServiceConfig<CouponConfig>().GetRequestUrl(CouponConfig.RequestType.CreateSend),
+                    new Dictionary<string, string> { { "userId", "10000000000002" }, { "sessionId", "1" }, { "firstName", "Bea" }, { "lastName", "Sample" }, { "typeId", "1" }, { "receiver", "3" } });
+                Get<Button>(panel, "_giftsButton").onClick.Invoke();
+                TestHost.Frames(5);
+                Get<Button>(lobby.Popups.GetComponentInChildren<GiftsDialogView>(), "_fbConnectButton").onClick.Invoke();
+                TestHost.Frames(10);
+                Get<Button>(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn").onClick.Invoke();
+                TestHost.Frames(10);
+                var gifts = lobby.Popups.GetComponentInChildren<GiftsDialogView>();
+                Assert.True(Get<Button>(gifts, "_inviteFriendsButton").gameObject.activeSelf);
+                var friends = Get<GiftsSendView>(gifts, "_sendContent").GetComponentsInChildren<GiftSendItemView>();
+                Assert.Equal(new[] { "Carl Sample", "Bea Sample" }, friends.Select(f => Get<TextMeshProUGUI>(f, "_name").text));
+                Get<Button>(friends[0], "_button").onClick.Invoke();
+                TestHost.Frames(5);
+                Assert.True(friends[0].IsSent);
+
+                gifts.SetCollectGifts();
+                TestHost.Frames(5);
+                var collect = Get<GiftsCollectView>(gifts, "_collectContent");
+                Assert.Equal("Collect 50 gifts max each day", Get<TextMeshProUGUI>(collect, "_footerText").text);
+                Assert.Equal("3", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
+                var daily = collect.GetComponentsInChildren<DailyGiftItemView>();
+                var coupon = collect.GetComponentsInChildren<GiftCollectItemView>().Single();
+                Assert.Equal(new[] { "Carl Sample", "Bea Sample", "Bea" }, daily.Select(d => Get<TextMeshProUGUI>(d, "_name").text)
+                    .Append(Get<TextMeshProUGUI>(coupon, "_name").text));
+                Get<Button>(daily[0], "_collectButton").onClick.Invoke();
+                Get<Button>(coupon, "_collectGiftButton").onClick.Invoke();
+                TestHost.Frames(5);
+                Assert.True(daily[0].IsCollected && coupon.IsCollected && friends[1].IsSent);
+                Assert.Equal("1", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
+
+                Get<Button>(gifts, "_inviteFriendsButton").onClick.Invoke();
+                TestHost.Frames(5);
+                var dialog = lobby.Popups.GetComponentInChildren<Dialog>();
+                Assert.Equal("Invite was sent successfully!", Get<Text>(dialog, "_message").text);
+                Get<Button>(dialog, "_confirm").onClick.Invoke();
+                TestHost.Frames(10);
+                var reopened = lobby.Popups.GetComponentsInChildren<GiftsDialogView>().Single();
+                Assert.NotSame(gifts, reopened);
+                reopened.SetSendGifts();
+                TestHost.Frames(5);
+                Assert.True(Get<GameObject>(Get<GiftsSendView>(reopened, "_sendContent"), "_allGiftsWereSent").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void PaidPurchaseShowsItsSuccessAndTheReminderThatFollowsConnectsFacebook()
+        {
+            UserBar bar = null;
+            using (var lobby = new Lobby(root => bar = Build<UserBar>(root, "UserBar")))
+            {
+                PaymentPage();
+                Popup<PurchaseSuccessView>(Widget.PurchaseSuccess);
+                Popup<FbConnectView>(Widget.FbReminder);
+                Popup<FbSuccessView>(Widget.FbSuccess);
+                Get<Button>(bar, "_getChipsButton").onClick.Invoke();
+                TestHost.Frames(5);
+                OnePF.OpenIAB.PayNextPurchase = true;
+                Offers(lobby)[0].onClick.Invoke();
+                TestHost.Frames(10);
+                var success = lobby.Popups.GetComponentInChildren<PurchaseSuccessView>();
+                Assert.True(Get<GameObject>(success, "_successContent").activeSelf);
+                Assert.Equal("15,000", Get<TextMeshProUGUI>(success, "_amount").text);
+                Assert.Null(lobby.Popups.GetComponentInChildren<PaymentPageView>());
+
+                Get<Button>(success, "_confirmButton").onClick.Invoke();
+                TestHost.Frames(5);
+                Get<Button>(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect").onClick.Invoke();
+                TestHost.Frames(10);
+                Get<Button>(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn").onClick.Invoke();
+                TestHost.Frames(70);
+                Assert.Equal(PlatformType.Facebook, lobby.Host.Get<ISocialPlatformProxy>().ActivePlatformType);
+                Assert.Equal("1,150", Get<TextMeshProUGUI>(bar, "_balance").text);
+                Assert.False(Get<Button>(bar, "_fbConnectButton").gameObject.activeSelf);
+                Assert.True(lobby.Scene<FacebookConnectFsm>().IsInState(FacebookConnectFsm.FbState.Idle));
+            }
+        }
+
+        [Fact]
+        public void FacebookConnectFromTheMenuThenAShareAndTheLogoutBackToTheGuest()
+        {
+            using (var lobby = new Lobby())
+            {
+                Popup<FbConnectView>(Widget.FbConnect);
+                Popup<FbSuccessView>(Widget.FbSuccess);
+                Popup<Dialog>(Widget.Dialog);
+                var menu = lobby.Root.GetComponentsInChildren<DropdownMenu>(true).Single();
+                menu.gameObject.SetActive(true);
+                menu.FbConnectButton.onClick.Invoke();
+                TestHost.Frames(5);
+                Get<Button>(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect").onClick.Invoke();
+                TestHost.Frames(10);
+                Get<Button>(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn").onClick.Invoke();
+                TestHost.Frames(10);
+                Assert.Equal("10000000000001", lobby.Host.Get<IUserModel>().User.Name);
+
+                ((LobbyService)lobby.Host.Get<ILobbyService>()).Dispatcher.Dispatch(typeof(FbShareOgCommand),
+                    new FbShareOgCommand.OgActionObject("/me/dicelegends:won", "jackpot", "Alex", "Lucky Jackpot"));
+                TestHost.Frames(5);
+                Assert.Contains(lobby.Log, line => line.StartsWith("OgSharing Success"));
+
+                menu.gameObject.SetActive(true);
+                Assert.True(menu.FbDisconnectButton.gameObject.activeSelf);
+                menu.FbDisconnectButton.onClick.Invoke();
+                TestHost.Frames(5);
+                Get<Button>(lobby.Popups.GetComponentInChildren<Dialog>(), "_confirm").onClick.Invoke();
+                TestHost.Frames(20);
+                Assert.Equal(PlatformType.Guest, lobby.Host.Get<ISocialPlatformProxy>().ActivePlatformType);
+                Assert.Equal("guest-eve", lobby.Host.Get<IUserModel>().User.Name);
+                Assert.False(FB.IsLoggedIn);
+                menu.gameObject.SetActive(true);
+                Assert.True(menu.FbConnectButton.gameObject.activeSelf);
+            }
         }
 
         /// <summary>The game carousel, with its slot, button and template artwork prefabs.</summary>
@@ -294,13 +437,13 @@ namespace Game.Tests
             public readonly TestHost Host;
             public readonly PopupContainer Popups;
             public readonly AssetRegistry Registry;
-            public readonly List<string> Errors = new List<string>();
             public readonly List<string> Log = new List<string>();
             public GameObject Root;
 
             public Lobby(Action<GameObject> sceneViews = null)
             {
                 EngineHost.Logged += OnLogged;
+                FB.LogOut();
                 var data = TestHost.NewDataPath();
                 EngineHost.PersistentDataPath = data;
                 new PersistentStorageProxy().SaveData(DataKey.GuestAuthToken, "guest-eve");
@@ -313,6 +456,12 @@ namespace Game.Tests
                     return name == "Lobby" ? new[] { Root = BuildScene(sceneViews) } : Start.Program.LoadScene(name);
                 };
                 Host.LogIn();
+            }
+
+            /// <summary>From the Lobby scene's context.</summary>
+            public T Scene<T>()
+            {
+                return ((MVCSContext)Root.GetComponent<LobbyScreenView>().context).injectionBinder.GetInstance<T>();
             }
 
             private GameObject BuildScene(Action<GameObject> sceneViews)
@@ -335,16 +484,11 @@ namespace Game.Tests
             private void OnLogged(LogType type, string message)
             {
                 Log.Add(message);
-                if (type == LogType.Error || type == LogType.Exception)
-                {
-                    Errors.Add(message);
-                }
             }
 
             public void Dispose()
             {
                 EngineHost.Logged -= OnLogged;
-                System.Console.WriteLine("ERRORS:\n" + string.Join("\n", Errors));
                 Host.Dispose();
             }
         }
