@@ -1,4 +1,4 @@
-// Stand-in for the game's server extension: the PROFILE, LOBBY, TOURNAMENT top rating, BONUS and GIFT requests, and the templates, players and gifts the server holds.
+// Stand-in for the game's server extension: the PROFILE, LOBBY, TOURNAMENT top rating, BONUS and GIFT requests, level-ups and pushes, and the templates, players and gifts the server holds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,17 +36,11 @@ namespace GameServer
         /// <summary>Other players, past the tutorials, two of them the Facebook stand-in user's friends.</summary>
         private void SeedPlayers()
         {
-            var players = new[]
-            {
-                NewAccount("10000000000002", "Bea", "Sample", SocialNetworkType.FACEBOOK, 4, 12000),
-                NewAccount("10000000000003", "Carl", "Sample", SocialNetworkType.FACEBOOK, 7, 54000),
-                NewAccount("guest-eve", "Eve", "Player", SocialNetworkType.NONE, 2, 150)
-            };
-            players[0].Profile.UserStatistic = new UserStatistic(20, 11, 41000, 14);
-            players[1].Profile.UserStatistic = new UserStatistic(55, 30, 96000, 31);
-            players[2].Profile.UserStatistic = new UserStatistic(4, 6, 9000, 2);
-            foreach (var player in players)
-                player.TutorialStatus = "GameplayTutorial,LobbyTutorial,";
+            NewAccount("10000000000002", "Bea", "Sample", SocialNetworkType.FACEBOOK, 4, 12000).Profile.UserStatistic = new UserStatistic(20, 11, 41000, 14);
+            NewAccount("10000000000003", "Carl", "Sample", SocialNetworkType.FACEBOOK, 7, 54000).Profile.UserStatistic = new UserStatistic(55, 30, 96000, 31);
+            NewAccount("guest-eve", "Eve", "Player", SocialNetworkType.NONE, 2, 150).Profile.UserStatistic = new UserStatistic(4, 6, 9000, 2);
+            foreach (var account in _accounts.Values)
+                account.TutorialStatus = "GameplayTutorial,LobbyTutorial,";
         }
 
         private void MapHandlers()

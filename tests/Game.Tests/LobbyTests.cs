@@ -125,7 +125,7 @@ namespace Game.Tests
                 bar = Build<UserBar>(root, "UserBar");
             }))
             {
-                Popup<LeaderboardView>(Widget.LeaderboardPopup, board => TestHost.Set(Get<LeaderboarItem>(board, "_itemPrefab"), "_defaultAvatar", new Texture2D(1, 1)));
+                Popup<LeaderboardView>(Widget.LeaderboardPopup);
                 var bonus = Get<LobbyBonusPanelView>(panel, "_bonusPanel");
                 var particles = new GameObject("Coins");
                 particles.SetActive(false);
@@ -152,12 +152,6 @@ namespace Game.Tests
                 Assert.Empty(Rows(leaderboard));
                 Assert.True(Get<Image>(leaderboard, "_logo").gameObject.activeSelf);
             }
-        }
-
-        private static string[] Rows(LeaderboardView leaderboard)
-        {
-            return Get<RectTransform>(leaderboard, "_itemsContainer").GetComponentsInChildren<LeaderboarItem>()
-                .Select(row => Get<TextMeshProUGUI>(row, "_name").text).ToArray();
         }
 
         [Fact]
@@ -242,29 +236,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The payment page's prefab: an offer is a button with the amount and the price.</summary>
-        private static void PaymentPage()
-        {
-            Popup<PaymentPageView>(Widget.PaymentPage, page =>
-            {
-                var item = Get<Button>(page, "_itemPrefab").gameObject;
-                TestHost.Part<TextMeshProUGUI>(item, "Amount");
-                TestHost.Part<TextMeshProUGUI>(item, "Price");
-            });
-        }
-
-        private static Button[] Offers(Lobby lobby)
-        {
-            return Get<RectTransform>(lobby.Popups.GetComponentInChildren<PaymentPageView>(), "_itemsContainer").GetComponentsInChildren<Button>();
-        }
-
-        private static void Notification<T>(string name) where T : Component
-        {
-            var prefab = EngineHost.NewPrefab(name);
-            Fill(prefab.AddComponent<T>());
-            EngineHost.RegisterAsset("notifications", name, prefab);
-        }
-
         [Fact]
         public void FacebookConnectFromTheGiftsPopupMergesTheGuestAndItsGiftsAreCollectedAndSent()
         {
@@ -274,6 +245,7 @@ namespace Game.Tests
                 Popup<GiftsDialogView>(Widget.GiftsPopup);
                 Popup<FbSuccessView>(Widget.FbSuccess);
                 Popup<Dialog>(Widget.Dialog);
+                // Bea's client sends Eve (user 3) a coupon.
                 Web.WebServer.Handle(RuntimeConfig.NetworkConfig.GetServiceConfig<CouponConfig>().GetRequestUrl(CouponConfig.RequestType.CreateSend),
                     new Dictionary<string, string> { { "userId", "10000000000002" }, { "sessionId", "1" }, { "firstName", "Bea" }, { "lastName", "Sample" }, { "typeId", "1" }, { "receiver", "3" } });
                 Get<Button>(panel, "_giftsButton").onClick.Invoke();
@@ -387,6 +359,35 @@ namespace Game.Tests
                 menu.gameObject.SetActive(true);
                 Assert.True(menu.FbConnectButton.gameObject.activeSelf);
             }
+        }
+
+        /// <summary>The payment page's prefab: an offer is a button with the amount and the price.</summary>
+        private static void PaymentPage()
+        {
+            Popup<PaymentPageView>(Widget.PaymentPage, page =>
+            {
+                var item = Get<Button>(page, "_itemPrefab").gameObject;
+                TestHost.Part<TextMeshProUGUI>(item, "Amount");
+                TestHost.Part<TextMeshProUGUI>(item, "Price");
+            });
+        }
+
+        private static Button[] Offers(Lobby lobby)
+        {
+            return Get<RectTransform>(lobby.Popups.GetComponentInChildren<PaymentPageView>(), "_itemsContainer").GetComponentsInChildren<Button>();
+        }
+
+        private static void Notification<T>(string name) where T : Component
+        {
+            var prefab = EngineHost.NewPrefab(name);
+            Fill(prefab.AddComponent<T>());
+            EngineHost.RegisterAsset("notifications", name, prefab);
+        }
+
+        private static string[] Rows(LeaderboardView leaderboard)
+        {
+            return Get<RectTransform>(leaderboard, "_itemsContainer").GetComponentsInChildren<LeaderboarItem>()
+                .Select(row => Get<TextMeshProUGUI>(row, "_name").text).ToArray();
         }
 
         /// <summary>The game carousel, with its slot, button and template artwork prefabs.</summary>
