@@ -45,6 +45,7 @@ namespace GameServer
             _host = host;
             _port = port;
             MapHandlers();
+            MapRooms();
             SeedPlayers();
         }
 
@@ -70,6 +71,7 @@ namespace GameServer
             ServerRegistry.Unregister(_host, _port);
             lock (_lock)
             {
+                StopRooms();
                 foreach (var session in _sessions)
                     session.Drop("server stopped");
                 _sessions.Clear();
@@ -87,6 +89,9 @@ namespace GameServer
         {
             lock (_lock)
             {
+                Player player;
+                if (_players.TryGetValue(session, out player))
+                    Leave(player);
                 _sessions.Remove(session);
                 _players.Remove(session);
             }
@@ -107,6 +112,8 @@ namespace GameServer
                 }
                 else if (request is ExtensionRequest && player != null)
                     Extension(player, (ExtensionRequest)request);
+                else if ((request is LeaveRoomRequest || request is SetRoomVariablesRequest) && player != null)
+                    RoomRequest(player, request);
                 else
                     Debug.LogWarning("Game server: ignored " + request.GetType().Name);
             }
