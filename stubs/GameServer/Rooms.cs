@@ -372,12 +372,15 @@ namespace GameServer
                 After(StepTime, () => StandInStep(seat));
         }
 
-        /// <summary>A head-to-head player who lets the time limit pass without acting loses the turn.</summary>
+        /// <summary>
+        /// A head-to-head player who lets the time limit pass without acting loses the turn; the
+        /// server waits a step longer than the client, which stops the turn on its own.
+        /// </summary>
         private void Watch(Seat seat)
         {
             var stamp = ++seat.Stamp;
             if (seat.Game.Type == GameType.H2H && seat.Player != null)
-                After((float)(TurnTimeLimit / 1000), () =>
+                After((float)(TurnTimeLimit / 1000) + StepTime, () =>
                 {
                     if (seat.Stamp != stamp || !OnTurn(seat))
                         return;

@@ -148,6 +148,10 @@ namespace Game.Tests
             return Enumerable.Range(0, count).Select(i => TestHost.Part<RectTransform>(parent, "Part").gameObject).ToArray();
         }
 
+        /// <summary>
+        /// Gives the serialized fields left empty what a scene would: a child part for a component
+        /// or object (filled in turn), the field's name for a string, no elements for an array.
+        /// </summary>
         private static T Fill<T>(T component, int depth = 2) where T : Component
         {
             for (var type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
@@ -257,24 +261,44 @@ namespace Game.Tests
                 Popup<GameplayResultDialog>(Widget.LoseHeadToHeadPopup);
                 Popup<Dialog>(Widget.Dialog);
                 var user = host.Get<IUserModel>();
-                host.Get<ILobbyService>().SelectGame(Template(host, 1));
-                TestHost.Frames(30);
+                var balance = user.CoinsBalance;
+                H2HScreenView root = null;
+                ControlsBar controls = null;
+                Action start = () =>
+                {
+                    TestHost.Frames(30);
+                    root = TestHost.SceneRoot<H2HScreenView>();
+                    controls = root.GetComponentInChildren<ControlsBar>();
+                    Assert.True(InState(root, GameplayState.Entrance));
+                    Assert.Equal("Ben", Field<TextMeshProUGUI>(root.GetComponentInChildren<H2HEntrance>(), "_opponentName").text);
+                    root.FireAnimatorEvent(GameplayContextView.AnimatorEventType.AnimationComplete);
+                    TestHost.Frames(5);
+                    Assert.True(InState(root, GameplayState.Turn));
+                };
+                Action<int[]> roll = dice =>
+                {
+                    host.Server.NextRoll = dice;
+                    controls.ButtonRoll.onClick.Invoke();
+                    TestHost.Frames(5);
+                };
+                // Our turn is over: we observe the stand-in's turn to the result, and play again.
+                Action result = () =>
+                {
+                    Until(() => InState(root, GameplayState.Observe));
+                    Until(() => _popups.GetComponentInChildren<GameplayResultDialog>() != null);
+                    var won = Get<ISfsRoomProxy<GameRoomVariable>>(root).GetVariable<int>(GameRoomVariable.WINNER_PLAYER) == user.User.Id;
+                    Assert.NotNull(Shown<GameplayResultDialog>(won ? Widget.WinHeadToHeadPopup : Widget.LoseHeadToHeadPopup));
+                    Assert.Equal(balance += won ? 90 : -100, user.CoinsBalance);
+                    Press(_popups.GetComponentInChildren<GameplayResultDialog>(), "_replayButton");
+                };
 
                 // Matchmaking seats the stand-in; the entrance shows it, then the first turn is ours.
-                var root = TestHost.SceneRoot<H2HScreenView>();
+                host.Get<ILobbyService>().SelectGame(Template(host, 1));
+                start();
                 var model = Get<IGameplayModel>(root);
-                Assert.True(InState(root, GameplayState.Entrance));
-                Assert.Equal("Ben", Field<TextMeshProUGUI>(root.GetComponentInChildren<H2HEntrance>(), "_opponentName").text);
-                root.FireAnimatorEvent(GameplayContextView.AnimatorEventType.AnimationComplete);
-                TestHost.Frames(5);
-                Assert.True(InState(root, GameplayState.Turn));
 
-                // Roll, select and deselect, roll the rest with the cheat command, select again.
-                var controls = root.GetComponentInChildren<ControlsBar>();
-                host.Server.NextRoll = new[] { 1, 5, 5, 2, 3, 4 };
-                controls.ButtonRoll.onClick.Invoke();
-                TestHost.Frames(5);
-                Assert.Equal(new[] { 1, 5, 5, 2, 3, 4 }, model.RoundDice);
+                // Roll, select and deselect, then a farkle rolling the rest with the cheat command.
+                roll(new[] { 1, 5, 5, 2, 3, 4 });
                 Tap(root, 1);
                 Tap(root, 5);
                 Tap(root, 5);
@@ -282,31 +306,27 @@ namespace Game.Tests
                 Assert.Equal(new[] { 1, 5 }, model.SelectedDice);
                 Assert.True(controls.ButtonRoll.interactable);
                 Assert.False(controls.ButtonSave.interactable);
-                Cheat(root, 1, 1, 1, 6);
-                Assert.Equal(new[] { 1, 1, 1, 6 }, model.RoundDice);
+                Cheat(root, 2, 3, 4, 6);
+                Assert.True(InState(root, GameplayState.Farkle));
+                result();
+
+                // Letting the time limit pass loses the turn.
+                start();
+                roll(new[] { 1, 1, 1, 2, 3, 4 });
                 Tap(root, 1);
                 Tap(root, 1);
                 Tap(root, 1);
                 Assert.True(controls.ButtonSave.interactable);
+                TestHost.Frames(880);
+                Assert.True(InState(root, GameplayState.Turn));
+                TestHost.Frames(20);
+                Assert.True(InState(root, GameplayState.Synchronization));
+                result();
 
-                // Letting the time limit pass loses the turn; we observe the stand-in's turn to the result.
-                Until(() => InState(root, GameplayState.Observe));
-                Until(() => _popups.GetComponentInChildren<GameplayResultDialog>() != null);
-                var won = Get<ISfsRoomProxy<GameRoomVariable>>(root).GetVariable<int>(GameRoomVariable.WINNER_PLAYER) == user.User.Id;
-                Assert.NotNull(Shown<GameplayResultDialog>(won ? Widget.WinHeadToHeadPopup : Widget.LoseHeadToHeadPopup));
-                Assert.Equal(won ? 5090 : 4900, user.CoinsBalance);
-
-                // Again: this time we bank our dice, then leave with the back key while the stand-in plays.
-                Press(_popups.GetComponentInChildren<GameplayResultDialog>(), "_replayButton");
-                TestHost.Frames(30);
-                root = TestHost.SceneRoot<H2HScreenView>();
+                // We bank our dice, then leave with the back key while the stand-in plays.
+                start();
                 model = Get<IGameplayModel>(root);
-                root.FireAnimatorEvent(GameplayContextView.AnimatorEventType.AnimationComplete);
-                TestHost.Frames(5);
-                controls = root.GetComponentInChildren<ControlsBar>();
-                host.Server.NextRoll = new[] { 1, 1, 1, 2, 3, 4 };
-                controls.ButtonRoll.onClick.Invoke();
-                TestHost.Frames(5);
+                roll(new[] { 1, 1, 1, 2, 3, 4 });
                 Tap(root, 1);
                 Tap(root, 1);
                 Tap(root, 1);
@@ -314,7 +334,7 @@ namespace Game.Tests
                 TestHost.Frames(5);
                 Assert.True(InState(root, GameplayState.Observe));
                 Assert.Equal(1000, model.GetPlayerModel(user.User).TotalScore);
-                Assert.Empty(model.RoundDice);
+                Assert.Empty(model.SelectedDice);
                 EngineHost.PressKey(KeyCode.Escape);
                 TestHost.Frames(10);
                 Press(Shown<Dialog>(Widget.Dialog), "_confirm");
@@ -322,7 +342,7 @@ namespace Game.Tests
                 Assert.Equal("Lobby", host.Loaded.Last());
             }
         }
-    
+
         [Fact]
         public void JackpotGamesRunToTheirResults()
         {
