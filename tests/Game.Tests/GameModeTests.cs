@@ -11,6 +11,7 @@ using com.telrania.dice.legends.service.persistentstorageproxy.impl;
 using com.telrania.dice.legends.view.common;
 using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.dice.legends.view.gameplay.common;
+using com.telrania.dice.legends.view.gameplay.common.components.userpanel;
 using com.telrania.dice.legends.view.gameplay.headtohead;
 using com.telrania.dice.legends.view.gameplay.jackpot;
 using com.telrania.dice.legends.view.gameplay.tournament;
@@ -112,6 +113,8 @@ namespace Game.Tests
             TestHost.Set(port, "_tipsManagerPrefab", EngineHost.NewPrefab("Tips"));
             Build<ControlsBar>(go);
             Build<InputListener>(go);
+            Build<PlayerPanelView>(go);
+            TestHost.Set(Build<PlayerPanelView>(go), "_playerIsMe", false);
             var deck = Build<DeckView>(go, typeof(GameObjectFactory));
             var selected = EngineHost.NewPrefab("SelectedDie");
             TestHost.Set(Fill(selected.AddComponent<SelectedDiceView>()), "_faces", new Sprite[6]);
@@ -334,6 +337,7 @@ namespace Game.Tests
                 TestHost.Frames(5);
                 Assert.True(InState(root, GameplayState.Observe));
                 Assert.Equal(1000, model.GetPlayerModel(user.User).TotalScore);
+                Assert.Equal("1,000", Field<TextMeshProUGUI>(root.GetComponentsInChildren<PlayerPanelView>().Single(p => p.PlayerIsMe), "_score").text);
                 Assert.Empty(model.SelectedDice);
                 EngineHost.PressKey(KeyCode.Escape);
                 TestHost.Frames(10);
