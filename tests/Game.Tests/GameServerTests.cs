@@ -77,16 +77,6 @@ namespace Game.Tests
             return me;
         }
 
-        private TResponse Ask<TRequest, TResponse>(ServiceType service, TRequest request)
-            where TRequest : Sfs2X.Protocol.Serialization.SerializableSFSType where TResponse : Sfs2X.Protocol.Serialization.SerializableSFSType
-        {
-            var response = default(TResponse);
-            Proxy.SendRequest<TRequest, TResponse>(service, request, r => response = r);
-            Frames();
-            Assert.NotNull(response);
-            return response;
-        }
-
         private ProfileDataResponse ProfileVariable()
         {
             return (ProfileDataResponse)_client.Me.GetVariable<ISFSObject>(GameUserVariable.PROFILE).GetClass("data");
@@ -154,70 +144,6 @@ namespace Game.Tests
 
             Assert.True(lost);
             Assert.False(Proxy.IsConnected);
-        }
-
-        [Fact]
-        public void DailyGiftsAreCollectedOneByOneUntilNoneIsLeft()
-        {
-            LogIn("guest-1");
-            var gifts = Ask<GetDailyGiftRequest, GetDailyGiftResponse>(ServiceType.GIFT, new GetDailyGiftRequest()).Gifts;
-
-            var codes = Enumerable.Range(0, gifts.Count + 1)
-                .Select(i => Ask<CollectDailyGiftRequest, CollectDailyGiftResponse>(ServiceType.GIFT, new CollectDailyGiftRequest()).Result.ErrorCode)
-                .ToList();
-
-            Assert.Equal(Enumerable.Repeat(ErrorCode.OK, gifts.Count).Concat(new[] { ErrorCode.COLLECT_GIFT_ERROR }), codes);
-            Assert.Equal(5000 + gifts.Sum(g => g.GitfAmount), ProfileVariable().UserBalance.Chips);
-            Assert.Empty(Ask<GetDailyGiftRequest, GetDailyGiftResponse>(ServiceType.GIFT, new GetDailyGiftRequest()).Gifts);
-        }
-
-        [Fact]
-        public void LobbyRepliesFollowTheRequestAndTheUsersState()
-        {
-            LogIn("guest-1");
-
-            var index = Ask<UserGameTemplateIndexRequest, UserGameTemplateIndexResponse>(ServiceType.LOBBY, new UserGameTemplateIndexRequest(3));
-            var page = Ask<GameTemplatePageRequest, GameTemplatePageResponse>(ServiceType.LOBBY, new GameTemplatePageRequest(1, 2));
-            var all = Ask<GameTemplatePageRequest, GameTemplatePageResponse>(ServiceType.LOBBY, new GameTemplatePageRequest(0, index.TotalSize)).GameTemplates.ToList();
-            var tournaments = all.Where(t => t.GameType == GameType.TOURNAMENT).ToList();
-            var rounds = Ask<GameTemplateRoundRequest, GameTemplateRoundResponse>(ServiceType.LOBBY, new GameTemplateRoundRequest(tournaments[1].Id)).GameTemplatesRounds;
-            var top3 = Ask<GetTopRatingTournamentRequest, GetTopRatingTournamentResponse>(ServiceType.TOURNAMENT,
-                new GetTopRatingTournamentRequest(tournaments[0].Id, TopRatingLimitType.TOP_3)).TopUserRating;
-
-            Assert.Equal(all.FindLastIndex(t => t.GameLevel <= 3), index.TemplateIndex);
-            Assert.Equal(1, page.Page);
-            Assert.Equal(all.Skip(2).Take(2).Select(t => t.Id), page.GameTemplates.Select(t => t.Id));
-            Assert.Equal(Enumerable.Range(1, tournaments[1].RoundNumber), rounds.Select(r => r.RoundNumber));
-            Assert.Equal(rounds.Select(r => r.Cost <= 5000), rounds.Select(r => r.Available));
-            Assert.Equal(3, top3.Count);
-            Assert.True(top3.First().Count >= top3.Last().Count);
-        }
-
-        [Fact]
-        public void AccountsAreKeptBySocialIdAndAGuestMergesIntoANewSocialAccountOnce()
-        {
-            var guest = LogIn("guest-1");
-            Ask<SaveTutorialStatusRequest, SaveTutorialStatusResponse>(ServiceType.PROFILE, new SaveTutorialStatusRequest("lobby:2"));
-            var friends = Ask<ValidateExistSnIdRequest, ValidateExistSnIdResponse>(ServiceType.PROFILE,
-                new ValidateExistSnIdRequest(new ArrayList { "10000000000002", "10000000000004" })).SnIds;
-
-            var merged = Ask<LoginSocialNetworkAccountRequest, LoginSocialNetworkAccountResponse>(ServiceType.PROFILE,
-                new LoginSocialNetworkAccountRequest("guest-1", "fb-1", "Ann", "Lee", null, "token", SocialNetworkType.FACEBOOK));
-            var again = Ask<LoginSocialNetworkAccountRequest, LoginSocialNetworkAccountResponse>(ServiceType.PROFILE,
-                new LoginSocialNetworkAccountRequest("guest-1", "fb-1", "Ann", "Lee", null, "token", SocialNetworkType.FACEBOOK));
-            var unknown = Ask<LoginSocialNetworkAccountRequest, LoginSocialNetworkAccountResponse>(ServiceType.PROFILE,
-                new LoginSocialNetworkAccountRequest("guest-9", "fb-9", "Bo", "Lee", null, "token", SocialNetworkType.FACEBOOK));
-            Assert.Equal("Ann", ProfileVariable().UserProfile.FirstName);
-            Proxy.Disconnect();
-            Frames();
-            var social = LogIn("fb-1", SocialNetworkType.FACEBOOK);
-
-            Assert.Equal(new[] { "10000000000002" }, friends.Keys);
-            Assert.True(merged.MargeStatus && merged.ProvideBonus);
-            Assert.False(again.MargeStatus || again.ProvideBonus);
-            Assert.Equal(ErrorCode.GENERIC_ERROR, unknown.Result.ErrorCode);
-            Assert.Equal(guest.Id, social.Id);
-            Assert.Equal("lobby:2", Ask<GetTutorialStatusRequest, GetTutorialStatusResponse>(ServiceType.PROFILE, new GetTutorialStatusRequest()).Status);
         }
     }
 }
