@@ -496,7 +496,7 @@ namespace Game.Tests
                 Assert.Equal("3,000", Field<TextMeshProUGUI>(Shown<FinishTournamentRoundDialog>(Widget.EndTournamentRoundPopup), "_score").text);
                 Assert.Contains(root.GetComponentsInChildren<TournamentPlayerInfo>(), p => Field<TextMeshProUGUI>(p, "_score").text == "3,000");
                 Until(() => Shown<FinishTournamentGameDialog>(Widget.FinishTournamentIngamePopup) != null);
-                var place = (int)user.User.GetVariable("PLACE").Value + 1;
+                var place = (int)user.User.GetVariable("PLACE").Value;
                 var result = Shown<FinishTournamentGameDialog>(Widget.FinishTournamentIngamePopup);
                 Assert.StartsWith(place + "'", Field<TextMeshProUGUI>(result, "_placeText").text);
 
