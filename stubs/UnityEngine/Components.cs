@@ -24,7 +24,6 @@ namespace UnityEngine
         private readonly HashSet<string> _triggers = new HashSet<string>();
         private int _transitionFrame = -1;
         private int _state;
-        internal double _time;
         [SerializeField] private float m_Speed = 1f;
 
         public float speed
@@ -72,18 +71,15 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             Play(StringToHash(stateName));
-            _time = normalizedTime;
         }
 
         public void Play(int stateNameHash)
         {
             _state = stateNameHash;
-            _time = 0;
         }
 
         public void SetTime(double time)
         {
-            _time = time;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -155,7 +151,6 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] private bool m_Mute;
-        internal AudioClip _lastClip;
 
         public bool mute
         {
@@ -167,17 +162,11 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            _lastClip = clip;
         }
     }
 
     public enum ScreenOrientation
     {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
     }
 
     public struct LayerMask
@@ -373,28 +362,14 @@ namespace UnityEngine
 
     public sealed class Mesh : Object
     {
-        internal Vector3[] _normals = new Vector3[0];
-
         public Vector3[] vertices { get; set; } = new Vector3[0];
 
         public int[] triangles { get; set; } = new int[0];
 
         public Vector2[] uv { get; set; } = new Vector2[0];
 
-        /// <summary>Each vertex normal is the sum of its triangles' face normals, normalised.</summary>
         public void RecalculateNormals()
         {
-            var normals = new Vector3[vertices.Length];
-            for (var i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                var a = vertices[triangles[i]];
-                var face = Vector3.Cross(vertices[triangles[i + 1]] - a, vertices[triangles[i + 2]] - a);
-                for (var k = 0; k < 3; k++)
-                {
-                    normals[triangles[i + k]] += face;
-                }
-            }
-            _normals = normals.Select(n => n.magnitude > 0f ? n / n.magnitude : n).ToArray();
         }
     }
 }

@@ -70,11 +70,6 @@ namespace UnityEngine
             Engine.RefreshActivation(go);
         }
 
-        public static void Pause(bool paused)
-        {
-            Engine.Broadcast("OnApplicationPause", paused);
-        }
-
         /// <summary>Sends OnApplicationQuit to every behaviour: the host is stopping.</summary>
         public static void Stop()
         {

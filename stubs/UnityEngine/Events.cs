@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: UnityEvent, invoking its runtime listeners.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events

@@ -33,11 +33,6 @@ namespace UnityEngine.SceneManagement
             return new Scene { name = _activeScene };
         }
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadSceneAsync(sceneName);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             if (EngineHost.SceneLoader == null)

@@ -8,10 +8,6 @@ namespace UnityEngine.SocialPlatforms
         string userName { get; }
 
         string id { get; }
-
-        bool isFriend { get; }
-
-        Texture2D image { get; }
     }
 
     public interface ILocalUser : IUserProfile
@@ -23,8 +19,6 @@ namespace UnityEngine.SocialPlatforms
         IUserProfile[] friends { get; }
 
         bool authenticated { get; }
-
-        bool underage { get; }
     }
 
     public interface IAchievement
@@ -83,8 +77,6 @@ namespace UnityEngine.SocialPlatforms.Impl
     {
         private string _userName = "Uninitialized";
         private string _id = "0";
-        private bool _isFriend;
-        private Texture2D _image;
 
         public UserProfile()
         {
@@ -94,16 +86,11 @@ namespace UnityEngine.SocialPlatforms.Impl
         {
             _userName = name;
             _id = id;
-            _isFriend = friend;
         }
 
         public string userName { get { return _userName; } }
 
         public string id { get { return _id; } }
-
-        public bool isFriend { get { return _isFriend; } }
-
-        public Texture2D image { get { return _image; } }
 
         public void SetUserName(string name)
         {
@@ -117,7 +104,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 
         public void SetImage(Texture2D image)
         {
-            _image = image;
         }
     }
 }

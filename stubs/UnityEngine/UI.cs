@@ -21,12 +21,10 @@ namespace UnityEngine.EventSystems
 
     public interface IBeginDragHandler
     {
-        void OnBeginDrag(PointerEventData eventData);
     }
 
     public interface IEndDragHandler
     {
-        void OnEndDrag(PointerEventData eventData);
     }
 }
 
@@ -86,7 +84,6 @@ namespace UnityEngine.UI
         {
             None,
             ColorTint,
-            SpriteSwap,
             Animation,
         }
 
