@@ -195,7 +195,6 @@ namespace UnityEngine
         public int cullingMask
         {
             get { return m_CullingMask; }
-            set { m_CullingMask = value; }
         }
 
         private Vector2 ViewSize
@@ -239,13 +238,7 @@ namespace UnityEngine
     {
         public Ray(Vector3 origin, Vector3 direction)
         {
-            this.origin = origin;
-            this.direction = direction;
         }
-
-        public Vector3 origin { get; }
-
-        public Vector3 direction { get; }
     }
 
     public struct RaycastHit

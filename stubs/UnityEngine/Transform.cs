@@ -15,7 +15,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _parent; }
-            set { SetParent(value, true); }
         }
 
         public Transform root
@@ -217,7 +216,6 @@ namespace UnityEngine
         public Vector2 pivot
         {
             get { return m_Pivot; }
-            set { m_Pivot = value; }
         }
 
         /// <summary>The parent rect's size between the anchors plus sizeDelta, placed around the pivot.</summary>

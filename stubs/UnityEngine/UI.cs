@@ -249,7 +249,6 @@ namespace UnityEngine.UI
         public RectOffset padding
         {
             get { return m_Padding; }
-            set { m_Padding = value; }
         }
 
         public float spacing
