@@ -21,12 +21,10 @@ namespace UnityEngine.EventSystems
 
     public interface IBeginDragHandler
     {
-        void OnBeginDrag(PointerEventData eventData);
     }
 
     public interface IEndDragHandler
     {
-        void OnEndDrag(PointerEventData eventData);
     }
 }
 
@@ -86,7 +84,6 @@ namespace UnityEngine.UI
         {
             None,
             ColorTint,
-            SpriteSwap,
             Animation,
         }
 
@@ -252,7 +249,6 @@ namespace UnityEngine.UI
         public RectOffset padding
         {
             get { return m_Padding; }
-            set { m_Padding = value; }
         }
 
         public float spacing
