@@ -22,10 +22,6 @@ namespace GoogleAnalytics
 
         internal static bool Tracking;
 
-        protected Client()
-        {
-        }
-
         public static void CreateHit(GoogleAnalyticsHitType type)
         {
             _type = type;
@@ -114,9 +110,6 @@ namespace com.telrania.dice.legends
 
         public class Client : global::GoogleAnalytics.Client
         {
-            private Client()
-            {
-            }
         }
     }
 }

@@ -31,8 +31,8 @@ namespace Sfs2X.Core
 
     /// <summary>
     /// Client events. Params keys: CONNECTION success (bool), errorMessage; CONNECTION_LOST reason;
-    /// LOGIN user, data; LOGIN_ERROR errorMessage, errorCode; ROOM_JOIN room; ROOM_JOIN_ERROR
-    /// errorMessage, room; USER_ENTER_ROOM and USER_EXIT_ROOM room, user; USER_VARIABLES_UPDATE
+    /// LOGIN user, data; LOGIN_ERROR errorMessage, errorCode; ROOM_JOIN room;
+    /// USER_ENTER_ROOM and USER_EXIT_ROOM room, user; USER_VARIABLES_UPDATE
     /// user, changedVars (list of names); ROOM_VARIABLES_UPDATE room, changedVars;
     /// EXTENSION_RESPONSE cmd, params (ISFSObject); LOGOUT none.
     /// </summary>

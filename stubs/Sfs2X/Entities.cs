@@ -193,7 +193,6 @@ namespace Sfs2X.Entities.Variables
     public interface UserVariable
     {
         string Name { get; }
-        VariableType Type { get; }
         object Value { get; }
     }
 

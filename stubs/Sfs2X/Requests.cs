@@ -57,7 +57,6 @@ namespace Sfs2X.Requests
         public ICollection<UserVariable> UserVariables { get; private set; }
     }
 
-    /// <summary>Room is filled in on sending: the sender's last joined room (null when none).</summary>
     public class SetRoomVariablesRequest : IRequest
     {
         public SetRoomVariablesRequest(ICollection<RoomVariable> roomVariables)
@@ -66,12 +65,9 @@ namespace Sfs2X.Requests
         }
 
         public ICollection<RoomVariable> RoomVariables { get; private set; }
-        public Room Room { get; internal set; }
     }
 
-    /// <summary>Room is filled in on sending: the sender's last joined room (null when none).</summary>
     public class LeaveRoomRequest : IRequest
     {
-        public Room Room { get; internal set; }
     }
 }

@@ -16,26 +16,12 @@ namespace Sfs2X.Entities.Data
         object GetElementAt(int index);
         void RemoveElementAt(int index);
 
-        int GetInt(int index);
-        long GetLong(int index);
-        double GetDouble(int index);
-        bool GetBool(int index);
         string GetUtfString(int index);
-        ISFSObject GetSFSObject(int index);
         ISFSArray GetSFSArray(int index);
-        object GetClass(int index);
 
-        void AddInt(int value);
-        void AddLong(long value);
-        void AddDouble(double value);
-        void AddBool(bool value);
-        void AddUtfString(string value);
-        void AddSFSObject(ISFSObject value);
         void AddSFSArray(ISFSArray value);
-        void AddClass(object value);
 
         ByteArray ToBinary();
-        string ToJson();
     }
 
     /// <summary>
@@ -66,12 +52,7 @@ namespace Sfs2X.Entities.Data
         public object GetElementAt(int index) { return _data[index]; }
         public void RemoveElementAt(int index) { _data.RemoveAt(index); }
 
-        public int GetInt(int index) { return (int)_data[index]; }
-        public long GetLong(int index) { return (long)_data[index]; }
-        public double GetDouble(int index) { return (double)_data[index]; }
-        public bool GetBool(int index) { return (bool)_data[index]; }
         public string GetUtfString(int index) { return (string)_data[index]; }
-        public ISFSObject GetSFSObject(int index) { return (ISFSObject)_data[index]; }
         public ISFSArray GetSFSArray(int index) { return (ISFSArray)_data[index]; }
 
         public object GetClass(int index)
@@ -81,11 +62,7 @@ namespace Sfs2X.Entities.Data
         }
 
         public void AddInt(int value) { Add(value); }
-        public void AddLong(long value) { Add(value); }
-        public void AddDouble(double value) { Add(value); }
-        public void AddBool(bool value) { Add(value); }
         public void AddUtfString(string value) { Add(value); }
-        public void AddSFSObject(ISFSObject value) { Add(value); }
         public void AddSFSArray(ISFSArray value) { Add(value); }
 
         public void AddClass(object value)

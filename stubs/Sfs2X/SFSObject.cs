@@ -18,25 +18,12 @@ namespace Sfs2X.Entities.Data
 {
     public interface ISFSObject
     {
-        bool ContainsKey(string key);
-        int Size();
-
         int GetInt(string key);
-        long GetLong(string key);
-        double GetDouble(string key);
-        bool GetBool(string key);
         string GetUtfString(string key);
         ISFSObject GetSFSObject(string key);
-        ISFSArray GetSFSArray(string key);
         object GetClass(string key);
 
-        void PutInt(string key, int value);
-        void PutLong(string key, long value);
-        void PutDouble(string key, double value);
-        void PutBool(string key, bool value);
         void PutUtfString(string key, string value);
-        void PutSFSObject(string key, ISFSObject value);
-        void PutSFSArray(string key, ISFSArray value);
         void PutClass(string key, object value);
 
         ByteArray ToBinary();
@@ -83,12 +70,8 @@ namespace Sfs2X.Entities.Data
         public int Size() { return _data.Count; }
 
         public int GetInt(string key) { return (int)Get(key); }
-        public long GetLong(string key) { return (long)Get(key); }
-        public double GetDouble(string key) { return (double)Get(key); }
-        public bool GetBool(string key) { return (bool)Get(key); }
         public string GetUtfString(string key) { return (string)Get(key); }
         public ISFSObject GetSFSObject(string key) { return (ISFSObject)Get(key); }
-        public ISFSArray GetSFSArray(string key) { return (ISFSArray)Get(key); }
 
         public object GetClass(string key)
         {
@@ -96,13 +79,7 @@ namespace Sfs2X.Entities.Data
             return value == null ? null : DefaultSFSDataSerializer.ObjectToClass((SFSObject)value);
         }
 
-        public void PutInt(string key, int value) { Put(key, value); }
-        public void PutLong(string key, long value) { Put(key, value); }
-        public void PutDouble(string key, double value) { Put(key, value); }
-        public void PutBool(string key, bool value) { Put(key, value); }
         public void PutUtfString(string key, string value) { Put(key, value); }
-        public void PutSFSObject(string key, ISFSObject value) { Put(key, value); }
-        public void PutSFSArray(string key, ISFSArray value) { Put(key, value); }
 
         public void PutClass(string key, object value)
         {

@@ -19,11 +19,6 @@ namespace Sfs2X.Util
         }
 
         public byte[] Bytes { get; private set; }
-
-        public int Length
-        {
-            get { return Bytes.Length; }
-        }
     }
 }
 

@@ -21,7 +21,7 @@ namespace Sfs2X.Server
     ///    request (data and variables copied through their binary form): LoginRequest (UserName,
     ///    Password, ZoneName, Params), LogoutRequest, ExtensionRequest (ExtCmd, Params, Room),
     ///    SetUserVariablesRequest (UserVariables: the sender's own), SetRoomVariablesRequest
-    ///    (RoomVariables, Room) and LeaveRoomRequest (Room). Rooms in requests are detached copies
+    ///    (RoomVariables) and LeaveRoomRequest. Rooms in requests are detached copies
     ///    holding Id, Name and GroupId only; read their Id.
     /// 3. The server answers through the session's methods, from any thread. Each takes a snapshot
     ///    of what it is given (users with their Id, Name, PlayerId and variables; rooms with their
@@ -114,12 +114,6 @@ namespace Sfs2X.Server
         {
             var snapshot = Snapshot(room, true);
             Push(() => _client.ApplyRoomJoin(snapshot));
-        }
-
-        public void RoomJoinError(Room room, string message)
-        {
-            var snapshot = room == null ? null : Snapshot(room, false);
-            Push(() => _client.ApplyRoomJoinError(snapshot, message));
         }
 
         /// <summary>USER_ENTER_ROOM: the user (with its variables) is added to the client's room.</summary>

@@ -180,12 +180,9 @@ namespace Sfs2X
                 case SetUserVariablesRequest r:
                     return new SetUserVariablesRequest(r.UserVariables.Select(SFSUserVariable.Copy).ToList());
                 case SetRoomVariablesRequest r:
-                    return new SetRoomVariablesRequest(r.RoomVariables.Select(v => (RoomVariable)SFSUserVariable.Copy(v)).ToList())
-                    {
-                        Room = Detach(_joinedRooms.LastOrDefault())
-                    };
+                    return new SetRoomVariablesRequest(r.RoomVariables.Select(v => (RoomVariable)SFSUserVariable.Copy(v)).ToList());
                 case LeaveRoomRequest _:
-                    return new LeaveRoomRequest { Room = Detach(_joinedRooms.LastOrDefault()) };
+                    return new LeaveRoomRequest();
                 case LogoutRequest _:
                     return new LogoutRequest();
                 default:
@@ -243,12 +240,6 @@ namespace Sfs2X
             foreach (var variable in snapshot.GetVariables())
                 room.SetVariable(variable);
             return new SFSEvent(SFSEvent.ROOM_JOIN, new Hashtable { { "room", room } });
-        }
-
-        internal BaseEvent ApplyRoomJoinError(SFSRoom snapshot, string message)
-        {
-            var room = snapshot == null ? null : FindRoom(snapshot.Id) ?? snapshot;
-            return new SFSEvent(SFSEvent.ROOM_JOIN_ERROR, new Hashtable { { "room", room }, { "errorMessage", message } });
         }
 
         internal BaseEvent ApplyUserEnterRoom(SFSRoom roomSnapshot, SFSUser userSnapshot)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using com.telrania.dice.legends.controller.payments;
 using com.telrania.dice.legends.service.payments.api;
 using com.telrania.dice.legends.service.payments.dto;

@@ -45,7 +45,6 @@ namespace com.telrania.zonk.king.view.common.components
 
         public class Settings
         {
-            public readonly Widget Name;
             public readonly string Title;
             public readonly string Message;
             public readonly Action OnConfirm;
@@ -57,7 +56,6 @@ namespace com.telrania.zonk.king.view.common.components
 
             public Settings(Widget name, string title, string message, Action onConfirm, Action onCancel, bool confirmOnly)
             {
-                Name = name;
                 Title = title;
                 Message = message;
                 OnConfirm = onConfirm;
