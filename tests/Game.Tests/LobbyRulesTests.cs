@@ -71,7 +71,7 @@ namespace Game.Tests
             go.SetActive(false);
             var view = go.AddComponent<LobbyBonusPanelView>();
             var text = go.AddComponent<TextMeshProUGUI>();
-            SetField(view, "_timeText", text);
+            TestHost.Set(view, "_timeText", text);
             go.SetActive(true);
 
             view.UpdateWaitingTime(3725);
@@ -103,12 +103,6 @@ namespace Game.Tests
 
             Assert.Equal(new[] { 0, 1, 2 }, pages);
             Assert.Equal(new[] { 0, 1, 2 }, model.RequestedPages);
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(target, value);
         }
 
         private static void RunSeconds(int seconds)

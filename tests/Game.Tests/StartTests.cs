@@ -24,67 +24,33 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The program as the host starts it: ApplicationRoot as the Preloader scene's root, with the
-    /// scene's preloader view under it, and the scenes the code loads made of their root views.
+    /// The program as start/ starts it, with the Preloader scene's preloader view under the root.
     /// </summary>
     [Collection("Engine")]
-    public class StartTests
+    public class StartTests : IDisposable
     {
-        private readonly List<string> _loaded = new List<string>();
-        private ApplicationRoot _root;
-        private PreloaderPopupView _preloader;
+        private TestHost _host;
         private Text _error;
         private Text _progress;
 
+        /// <summary>Starts the program with the Preloader scene's preloader view under the root.</summary>
         private void Start(string configXml = null)
         {
-            EngineHost.Reset();
-            EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid());
-            Web.WebServer.NetworkConfigXml = configXml;
-            EngineHost.SceneLoader = name =>
+            _host = new TestHost(configXml: configXml, preloaderLayout: scene =>
             {
-                _loaded.Add(name);
-                return name == "Login" ? new[] { new GameObject(name, typeof(LoginScreenView)) } : new GameObject[0];
-            };
-            _root = new GameObject("Preloader", typeof(ApplicationRoot)).GetComponent<ApplicationRoot>();
-            var popup = new GameObject("PreloaderPopup");
-            popup.transform.SetParent(_root.transform, false);
-            _preloader = popup.AddComponent<PreloaderPopupView>();
-            Set(_preloader, "_error", _error = Part<Text>(popup, "Error"));
-            Set(_preloader, "_progress", _progress = Part<Text>(popup, "Progress"));
-            Set(_preloader, "_spinner", new GameObject("Spinner"));
-            Set(_preloader, "_tint", new GameObject("Tint"));
-            Frames(60);
+                var popup = new GameObject("PreloaderPopup");
+                popup.transform.SetParent(scene.transform, false);
+                var preloader = popup.AddComponent<PreloaderPopupView>();
+                TestHost.Set(preloader, "_error", _error = TestHost.Part<Text>(popup, "Error"));
+                TestHost.Set(preloader, "_progress", _progress = TestHost.Part<Text>(popup, "Progress"));
+                TestHost.Set(preloader, "_spinner", new GameObject("Spinner"));
+                TestHost.Set(preloader, "_tint", new GameObject("Tint"));
+            });
         }
 
-        private static void Frames(int count)
+        public void Dispose()
         {
-            for (var i = 0; i < count; i++)
-            {
-                EngineHost.Frame(1f / 30);
-            }
-        }
-
-        private static T Part<T>(GameObject parent, string name) where T : Component
-        {
-            var part = new GameObject(name);
-            part.transform.SetParent(parent.transform, false);
-            return part.AddComponent<T>();
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            var type = target.GetType();
-            while (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null)
-            {
-                type = type.BaseType;
-            }
-            type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private T Get<T>()
-        {
-            return ((MVCSContext)_root.context).injectionBinder.GetInstance<T>();
+            _host.Dispose();
         }
 
         private static string ShippedConfig()
@@ -97,7 +63,7 @@ namespace Game.Tests
         {
             Start();
 
-            Assert.Equal(new[] { "Preloader", "Login" }, _loaded);
+            Assert.Equal(new[] { "Preloader", "Login" }, _host.Loaded);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginScreenView>().context);
             Assert.Equal(string.Empty, _error.text);
             // The shipped config, as the config server gave it, parsed through LoadNetworkConfigCommand.
@@ -107,7 +73,7 @@ namespace Game.Tests
             Assert.Equal("http://apps.localhost/dicelegends", config.GetSocialVariable<string>(SocialVariables.FbAppUrl));
             Assert.Equal(9933, config.GetSfsEndPoints(NetworkConfig.ConnectionType.Tcp).Single().Port);
             // The manifest loaded: the state machine left Preloader.
-            Assert.True(_root.ApplicationStateMachine.IsInState(ApplicationStateMachine.State.Idle));
+            Assert.True(_host.Root.ApplicationStateMachine.IsInState(ApplicationStateMachine.State.Idle));
         }
 
         [Fact]
@@ -115,9 +81,9 @@ namespace Game.Tests
         {
             Start(ShippedConfig().Replace("key=\"MaintenanceMode\" value=\"false\"", "key=\"MaintenanceMode\" value=\"true\""));
 
-            Assert.Equal(new[] { "Preloader" }, _loaded);
+            Assert.Equal(new[] { "Preloader" }, _host.Loaded);
             Assert.Equal("We'll be back soon!\nWe're working hard so\nyou can keep rolling", _error.text);
-            Assert.True(_root.ApplicationStateMachine.IsInState(ApplicationStateMachine.State.Preloader));
+            Assert.True(_host.Root.ApplicationStateMachine.IsInState(ApplicationStateMachine.State.Preloader));
         }
 
         [Fact]
@@ -125,7 +91,7 @@ namespace Game.Tests
         {
             Start(string.Empty);
 
-            Assert.Equal(new[] { "Preloader" }, _loaded);
+            Assert.Equal(new[] { "Preloader" }, _host.Loaded);
             Assert.StartsWith("Error loading network config:\n503 Service Unavailable", _error.text);
         }
 
@@ -134,50 +100,50 @@ namespace Game.Tests
         {
             Start();
 
-            var platform = Get<ISocialPlatformProxy>();
+            var platform = _host.Get<ISocialPlatformProxy>();
             Assert.IsType<SocialPlatform>(platform);
-            Assert.Same(platform, Get<ISocialPlatformNotifier>());
-            Assert.Same(platform, Get<ISocialPlatform>());
+            Assert.Same(platform, _host.Get<ISocialPlatformNotifier>());
+            Assert.Same(platform, _host.Get<ISocialPlatform>());
         }
 
         [Fact]
         public void SceneTransitionGoesThroughThePreloaderShowingProgress()
         {
             Start();
-            var machine = _root.ApplicationStateMachine;
+            var machine = _host.Root.ApplicationStateMachine;
 
             machine.Fire(machine.SceneTransitionTrigger, Scene.Debug);
             Assert.True(machine.IsInState(ApplicationStateMachine.State.Loading));
-            Frames(5);
+            TestHost.Frames(5);
 
-            Assert.Equal(new[] { "Preloader", "Login", "Preloader", "Debug" }, _loaded);
+            Assert.Equal(new[] { "Preloader", "Login", "Preloader", "Debug" }, _host.Loaded);
             Assert.Equal(1f.ToString("P0"), _progress.text);
             Assert.True(machine.IsInState(ApplicationStateMachine.State.Idle));
-            Assert.Equal(Scene.Debug, _root.CurrentScene);
+            Assert.Equal(Scene.Debug, _host.Root.CurrentScene);
         }
 
         [Fact]
         public void PopupFromItsBundleIsSetUpAndClosedByItsButton()
         {
             Start();
-            var overlay = new GameObject("Overlay", typeof(OverlayContextView));
-            var container = Part<PopupContainer>(overlay, "Popups");
+            var overlay = _host.Root.GetComponentInChildren<OverlayContextView>().gameObject;
+            var container = TestHost.Part<PopupContainer>(overlay, "Popups");
             var tint = new GameObject("Tint");
-            Set(container, "_tint", tint);
+            TestHost.Set(container, "_tint", tint);
             var registry = new AssetRegistry();
-            Set(registry, "_assets", new[] { new AssetRegistry.Entry { Name = "Dialog", Path = "Assets/Popups/Dialog.prefab", Bundle = "popups" } });
+            TestHost.Set(registry, "_assets", new[] { new AssetRegistry.Entry { Name = "Dialog", Path = "Assets/Popups/Dialog.prefab", Bundle = "popups" } });
             var prefab = EngineHost.NewPrefab("Dialog");
             var dialog = prefab.AddComponent<Dialog>();
-            Set(dialog, "_title", Part<Text>(prefab, "Title"));
-            Set(dialog, "_message", Part<Text>(prefab, "Message"));
-            Set(dialog, "_confirm", Part<Button>(prefab, "Confirm"));
-            Set(dialog, "_cancel", Part<Button>(prefab, "Cancel"));
+            TestHost.Set(dialog, "_title", TestHost.Part<Text>(prefab, "Title"));
+            TestHost.Set(dialog, "_message", TestHost.Part<Text>(prefab, "Message"));
+            TestHost.Set(dialog, "_confirm", TestHost.Part<Button>(prefab, "Confirm"));
+            TestHost.Set(dialog, "_cancel", TestHost.Part<Button>(prefab, "Cancel"));
             EngineHost.RegisterAsset("popups", "Dialog.prefab", prefab);
             var confirmed = 0;
 
-            Get<Signal<PopupData>>().Dispatch(new PopupData(Widget.Dialog, registry,
+            _host.Get<Signal<PopupData>>().Dispatch(new PopupData(Widget.Dialog, registry,
                 new Dialog.Settings(Widget.Dialog, "Still there?", "Reconnect!", () => confirmed++, null, true)));
-            Frames(3);
+            TestHost.Frames(3);
 
             var shown = container.GetComponentInChildren<Dialog>();
             Assert.Equal("Reconnect!", shown.GetComponentsInChildren<Text>().Single(t => t.name == "Message").text);
@@ -185,7 +151,7 @@ namespace Game.Tests
             Assert.True(tint.activeSelf);
 
             shown.GetComponentInChildren<Button>().onClick.Invoke();
-            Frames(5);
+            TestHost.Frames(5);
 
             Assert.Equal(1, confirmed);
             Assert.Null(container.GetComponentInChildren<Dialog>());
