@@ -22,7 +22,7 @@ namespace Game.Tests
     [Collection("Engine")]
     public class GameServerTests : IDisposable
     {
-        private readonly GameServer.Server _server;
+        private readonly TestHost _host;
         private readonly Client _client = new Client();
 
         /// <summary>What LoginGameServerCommand and LobbyBonusPanelMediator are injected with.</summary>
@@ -34,29 +34,23 @@ namespace Game.Tests
             [Inject] public IBonusState BonusState { get; set; }
         }
 
-        /// <summary>The program started as the host starts it, up to the Login scene.</summary>
+        /// <summary>The program started as start/ starts it, up to the Login scene.</summary>
         public GameServerTests()
         {
-            EngineHost.Reset();
-            EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid());
-            EngineHost.SceneLoader = name => new GameObject[0];
-            _server = GameServer.Server.Start();
-            var root = new GameObject("Preloader", typeof(ApplicationRoot)).GetComponent<ApplicationRoot>();
-            Frames(30);
-            ((MVCSContext)root.context).injectionBinder.injector.Inject(_client);
+            _host = new TestHost();
+            ((MVCSContext)_host.Root.context).injectionBinder.injector.Inject(_client);
         }
 
         public void Dispose()
         {
-            _server.Stop();
+            _host.Dispose();
         }
 
         private IGameServer Proxy { get { return _client.GameServer; } }
 
         private static void Frames(int count = 3)
         {
-            for (var i = 0; i < count; i++)
-                EngineHost.Frame(0.02f);
+            TestHost.Frames(count);
         }
 
         private User LogIn(string socialId, SocialNetworkType network = SocialNetworkType.NONE)
@@ -139,7 +133,7 @@ namespace Game.Tests
             var lost = false;
             Proxy.ConnectionLost += () => lost = true;
 
-            _server.Stop();
+            _host.Server.Stop();
             Frames();
 
             Assert.True(lost);
