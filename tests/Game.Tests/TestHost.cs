@@ -23,11 +23,13 @@ namespace Game.Tests
         public readonly Dictionary<string, Action<GameObject>> Layouts = new Dictionary<string, Action<GameObject>>();
         public readonly GameServer.Server Server;
         public readonly ApplicationRoot Root;
+        private readonly string _ownDataPath;
 
         public TestHost(string dataPath = null, string configXml = null, Action<GameObject> preloaderLayout = null)
         {
             EngineHost.Reset();
-            EngineHost.PersistentDataPath = dataPath ?? NewDataPath();
+            _ownDataPath = dataPath == null ? NewDataPath() : null;
+            EngineHost.PersistentDataPath = dataPath ?? _ownDataPath;
             Web.WebServer.NetworkConfigXml = configXml;
             Server = GameServer.Server.Start();
             Root = Start.Program.Boot(preloaderLayout);
@@ -50,6 +52,10 @@ namespace Game.Tests
         {
             Server.Stop();
             Web.WebServer.NetworkConfigXml = null;
+            if (_ownDataPath != null && Directory.Exists(_ownDataPath))
+            {
+                Directory.Delete(_ownDataPath, true);
+            }
         }
 
         public static void Frames(int count = 5)
