@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using TMPro;
 using UnityEngine;
@@ -17,7 +16,6 @@ using com.telrania.dice.legends.model.user.api;
 using com.telrania.dice.legends.service.lobby.api;
 using com.telrania.dice.legends.service.lobby.impl;
 using com.telrania.dice.legends.service.payments.api;
-using com.telrania.dice.legends.service.persistentstorageproxy.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.impl;
 using com.telrania.dice.legends.service.userservice.api;
 using com.telrania.dice.legends.service.userservice.platform.facebook;
@@ -31,7 +29,6 @@ using com.telrania.dice.legends.view.leaderboard;
 using com.telrania.dice.legends.view.lobby;
 using com.telrania.dice.legends.view.lobby.bottompanel;
 using com.telrania.dice.legends.view.lobby.gameselector;
-using com.telrania.dice.legends.view.overlay;
 using com.telrania.dice.legends.view.overlay.popup;
 using com.telrania.dice.legends.view.pp;
 using com.telrania.zonk.king.service.network.api;
@@ -41,7 +38,7 @@ using com.telrania.zonk.king.view.facebook;
 using com.telrania.zonk.king.view.leaderboard;
 using com.telrania.zonk.king.view.lobby.userbar;
 using com.telrania.zonk.king.view.overlay.notification;
-using strange.extensions.context.impl;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
@@ -69,7 +66,7 @@ namespace Game.Tests
                 Assert.Equal("150", Get<TextMeshProUGUI>(bar, "_balance").text);
 
                 lobby.Host.Server.LevelUp("guest-eve", 3);
-                TestHost.Frames(90);
+                Frames(90);
 
                 Assert.Equal(new[] { 0, 1 }, model.RequestedPages);
                 Assert.Equal(new[] { "Pro Duel", "High Roller Jackpot", "Masters Cup" }, Shown(scroll));
@@ -78,7 +75,7 @@ namespace Game.Tests
                 Assert.Equal("1,650", Get<TextMeshProUGUI>(bar, "_balance").text);
 
                 scroll.GetComponent<ScrollRect>().horizontalNormalizedPosition = 0;
-                TestHost.Frames(5);
+                Frames(5);
                 Assert.Equal(new[] { "Beginner Duel", "Lucky Jackpot", "Rookie Cup", "Pro Duel" }, Shown(scroll));
                 Assert.Equal(new[] { 0, 1 }, model.RequestedPages);
             }
@@ -93,13 +90,12 @@ namespace Game.Tests
                 PaymentPage();
                 Popup<PurchaseSuccessView>(Widget.PurchaseSuccess);
 
-                Get<Button>(Slots(scroll).Single(b => b.GameTemplate.Title == "Lucky Jackpot"), "_button").onClick.Invoke();
-                TestHost.Frames(10);
+                Press(Slots(scroll).Single(b => b.GameTemplate.Title == "Lucky Jackpot"), "_button");
 
                 var offers = Offers(lobby);
                 Assert.Equal(new[] { "15,000", "6,000", "1,000" }, offers.Select(o => o.GetComponentInChildren<TextMeshProUGUI>().text));
                 offers[0].onClick.Invoke();
-                TestHost.Frames(10);
+                Frames(10);
 
                 var failure = lobby.Popups.GetComponentInChildren<PurchaseSuccessView>();
                 Assert.True(Get<GameObject>(failure, "_failContent").activeSelf);
@@ -107,8 +103,7 @@ namespace Game.Tests
                 Assert.Null(Get<Action>(lobby.Host.Get<IPaymentsService>(), "BuyItemFailed"));
                 Assert.Equal("Lobby", lobby.Host.Loaded.Last());
 
-                Get<Button>(Slots(scroll).Single(b => b.GameTemplate.Title == "Beginner Duel"), "_button").onClick.Invoke();
-                TestHost.Frames(10);
+                Press(Slots(scroll).Single(b => b.GameTemplate.Title == "Beginner Duel"), "_button");
                 Assert.Equal("Beginner Duel", lobby.Host.Get<ILobbyModel>().SelectedGame.Title);
                 Assert.Equal("HeadToHeadGameplay", lobby.Host.Loaded.Last());
             }
@@ -129,26 +124,25 @@ namespace Game.Tests
                 var bonus = Get<LobbyBonusPanelView>(panel, "_bonusPanel");
                 var particles = new GameObject("Coins");
                 particles.SetActive(false);
-                TestHost.Set(Get<ParticleSystemController>(bonus, "_particleSystemController"), "_particles", new[] { particles });
-                TestHost.Frames(5);
+                Set(Get<ParticleSystemController>(bonus, "_particleSystemController"), "_particles", new[] { particles });
+                Frames(5);
                 Assert.Equal("2", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
                 Assert.Equal("COLLECT FREE CHIPS", Get<TextMeshProUGUI>(bonus, "_timeText").text);
 
                 bonus.CollectButton.onClick.Invoke();
-                TestHost.Frames(70);
+                Frames(70);
                 Assert.True(particles.activeSelf);
                 Assert.False(bonus.CollectButton.interactable);
                 Assert.Equal("FREE COINS IN 0:59:58", Get<TextMeshProUGUI>(bonus, "_timeText").text);
                 Assert.Equal("650", Get<TextMeshProUGUI>(bar, "_balance").text);
 
-                Get<Button>(panel, "_friendsButton").onClick.Invoke();
-                TestHost.Frames(5);
+                Press(panel, "_friendsButton", 5);
                 var leaderboard = lobby.Popups.GetComponentInChildren<LeaderboardView>();
                 Assert.Equal(new[] { "Carl", "Bea", "Eve" }, Rows(leaderboard));
                 var friends = Get<Toggle>(leaderboard, "_toggleFriends");
                 friends.onValueChanged.AddListener(leaderboard.ChangeFilter);
                 friends.isOn = true;
-                TestHost.Frames(5);
+                Frames(5);
                 Assert.Empty(Rows(leaderboard));
                 Assert.True(Get<Image>(leaderboard, "_logo").gameObject.activeSelf);
             }
@@ -160,7 +154,7 @@ namespace Game.Tests
             AudioMixer mixer = null;
             using (var lobby = new Lobby(root =>
             {
-                Build<AudioSystem>(root, "Audio", audio => TestHost.Set(audio, "_audioMixer", mixer = new AudioMixer()));
+                Build<AudioSystem>(root, "Audio", audio => Set(audio, "_audioMixer", mixer = new AudioMixer()));
                 Build<InputListener>(root, "Input");
             }))
             {
@@ -181,22 +175,21 @@ namespace Game.Tests
                 Assert.False(menu.MusicToggle.isOn || menu.SoundToggle.isOn);
 
                 menu.GameRulesButton.onClick.Invoke();
-                TestHost.Frames(3);
+                Frames(3);
                 Assert.False(menu.gameObject.activeSelf);
                 Assert.Contains("HelpPopup(Clone)", lobby.Popups.GetComponentsInChildren<AnimatedDialog>().Select(d => d.name));
                 menu.AboutButton.onClick.Invoke();
-                TestHost.Frames(3);
+                Frames(3);
                 Get<Button>(lobby.Popups.GetComponentInChildren<AboutDialog>(), "_supportButton").onClick.Invoke();
                 menu.RateUsButton.onClick.Invoke();
                 Assert.Contains("Application.OpenURL: https://support.example/dice_legends_support_pc_main.do?user_id=3&user_name=Eve", lobby.Log);
                 Assert.Contains("Application.OpenURL: market://details?id=com.telrania.dicelegends", lobby.Log);
 
                 EngineHost.PressKey(KeyCode.Escape);
-                TestHost.Frames(3);
+                Frames(3);
                 var dialog = lobby.Popups.GetComponentInChildren<Dialog>();
                 Assert.Equal("Are you sure you want\nto quit the game?", Get<Text>(dialog, "_message").text);
-                Get<Button>(dialog, "_confirm").onClick.Invoke();
-                TestHost.Frames(3);
+                Press(dialog, "_confirm", 3);
                 Assert.True(EngineHost.QuitRequested);
                 Assert.False(lobby.Host.Get<IGameServer>().IsLoggedIn);
             }
@@ -209,25 +202,25 @@ namespace Game.Tests
             {
                 var bar = Build<NotificationBar>(lobby.Popups.transform.parent.gameObject, "Notifications", view =>
                 {
-                    TestHost.Set(view, "_timeToLive", 1f);
-                    TestHost.Set(view, "_prefabRegistry", NewRegistry(new[] { "LevelUpNotification", "JackpotResultNotification", "TournamentResultNotification" }, "notifications"));
+                    Set(view, "_timeToLive", 1f);
+                    Set(view, "_prefabRegistry", Registry("notifications", "LevelUpNotification", "JackpotResultNotification", "TournamentResultNotification"));
                 });
-                Notification<LevelUpNotificationView>("LevelUpNotification");
-                Notification<JackpotNotification>("JackpotResultNotification");
-                Notification<TournamentNotification>("TournamentResultNotification");
+                Prefab<LevelUpNotificationView>("notifications", "LevelUpNotification");
+                Prefab<JackpotNotification>("notifications", "JackpotResultNotification");
+                Prefab<TournamentNotification>("notifications", "TournamentResultNotification");
                 var rookieCup = new GameTemplate { Id = 3, Title = "Rookie Cup", BundleName = "templates", AssetName = "tournament_rookie" };
 
                 lobby.Host.Server.LevelUp("guest-eve", 1);
                 lobby.Host.Server.Push("guest-eve", ServiceType.JACKPOT, new FinishJackpotPush(new GameTemplate { Id = 2 }));
                 lobby.Host.Server.Push("guest-eve", ServiceType.TOURNAMENT, new TournamentFinishGamePush(1, 1500, null, rookieCup));
-                TestHost.Frames(5);
+                Frames(5);
                 var levelUp = bar.GetComponentInChildren<LevelUpNotificationView>();
                 Assert.Equal(new[] { "3", "500" }, new[] { "_level", "_bonusCoins" }.Select(f => Get<TextMeshProUGUI>(levelUp, f).text));
                 Assert.Single(bar.transform);
 
-                TestHost.Frames(30);
+                Frames(30);
                 Assert.Equal("template:2", Get<TextMeshProUGUI>(bar.GetComponentInChildren<JackpotNotification>(), "_textField").text);
-                TestHost.Frames(30);
+                Frames(30);
                 var tournament = bar.GetComponentInChildren<TournamentNotification>();
                 Assert.Equal("Rookie Cup", Get<TextMeshProUGUI>(tournament, "_tournamentTitle").text);
                 Assert.Equal("1,500", Get<TextMeshProUGUI>(tournament, "_prize").text);
@@ -248,22 +241,18 @@ namespace Game.Tests
                 // Bea's client sends Eve (user 3) a coupon.
                 Web.WebServer.Handle(RuntimeConfig.NetworkConfig.GetServiceConfig<CouponConfig>().GetRequestUrl(CouponConfig.RequestType.CreateSend),
                     new Dictionary<string, string> { { "userId", "10000000000002" }, { "sessionId", "1" }, { "firstName", "Bea" }, { "lastName", "Sample" }, { "typeId", "1" }, { "receiver", "3" } });
-                Get<Button>(panel, "_giftsButton").onClick.Invoke();
-                TestHost.Frames(5);
-                Get<Button>(lobby.Popups.GetComponentInChildren<GiftsDialogView>(), "_fbConnectButton").onClick.Invoke();
-                TestHost.Frames(10);
-                Get<Button>(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn").onClick.Invoke();
-                TestHost.Frames(10);
+                Press(panel, "_giftsButton", 5);
+                Press(lobby.Popups.GetComponentInChildren<GiftsDialogView>(), "_fbConnectButton");
+                Press(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn");
                 var gifts = lobby.Popups.GetComponentInChildren<GiftsDialogView>();
                 Assert.True(Get<Button>(gifts, "_inviteFriendsButton").gameObject.activeSelf);
                 var friends = Get<GiftsSendView>(gifts, "_sendContent").GetComponentsInChildren<GiftSendItemView>();
                 Assert.Equal(new[] { "Carl Sample", "Bea Sample" }, friends.Select(f => Get<TextMeshProUGUI>(f, "_name").text));
-                Get<Button>(friends[0], "_button").onClick.Invoke();
-                TestHost.Frames(5);
+                Press(friends[0], "_button", 5);
                 Assert.True(friends[0].IsSent);
 
                 gifts.SetCollectGifts();
-                TestHost.Frames(5);
+                Frames(5);
                 var collect = Get<GiftsCollectView>(gifts, "_collectContent");
                 Assert.Equal("Collect 50 gifts max each day", Get<TextMeshProUGUI>(collect, "_footerText").text);
                 Assert.Equal("3", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
@@ -272,21 +261,18 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Carl Sample", "Bea Sample", "Bea" }, daily.Select(d => Get<TextMeshProUGUI>(d, "_name").text)
                     .Append(Get<TextMeshProUGUI>(coupon, "_name").text));
                 Get<Button>(daily[0], "_collectButton").onClick.Invoke();
-                Get<Button>(coupon, "_collectGiftButton").onClick.Invoke();
-                TestHost.Frames(5);
+                Press(coupon, "_collectGiftButton", 5);
                 Assert.True(daily[0].IsCollected && coupon.IsCollected && friends[1].IsSent);
                 Assert.Equal("1", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
 
-                Get<Button>(gifts, "_inviteFriendsButton").onClick.Invoke();
-                TestHost.Frames(5);
+                Press(gifts, "_inviteFriendsButton", 5);
                 var dialog = lobby.Popups.GetComponentInChildren<Dialog>();
                 Assert.Equal("Invite was sent successfully!", Get<Text>(dialog, "_message").text);
-                Get<Button>(dialog, "_confirm").onClick.Invoke();
-                TestHost.Frames(10);
+                Press(dialog, "_confirm");
                 var reopened = lobby.Popups.GetComponentsInChildren<GiftsDialogView>().Single();
                 Assert.NotSame(gifts, reopened);
                 reopened.SetSendGifts();
-                TestHost.Frames(5);
+                Frames(5);
                 Assert.True(Get<GameObject>(Get<GiftsSendView>(reopened, "_sendContent"), "_allGiftsWereSent").activeSelf);
             }
         }
@@ -301,26 +287,22 @@ namespace Game.Tests
                 Popup<PurchaseSuccessView>(Widget.PurchaseSuccess);
                 Popup<FbConnectView>(Widget.FbReminder);
                 Popup<FbSuccessView>(Widget.FbSuccess);
-                Get<Button>(bar, "_getChipsButton").onClick.Invoke();
-                TestHost.Frames(5);
+                Press(bar, "_getChipsButton", 5);
                 OnePF.OpenIAB.PayNextPurchase = true;
                 Offers(lobby)[0].onClick.Invoke();
-                TestHost.Frames(10);
+                Frames(10);
                 var success = lobby.Popups.GetComponentInChildren<PurchaseSuccessView>();
                 Assert.True(Get<GameObject>(success, "_successContent").activeSelf);
                 Assert.Equal("15,000", Get<TextMeshProUGUI>(success, "_amount").text);
                 Assert.Null(lobby.Popups.GetComponentInChildren<PaymentPageView>());
 
-                Get<Button>(success, "_confirmButton").onClick.Invoke();
-                TestHost.Frames(5);
-                Get<Button>(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect").onClick.Invoke();
-                TestHost.Frames(10);
-                Get<Button>(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn").onClick.Invoke();
-                TestHost.Frames(70);
+                Press(success, "_confirmButton", 5);
+                Press(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect");
+                Press(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn", 70);
                 Assert.Equal(PlatformType.Facebook, lobby.Host.Get<ISocialPlatformProxy>().ActivePlatformType);
                 Assert.Equal("1,150", Get<TextMeshProUGUI>(bar, "_balance").text);
                 Assert.False(Get<Button>(bar, "_fbConnectButton").gameObject.activeSelf);
-                Assert.True(lobby.Scene<FacebookConnectFsm>().IsInState(FacebookConnectFsm.FbState.Idle));
+                Assert.True(Get<FacebookConnectFsm>(lobby.Root.GetComponent<LobbyScreenView>()).IsInState(FacebookConnectFsm.FbState.Idle));
             }
         }
 
@@ -335,24 +317,21 @@ namespace Game.Tests
                 var menu = lobby.Root.GetComponentsInChildren<DropdownMenu>(true).Single();
                 menu.gameObject.SetActive(true);
                 menu.FbConnectButton.onClick.Invoke();
-                TestHost.Frames(5);
-                Get<Button>(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect").onClick.Invoke();
-                TestHost.Frames(10);
-                Get<Button>(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn").onClick.Invoke();
-                TestHost.Frames(10);
+                Frames(5);
+                Press(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect");
+                Press(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn");
                 Assert.Equal("10000000000001", lobby.Host.Get<IUserModel>().User.Name);
 
                 ((LobbyService)lobby.Host.Get<ILobbyService>()).Dispatcher.Dispatch(typeof(FbShareOgCommand),
                     new FbShareOgCommand.OgActionObject("/me/dicelegends:won", "jackpot", "Alex", "Lucky Jackpot"));
-                TestHost.Frames(5);
+                Frames(5);
                 Assert.Contains(lobby.Log, line => line.StartsWith("OgSharing Success"));
 
                 menu.gameObject.SetActive(true);
                 Assert.True(menu.FbDisconnectButton.gameObject.activeSelf);
                 menu.FbDisconnectButton.onClick.Invoke();
-                TestHost.Frames(5);
-                Get<Button>(lobby.Popups.GetComponentInChildren<Dialog>(), "_confirm").onClick.Invoke();
-                TestHost.Frames(20);
+                Frames(5);
+                Press(lobby.Popups.GetComponentInChildren<Dialog>(), "_confirm", 20);
                 Assert.Equal(PlatformType.Guest, lobby.Host.Get<ISocialPlatformProxy>().ActivePlatformType);
                 Assert.Equal("guest-eve", lobby.Host.Get<IUserModel>().User.Name);
                 Assert.False(FB.IsLoggedIn);
@@ -367,21 +346,14 @@ namespace Game.Tests
             Popup<PaymentPageView>(Widget.PaymentPage, page =>
             {
                 var item = Get<Button>(page, "_itemPrefab").gameObject;
-                TestHost.Part<TextMeshProUGUI>(item, "Amount");
-                TestHost.Part<TextMeshProUGUI>(item, "Price");
+                Part<TextMeshProUGUI>(item, "Amount");
+                Part<TextMeshProUGUI>(item, "Price");
             });
         }
 
         private static Button[] Offers(Lobby lobby)
         {
             return Get<RectTransform>(lobby.Popups.GetComponentInChildren<PaymentPageView>(), "_itemsContainer").GetComponentsInChildren<Button>();
-        }
-
-        private static void Notification<T>(string name) where T : Component
-        {
-            var prefab = EngineHost.NewPrefab(name);
-            Fill(prefab.AddComponent<T>());
-            EngineHost.RegisterAsset("notifications", name, prefab);
         }
 
         private static string[] Rows(LeaderboardView leaderboard)
@@ -395,9 +367,7 @@ namespace Game.Tests
         {
             foreach (var type in new[] { "H2H", "Tournament", "Jackpot" })
             {
-                var button = EngineHost.NewPrefab(type);
-                Fill(button.AddComponent<GameTemplateButton>());
-                EngineHost.RegisterAsset("buttons", type, button);
+                Prefab<GameTemplateButton>("buttons", type);
             }
             foreach (var art in new[] { "h2h_beginner", "jackpot_lucky", "tournament_rookie", "h2h_pro", "jackpot_high", "tournament_masters" })
             {
@@ -408,7 +378,7 @@ namespace Game.Tests
                 var slot = EngineHost.NewPrefab("Slot");
                 Fill(slot.AddComponent<GameTemplateContainer>());
                 slot.AddComponent<LayoutElement>().preferredWidth = 800;
-                TestHost.Set(scroll, "_gameTemplateContainerPrefab", slot);
+                Set(scroll, "_gameTemplateContainerPrefab", slot);
                 Get<RectTransform>(scroll, "_buttonsContainer").gameObject.AddComponent<HorizontalLayoutGroup>();
             });
         }
@@ -437,7 +407,6 @@ namespace Game.Tests
         {
             public readonly TestHost Host;
             public readonly PopupContainer Popups;
-            public readonly AssetRegistry Registry;
             public readonly List<string> Log = new List<string>();
             public GameObject Root;
 
@@ -445,41 +414,19 @@ namespace Game.Tests
             {
                 EngineHost.Logged += OnLogged;
                 FB.LogOut();
-                var data = TestHost.NewDataPath();
-                EngineHost.PersistentDataPath = data;
-                new PersistentStorageProxy().SaveData(DataKey.GuestAuthToken, "guest-eve");
-                Host = new TestHost(data);
-                Registry = NewRegistry(Enum.GetNames(typeof(Widget)), "popups");
-                Popups = Build<PopupContainer>(TestHost.SceneRoot<OverlayContextView>().gameObject, "Popups");
-                EngineHost.SceneLoader = name =>
+                Host = new TestHost(NewDataPath(DataKey.GuestAuthToken, "guest-eve"));
+                Popups = OverlayPopups();
+                Host.Layouts["Lobby"] = root =>
                 {
-                    Host.Loaded.Add(name);
-                    return name == "Lobby" ? new[] { Root = BuildScene(sceneViews) } : Start.Program.LoadScene(name);
+                    Root = root;
+                    root.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
+                    var view = root.GetComponent<LobbyScreenView>();
+                    Set(view, "_popupPrefabRegistry", Registry());
+                    Set(view, "_buttonViewPrefabRegistry", Registry("buttons", "H2H", "Tournament", "Jackpot"));
+                    Set(view, "_dropdownMenu", Build<DropdownMenu>(root, "Menu"));
+                    sceneViews?.Invoke(root);
                 };
                 Host.LogIn();
-            }
-
-            /// <summary>From the Lobby scene's context.</summary>
-            public T Scene<T>()
-            {
-                return ((MVCSContext)Root.GetComponent<LobbyScreenView>().context).injectionBinder.GetInstance<T>();
-            }
-
-            private GameObject BuildScene(Action<GameObject> sceneViews)
-            {
-                var root = new GameObject("Lobby");
-                root.SetActive(false);
-                root.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
-                var view = root.AddComponent<LobbyScreenView>();
-                TestHost.Set(view, "_popupPrefabRegistry", Registry);
-                TestHost.Set(view, "_buttonViewPrefabRegistry", NewRegistry(new[] { "H2H", "Tournament", "Jackpot" }, "buttons"));
-                TestHost.Set(view, "_dropdownMenu", Build<DropdownMenu>(root, "Menu"));
-                if (sceneViews != null)
-                {
-                    sceneViews(root);
-                }
-                root.SetActive(true);
-                return root;
             }
 
             private void OnLogged(LogType type, string message)
@@ -492,93 +439,6 @@ namespace Game.Tests
                 EngineHost.Logged -= OnLogged;
                 Host.Dispose();
             }
-        }
-
-        private static T Get<T>(object target, string field)
-        {
-            for (var type = target.GetType(); ; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (info != null)
-                {
-                    return (T)info.GetValue(target);
-                }
-            }
-        }
-
-        private static AssetRegistry NewRegistry(IEnumerable<string> names, string bundle)
-        {
-            var registry = new AssetRegistry();
-            TestHost.Set(registry, "_assets", names.Select(n => new AssetRegistry.Entry { Name = n, Path = n, Bundle = bundle }).ToArray());
-            return registry;
-        }
-
-        /// <summary>A view under the parent, its serialized parts made and set before it wakes.</summary>
-        private static T Build<T>(GameObject parent, string name, Action<T> setup = null) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            go.transform.SetParent(parent.transform, false);
-            var view = Fill(go.AddComponent<T>());
-            setup?.Invoke(view);
-            go.SetActive(true);
-            return view;
-        }
-
-        /// <summary>A popup's prefab under its widget name in the popups bundle.</summary>
-        private static T Popup<T>(Widget widget, Action<T> setup = null) where T : Component
-        {
-            var prefab = EngineHost.NewPrefab(widget.ToString());
-            var view = Fill(prefab.AddComponent<T>());
-            setup?.Invoke(view);
-            EngineHost.RegisterAsset("popups", widget.ToString(), prefab);
-            return view;
-        }
-
-        /// <summary>
-        /// Gives each empty serialized field a part: a child object holding that component (filled
-        /// the same way), or a prefab of it when the field names a prefab.
-        /// </summary>
-        private static T Fill<T>(T component, int depth = 0) where T : Component
-        {
-            for (var type = component.GetType(); type.Assembly == typeof(LobbyScreenView).Assembly; type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    var part = (field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(component) == null && depth < 3
-                        ? Part(component.gameObject, field.Name, field.FieldType, depth)
-                        : null;
-                    if (part != null)
-                    {
-                        field.SetValue(component, part);
-                    }
-                }
-            }
-            return component;
-        }
-
-        private static object Part(GameObject parent, string name, Type type, int depth)
-        {
-            if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract))
-            {
-                return null;
-            }
-            GameObject go;
-            if (name.Contains("Prefab"))
-            {
-                go = EngineHost.NewPrefab(name);
-            }
-            else
-            {
-                go = new GameObject(name);
-                go.transform.SetParent(parent.transform, false);
-            }
-            var rect = go.AddComponent<RectTransform>();
-            if (type == typeof(GameObject))
-            {
-                return go;
-            }
-            return typeof(Transform).IsAssignableFrom(type) ? rect : Fill(go.AddComponent(type), depth + 1);
         }
     }
 }

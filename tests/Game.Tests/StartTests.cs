@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.telrania.dice.legends;
@@ -9,17 +8,16 @@ using com.telrania.dice.legends.service.userservice.api;
 using com.telrania.dice.legends.service.userservice.platform;
 using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.dice.legends.view.login;
-using com.telrania.dice.legends.view.overlay;
 using com.telrania.dice.legends.view.overlay.popup;
 using com.telrania.dice.legends.view.preloader.components;
 using com.telrania.zonk.king.service.userservice.api;
 using com.telrania.zonk.king.view.common.components;
-using strange.extensions.context.impl;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
@@ -38,13 +36,9 @@ namespace Game.Tests
         {
             _host = new TestHost(configXml: configXml, preloaderLayout: scene =>
             {
-                var popup = new GameObject("PreloaderPopup");
-                popup.transform.SetParent(scene.transform, false);
-                var preloader = popup.AddComponent<PreloaderPopupView>();
-                TestHost.Set(preloader, "_error", _error = TestHost.Part<Text>(popup, "Error"));
-                TestHost.Set(preloader, "_progress", _progress = TestHost.Part<Text>(popup, "Progress"));
-                TestHost.Set(preloader, "_spinner", new GameObject("Spinner"));
-                TestHost.Set(preloader, "_tint", new GameObject("Tint"));
+                var preloader = Build<PreloaderPopupView>(scene, "PreloaderPopup");
+                _error = Get<Text>(preloader, "_error");
+                _progress = Get<Text>(preloader, "_progress");
             });
         }
 
@@ -114,7 +108,7 @@ namespace Game.Tests
 
             machine.Fire(machine.SceneTransitionTrigger, Scene.Debug);
             Assert.True(machine.IsInState(ApplicationStateMachine.State.Loading));
-            TestHost.Frames(5);
+            Frames(5);
 
             Assert.Equal(new[] { "Preloader", "Login", "Preloader", "Debug" }, _host.Loaded);
             Assert.Equal(1f.ToString("P0"), _progress.text);
@@ -126,32 +120,22 @@ namespace Game.Tests
         public void PopupFromItsBundleIsSetUpAndClosedByItsButton()
         {
             Start();
-            var overlay = _host.Root.GetComponentInChildren<OverlayContextView>().gameObject;
-            var container = TestHost.Part<PopupContainer>(overlay, "Popups");
-            var tint = new GameObject("Tint");
-            TestHost.Set(container, "_tint", tint);
-            var registry = new AssetRegistry();
-            TestHost.Set(registry, "_assets", new[] { new AssetRegistry.Entry { Name = "Dialog", Path = "Assets/Popups/Dialog.prefab", Bundle = "popups" } });
-            var prefab = EngineHost.NewPrefab("Dialog");
-            var dialog = prefab.AddComponent<Dialog>();
-            TestHost.Set(dialog, "_title", TestHost.Part<Text>(prefab, "Title"));
-            TestHost.Set(dialog, "_message", TestHost.Part<Text>(prefab, "Message"));
-            TestHost.Set(dialog, "_confirm", TestHost.Part<Button>(prefab, "Confirm"));
-            TestHost.Set(dialog, "_cancel", TestHost.Part<Button>(prefab, "Cancel"));
-            EngineHost.RegisterAsset("popups", "Dialog.prefab", prefab);
+            var container = OverlayPopups();
+            var tint = Get<GameObject>(container, "_tint");
+            Popup<Dialog>(Widget.Dialog);
             var confirmed = 0;
 
-            _host.Get<Signal<PopupData>>().Dispatch(new PopupData(Widget.Dialog, registry,
+            _host.Get<Signal<PopupData>>().Dispatch(new PopupData(Widget.Dialog, Registry("popups", "Dialog"),
                 new Dialog.Settings(Widget.Dialog, "Still there?", "Reconnect!", () => confirmed++, null, true)));
-            TestHost.Frames(3);
+            Frames(3);
 
             var shown = container.GetComponentInChildren<Dialog>();
-            Assert.Equal("Reconnect!", shown.GetComponentsInChildren<Text>().Single(t => t.name == "Message").text);
+            Assert.Equal("Reconnect!", Get<Text>(shown, "_message").text);
             Assert.Single(shown.GetComponentsInChildren<Button>());
             Assert.True(tint.activeSelf);
 
             shown.GetComponentInChildren<Button>().onClick.Invoke();
-            TestHost.Frames(5);
+            Frames(5);
 
             Assert.Equal(1, confirmed);
             Assert.Null(container.GetComponentInChildren<Dialog>());

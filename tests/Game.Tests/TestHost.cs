@@ -4,7 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using com.telrania.dice.legends;
+using com.telrania.dice.legends.service.persistentstorageproxy.impl;
+using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.dice.legends.view.login;
+using com.telrania.dice.legends.view.overlay;
+using com.telrania.dice.legends.view.overlay.popup;
+using com.telrania.zonk.king.view.common.components;
 using com.telrania.zonk.king.view.login.components;
 using strange.extensions.context.impl;
 using UnityEngine;
@@ -48,6 +53,15 @@ namespace Game.Tests
             return Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
         }
 
+        /// <summary>A new data folder holding what an earlier run on the device stored.</summary>
+        public static string NewDataPath<T>(DataKey key, T value)
+        {
+            EngineHost.Reset();
+            EngineHost.PersistentDataPath = NewDataPath();
+            new PersistentStorageProxy().SaveData(key, value);
+            return EngineHost.PersistentDataPath;
+        }
+
         public void Dispose()
         {
             Server.Stop();
@@ -68,7 +82,13 @@ namespace Game.Tests
 
         public T Get<T>()
         {
-            return ((MVCSContext)Root.context).injectionBinder.GetInstance<T>();
+            return Get<T>(Root);
+        }
+
+        /// <summary>From the context the root view starts.</summary>
+        public static T Get<T>(ContextView root)
+        {
+            return ((MVCSContext)root.context).injectionBinder.GetInstance<T>();
         }
 
         /// <summary>The root view of the scene last loaded with that name.</summary>
@@ -83,17 +103,14 @@ namespace Game.Tests
         /// </summary>
         public void LogIn(bool facebook = false)
         {
-            var buttons = new GameObject("LoginButtons");
-            buttons.SetActive(false);
-            buttons.transform.SetParent(SceneRoot<LoginScreenView>().transform, false);
-            var view = buttons.AddComponent<LoginButtons>();
-            var facebookLogin = Part<Button>(buttons, "Facebook");
-            var guestLogin = Part<Button>(buttons, "Guest");
-            Set(view, "_facebookLogin", facebookLogin);
-            Set(view, "_guestLogin", guestLogin);
-            buttons.SetActive(true);
-            (facebook ? facebookLogin : guestLogin).onClick.Invoke();
-            Frames(60);
+            Press(Build<LoginButtons>(SceneRoot<LoginScreenView>().gameObject), facebook ? "_facebookLogin" : "_guestLogin", 60);
+        }
+
+        /// <summary>Clicks the button a view holds in the field and runs the frames that follow.</summary>
+        public static void Press(Component view, string button, int frames = 10)
+        {
+            Get<Button>(view, button).onClick.Invoke();
+            Frames(frames);
         }
 
         /// <summary>A child object holding one component, as a scene or prefab would.</summary>
@@ -107,16 +124,102 @@ namespace Game.Tests
         /// <summary>Sets a serialized field, as the engine does from a scene or prefab.</summary>
         public static void Set(object target, string field, object value)
         {
+            FieldOf(target, field).SetValue(target, value);
+        }
+
+        public static T Get<T>(object target, string field)
+        {
+            return (T)FieldOf(target, field).GetValue(target);
+        }
+
+        private static FieldInfo FieldOf(object target, string field)
+        {
             for (var type = target.GetType(); type != null; type = type.BaseType)
             {
                 var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
                 if (info != null)
                 {
-                    info.SetValue(target, value);
-                    return;
+                    return info;
                 }
             }
             throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>An asset registry listing the names (every widget when none is given) in the bundle.</summary>
+        public static AssetRegistry Registry(string bundle = "popups", params string[] names)
+        {
+            var registry = new AssetRegistry();
+            Set(registry, "_assets", (names.Length > 0 ? names : Enum.GetNames(typeof(Widget)))
+                .Select(n => new AssetRegistry.Entry { Name = n, Path = n, Bundle = bundle }).ToArray());
+            return registry;
+        }
+
+        /// <summary>The overlay's popup container, as the Preloader scene holds it.</summary>
+        public static PopupContainer OverlayPopups()
+        {
+            return Build<PopupContainer>(SceneRoot<OverlayContextView>().gameObject, "Popups");
+        }
+
+        /// <summary>A view under the parent, its serialized parts made and set before it wakes.</summary>
+        public static T Build<T>(GameObject parent, string name = null, Action<T> setup = null, params Type[] before) where T : Component
+        {
+            var go = new GameObject(name ?? typeof(T).Name, before);
+            go.SetActive(false);
+            go.transform.SetParent(parent.transform, false);
+            var view = Fill(go.AddComponent<T>());
+            setup?.Invoke(view);
+            go.SetActive(true);
+            return view;
+        }
+
+        /// <summary>A popup's prefab under its widget name in the popups bundle.</summary>
+        public static T Popup<T>(Widget widget, Action<T> setup = null) where T : Component
+        {
+            return Prefab("popups", widget.ToString(), setup);
+        }
+
+        /// <summary>A prefab of T with its parts, registered under the name in the bundle.</summary>
+        public static T Prefab<T>(string bundle, string name, Action<T> setup = null) where T : Component
+        {
+            var prefab = EngineHost.NewPrefab(name);
+            var view = Fill(prefab.AddComponent<T>());
+            setup?.Invoke(view);
+            EngineHost.RegisterAsset(bundle, name, prefab);
+            return view;
+        }
+
+        /// <summary>
+        /// Gives each empty serialized field of the game's types what a scene would: the field's name
+        /// for a string, no elements for an array, else a child part holding that component (filled
+        /// the same way, to three levels) or a prefab of it when the field names a prefab.
+        /// </summary>
+        public static T Fill<T>(T component, int depth = 0) where T : Component
+        {
+            for (var type = component.GetType(); type.Assembly == typeof(ApplicationRoot).Assembly; type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(component) == null))
+                {
+                    var fieldType = field.FieldType;
+                    if (fieldType == typeof(string))
+                    {
+                        field.SetValue(component, field.Name);
+                    }
+                    else if (fieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(fieldType.GetElementType()))
+                    {
+                        field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)
+                    {
+                        var rect = field.Name.Contains("Prefab") ? EngineHost.NewPrefab(field.Name).AddComponent<RectTransform>()
+                            : Part<RectTransform>(component.gameObject, field.Name);
+                        field.SetValue(component, fieldType == typeof(GameObject) ? rect.gameObject
+                            : typeof(Transform).IsAssignableFrom(fieldType) ? (object)rect
+                            : depth < 2 ? Fill(rect.gameObject.AddComponent(fieldType), depth + 1) : rect.gameObject.AddComponent(fieldType));
+                    }
+                }
+            }
+            return component;
         }
     }
 }

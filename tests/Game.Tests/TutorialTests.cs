@@ -7,29 +7,25 @@ using com.telrania.dice.legends.model.game.tutorial;
 using com.telrania.dice.legends.model.user.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.impl;
+using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.dice.legends.view.debug;
 using com.telrania.dice.legends.view.ftue.lobby;
 using com.telrania.dice.legends.view.gameplay.common;
 using com.telrania.dice.legends.view.lobby;
-using com.telrania.dice.legends.view.overlay;
-using com.telrania.dice.legends.view.overlay.popup;
 using com.telrania.zonk.king.model.game.api;
 using com.telrania.zonk.king.service.ftue;
 using com.telrania.zonk.king.service.network.api;
-using com.telrania.zonk.king.view.common.components;
 using com.telrania.zonk.king.view.ftue;
 using com.telrania.zonk.king.view.ftue.statemachinebehaviour;
 using com.telrania.zonk.king.view.gameplay.common;
 using com.telrania.zonk.king.view.gameplay.common.components;
 using com.telrania.zonk.king.view.gameplay.components;
 using com.telrania.zonk.king.view.gameplay.headtohead.components;
-using strange.extensions.context.impl;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.TestHost;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -44,34 +40,22 @@ namespace Game.Tests
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             var host = new TestHost();
-            EngineHost.SceneLoader = name =>
-            {
-                host.Loaded.Add(name);
-                return name == "TutorialJackpotGameplay" ? new[] { TutorialScene() } : Start.Program.LoadScene(name);
-            };
-            var lobbyTutorial = EngineHost.NewPrefab("LobbyTutorial");
-            var controller = lobbyTutorial.AddComponent<LobbyTutorial>();
-            Set(controller, "_name", "LobbyTutorial");
-            Set(controller, "_screenLock", Part<Image>(lobbyTutorial, "Lock").gameObject);
-            EngineHost.RegisterAsset("tutorial", "LobbyTutorial", lobbyTutorial);
+            host.Layouts["TutorialJackpotGameplay"] = TutorialScene;
+            Prefab<LobbyTutorial>("tutorial", "LobbyTutorial", tutorial => Set(tutorial, "_name", "LobbyTutorial"));
             return host;
         }
 
-        /// <summary>The scene's root with the parts the tutorial drives, as its scene file would set them.</summary>
-        private static GameObject TutorialScene()
+        /// <summary>The parts the tutorial drives under the scene's root, as its scene file would set them.</summary>
+        private static void TutorialScene(GameObject root)
         {
-            var root = new GameObject("TutorialJackpotGameplay");
-            root.SetActive(false);
-            var view = root.AddComponent<TutorialJackpotContextView>();
+            var view = root.GetComponent<TutorialJackpotContextView>();
             Set(view, "_goalScore", 1000);
             Set(view, "_roundCount", 3);
             Set(view, "_jackpot", 50000.0);
             var table = Part<TableView>(root, "Table");
             Set(table, "_cup", new GameObject("Cup", typeof(Animator)));
             Set(view, "_tableView", table);
-            var registry = new AssetRegistry();
-            Set(registry, "_assets", new[] { new AssetRegistry.Entry { Name = "FinishJackpotTutorialPopup", Path = "FinishJackpotTutorialPopup", Bundle = "popups" } });
-            Set(view, "_popupAssetRegistry", registry);
+            Set(view, "_popupAssetRegistry", Registry("popups", "FinishJackpotTutorialPopup"));
             var entrance = Part<JackpotEntrance>(root, "Entrance");
             Set(entrance, "_textRules", "{0} in {1}");
             Set(entrance, "_rules", Part<TextMeshProUGUI>(entrance.gameObject, "Rules"));
@@ -91,8 +75,6 @@ namespace Game.Tests
             Set(panel, "_cross", Part<Image>(panel.gameObject, "Cross"));
             Set(panel, "_ask", Part<Image>(panel.gameObject, "Ask"));
             Set(tutorial, "_scoringCombinations", panel);
-            root.SetActive(true);
-            return root;
         }
 
         private static void Enter(StateMachineBehaviour behaviour, Animator animator, string state, params object[] fields)
@@ -125,23 +107,12 @@ namespace Game.Tests
         {
             using (var host = Host())
             {
-                var container = Part<PopupContainer>(Object.FindObjectOfType<OverlayContextView>().gameObject, "Popups");
-                Set(container, "_tint", new GameObject("Tint"));
-                Set(container, "_preloader", new GameObject("Preloader"));
-                var prefab = EngineHost.NewPrefab("FinishJackpotTutorialPopup");
-                var dialog = prefab.AddComponent<GameplayResultDialog>();
-                var winner = Part<ResultPlayerInfo>(prefab, "Winner");
-                Set(winner, "_level", Part<TextMeshProUGUI>(prefab, "Level"));
-                Set(winner, "_score", Part<TextMeshProUGUI>(prefab, "Score"));
-                Set(dialog, "_winner", winner);
-                Set(dialog, "_replayButton", Part<Button>(prefab, "Continue"));
-                Set(dialog, "_shareToggle", Part<Toggle>(prefab, "Share"));
-                EngineHost.RegisterAsset("popups", "FinishJackpotTutorialPopup", prefab);
+                var container = OverlayPopups();
+                Popup<GameplayResultDialog>(Widget.FinishJackpotTutorialPopup, dialog => Set(dialog, "_looser", null));
 
                 host.LogIn();
                 var root = SceneRoot<TutorialJackpotContextView>();
-                var injector = ((MVCSContext)root.context).injectionBinder;
-                var model = injector.GetInstance<ITutorialGamplayModel>();
+                var model = Get<ITutorialGamplayModel>(root);
                 int[] history = null;
                 model.RoundHistoryChanged += (user, panels) => history = panels.Select(p => p.Score).ToArray();
                 root.FireAnimatorEvent(GameplayContextView.AnimatorEventType.AnimationComplete);
@@ -179,15 +150,15 @@ namespace Game.Tests
 
                 Assert.Equal(1050, model.GetCurrentPlayer().TotalScore);
                 Assert.Equal(new[] { 1050 }, history);
-                Assert.True(injector.GetInstance<IGameplayStateMachine>().IsInState(GameplayState.Finish));
+                Assert.True(Get<IGameplayStateMachine>(root).IsInState(GameplayState.Finish));
                 Enter(new PassTutorial(), animator, "Pass");
                 Assert.True(host.Get<ITutorialService>().IsPassed("GameplayTutorial"));
                 Frames(5);
 
                 var shown = container.GetComponentInChildren<GameplayResultDialog>();
-                Assert.Equal("1,050", shown.GetComponentsInChildren<TextMeshProUGUI>().Single(t => t.name == "Score").text);
+                Assert.Equal("1,050", Get<TextMeshProUGUI>(Get<ResultPlayerInfo>(shown, "_winner"), "_score").text);
                 Assert.False(shown.GetComponentsInChildren<Toggle>(true).Single().gameObject.activeSelf);
-                shown.GetComponentInChildren<Button>().onClick.Invoke();
+                Get<Button>(shown, "_replayButton").onClick.Invoke();
                 Frames(90);
 
                 Assert.Equal(new[] { "Preloader", "Lobby" }, host.Loaded.Skip(4));
