@@ -421,7 +421,7 @@ namespace GameServer
             game.Over = true;
             var places = game.Seats.OrderByDescending(s => s.Total).ToList();
             foreach (var each in places)
-                Publish(each, GameUserVariable.PLACE, places.IndexOf(each) + 1);
+                Publish(each, GameUserVariable.PLACE, places.IndexOf(each));
             foreach (var each in places.Where(s => s.Player != null))
                 Pay(each, each == places[0] ? game.Round.Prize : 0, BalanceTransactionType.WIN_TOURNAMENT_GAME);
             End(game, places[0]);

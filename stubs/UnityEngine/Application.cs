@@ -249,14 +249,16 @@ namespace UnityEngine
         Escape = 27,
     }
 
-    /// <summary>No pointer; a key reads as pressed for the frame after the host presses it.</summary>
+    /// <summary>No pointer position; a key or a mouse button release reads as such for the frame after the host makes it.</summary>
     public static class Input
     {
         public static Vector3 mousePosition { get { return Vector3.zero; } }
 
+        internal static readonly System.Collections.Generic.HashSet<int> _mouseButtonsUp = new System.Collections.Generic.HashSet<int>();
+
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return _mouseButtonsUp.Contains(button);
         }
 
         internal static readonly System.Collections.Generic.HashSet<KeyCode> _keysDown = new System.Collections.Generic.HashSet<KeyCode>();

@@ -37,12 +37,19 @@ namespace UnityEngine
         {
             Engine.Frame(deltaTime);
             Input._keysDown.Clear();
+            Input._mouseButtonsUp.Clear();
         }
 
         /// <summary>The key reads as pressed (GetKeyDown) during the next frame.</summary>
         public static void PressKey(KeyCode key)
         {
             Input._keysDown.Add(key);
+        }
+
+        /// <summary>The mouse button reads as released (GetMouseButtonUp) during the next frame.</summary>
+        public static void ReleaseMouseButton(int button)
+        {
+            Input._mouseButtonsUp.Add(button);
         }
 
         /// <summary>Makes the object a stored asset (a prefab): out of the scene, it gets no messages.</summary>
@@ -85,6 +92,7 @@ namespace UnityEngine
             Caching.CleanCache();
             PlayerPrefs.Clear();
             Input._keysDown.Clear();
+            Input._mouseButtonsUp.Clear();
             SceneManager.Reset();
             QuitRequested = false;
             Application.targetFrameRate = -1;

@@ -394,9 +394,12 @@ namespace Game.Tests
                 Assert.Equal("3,000", Get<TextMeshProUGUI>(Shown<FinishTournamentRoundDialog>(Widget.EndTournamentRoundPopup), "_score").text);
                 Assert.Contains(root.GetComponentsInChildren<TournamentPlayerInfo>(), p => Get<TextMeshProUGUI>(p, "_score").text == "3,000");
                 Until(() => Shown<FinishTournamentGameDialog>(Widget.FinishTournamentIngamePopup) != null);
-                var place = (int)user.User.GetVariable("PLACE").Value;
+                var place = (int)user.User.GetVariable("PLACE").Value + 1;
                 var result = Shown<FinishTournamentGameDialog>(Widget.FinishTournamentIngamePopup);
                 Assert.StartsWith(place + "'", Get<TextMeshProUGUI>(result, "_placeText").text);
+                var bar = root.GetComponentsInChildren<TournamentPlayerInfo>();
+                Assert.Equal(place.ToString(), Get<TextMeshProUGUI>(bar.Single(p => p.Player.User.IsItMe), "_position").text);
+                Assert.Equal("1", Get<TextMeshProUGUI>(bar.OrderByDescending(p => p.Player.Score).First(), "_position").text);
 
                 // To the lobby: the leave dialog first.
                 Press(result, "_closeButton");

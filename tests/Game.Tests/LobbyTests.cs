@@ -362,27 +362,6 @@ namespace Game.Tests
                 .Select(row => Get<TextMeshProUGUI>(row, "_name").text).ToArray();
         }
 
-        /// <summary>The game carousel, with its slot, button and template artwork prefabs.</summary>
-        private static GameTemplateScroll Carousel(GameObject root)
-        {
-            foreach (var type in new[] { "H2H", "Tournament", "Jackpot" })
-            {
-                Prefab<GameTemplateButton>("buttons", type);
-            }
-            foreach (var art in new[] { "h2h_beginner", "jackpot_lucky", "tournament_rookie", "h2h_pro", "jackpot_high", "tournament_masters" })
-            {
-                EngineHost.RegisterAsset("templates", art, EngineHost.NewPrefab(art).AddComponent<Animator>().gameObject);
-            }
-            return Build<GameTemplateScroll>(root, "Games", scroll =>
-            {
-                var slot = EngineHost.NewPrefab("Slot");
-                Fill(slot.AddComponent<GameTemplateContainer>());
-                slot.AddComponent<LayoutElement>().preferredWidth = 800;
-                Set(scroll, "_gameTemplateContainerPrefab", slot);
-                Get<RectTransform>(scroll, "_buttonsContainer").gameObject.AddComponent<HorizontalLayoutGroup>();
-            });
-        }
-
         private static IEnumerable<GameTemplateButton> Slots(GameTemplateScroll scroll)
         {
             return Enumerable.Range(0, scroll.PageSize).Select(scroll.GetButton)

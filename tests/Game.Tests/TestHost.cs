@@ -6,6 +6,7 @@ using System.Reflection;
 using com.telrania.dice.legends;
 using com.telrania.dice.legends.service.persistentstorageproxy.impl;
 using com.telrania.dice.legends.view.common.widgets;
+using com.telrania.dice.legends.view.lobby.gameselector;
 using com.telrania.dice.legends.view.login;
 using com.telrania.dice.legends.view.overlay;
 using com.telrania.dice.legends.view.overlay.popup;
@@ -170,6 +171,27 @@ namespace Game.Tests
             setup?.Invoke(view);
             go.SetActive(true);
             return view;
+        }
+
+        /// <summary>The lobby's game carousel, with its slot, button (with its background) and template artwork prefabs.</summary>
+        public static GameTemplateScroll Carousel(GameObject root)
+        {
+            foreach (var type in new[] { "H2H", "Tournament", "Jackpot" })
+            {
+                Prefab<GameTemplateButton>("buttons", type, button => Part<Image>(button.gameObject, "Background"));
+            }
+            foreach (var art in new[] { "h2h_beginner", "jackpot_lucky", "tournament_rookie", "h2h_pro", "jackpot_high", "tournament_masters" })
+            {
+                EngineHost.RegisterAsset("templates", art, EngineHost.NewPrefab(art).AddComponent<Animator>().gameObject);
+            }
+            return Build<GameTemplateScroll>(root, "Games", scroll =>
+            {
+                var slot = EngineHost.NewPrefab("Slot");
+                Fill(slot.AddComponent<GameTemplateContainer>());
+                slot.AddComponent<LayoutElement>().preferredWidth = 800;
+                Set(scroll, "_gameTemplateContainerPrefab", slot);
+                Get<RectTransform>(scroll, "_buttonsContainer").gameObject.AddComponent<HorizontalLayoutGroup>();
+            });
         }
 
         /// <summary>A popup's prefab under its widget name in the popups bundle.</summary>

@@ -11,7 +11,9 @@ using com.telrania.dice.legends.view.common.widgets;
 using com.telrania.dice.legends.view.debug;
 using com.telrania.dice.legends.view.ftue.lobby;
 using com.telrania.dice.legends.view.gameplay.common;
+using com.telrania.dice.legends.view.ftue.statemachinebehaviour.lobby;
 using com.telrania.dice.legends.view.lobby;
+using com.telrania.dice.legends.view.lobby.gameselector;
 using com.telrania.zonk.king.model.game.api;
 using com.telrania.zonk.king.service.ftue;
 using com.telrania.zonk.king.service.network.api;
@@ -174,6 +176,12 @@ namespace Game.Tests
             {
                 // What an earlier run left on the device: the gameplay tutorial passed, the lobby one at a step.
                 host.Get<IPersistentStorage<DataKey>>().SaveData<object>(DataKey.TutorialState, "GameplayTutorial,LobbyTutorial:42");
+                host.Layouts["Lobby"] = root =>
+                {
+                    root.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
+                    Set(root.GetComponent<LobbyScreenView>(), "_buttonViewPrefabRegistry", Registry("buttons", "H2H", "Tournament", "Jackpot"));
+                    Carousel(root);
+                };
                 host.LogIn();
 
                 Assert.Equal("Lobby", host.Loaded.Last());
@@ -185,6 +193,30 @@ namespace Game.Tests
 
                 Enter(new Checkpoint(), animator, "SelectGame");
                 Assert.Equal("GameplayTutorial,LobbyTutorial:" + animator.GetCurrentAnimatorStateInfo(0).shortNameHash, ServerStatus(host));
+
+                // The guide lifts the level-1 duel's button above the lock with a highlighted background.
+                var guide = new SelectGameGuide();
+                Enter(guide, animator, "SelectGame", "_gameType", GameType.H2H, "_highlightedBackground", EngineHost.NewPrefab("Highlighted"));
+                Frames(2);
+                var button = animator.GetComponentsInChildren<GameTemplateButton>().Single();
+                Assert.Same(animator.transform, button.transform.parent);
+                Assert.Equal("Beginner Duel", button.GameTemplate.Title);
+                System.Func<string, GameObject> part = name => button.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).SingleOrDefault(g => g.name == name);
+                var background = part("Background");
+                Assert.False(background.activeSelf);
+                Assert.NotNull(part("Highlighted(Clone)"));
+                var triggers = Get<System.Collections.Generic.HashSet<string>>(animator, "_triggers");
+                guide.OnStateUpdate(animator, animator.GetCurrentAnimatorStateInfo(0), 0, null);
+                Assert.Empty(triggers);
+                EngineHost.ReleaseMouseButton(0);
+                guide.OnStateUpdate(animator, animator.GetCurrentAnimatorStateInfo(0), 0, null);
+                Assert.Contains("PassStep", triggers);
+                guide.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                Frames(2);
+                Assert.Same(SceneRoot<GameTemplateScroll>(), button.GetComponentInParent<GameTemplateScroll>());
+                Assert.True(background.activeSelf);
+                Assert.Null(part("Highlighted(Clone)"));
+
                 Enter(new PassTutorial(), animator, "Done");
                 Assert.Equal("GameplayTutorial,LobbyTutorial,", ServerStatus(host));
             }

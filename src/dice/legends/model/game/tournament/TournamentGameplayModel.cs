@@ -205,7 +205,7 @@ namespace com.telrania.dice.legends.model.game.tournament
             GoogleAnalytics.Client.CreateHit(GoogleAnalyticsHitType.EVENT);
             GoogleAnalytics.Client.SetEventCategory("Play Game");
             GoogleAnalytics.Client.SetEventAction(UserModel.User.Id.Equals(winner) ? "Win" : "No Win");
-            var resultSettings = new FinishTournamentGameDialog.Settings(Convert.ToInt64(prize), place, UserModel.User.Id.Equals(winner), 
+            var resultSettings = new FinishTournamentGameDialog.Settings(Convert.ToInt64(prize), place + 1, UserModel.User.Id.Equals(winner), 
                 b =>
                 {
                     GoogleAnalytics.Client.SetEventLabel("Play Again");
