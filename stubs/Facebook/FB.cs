@@ -1,4 +1,4 @@
-// Stand-in for the Facebook Unity SDK: one stand-in user with a few friends signs in at once; graph calls, app requests and invites are answered from that user.
+// Stand-in for the Facebook Unity SDK: a stand-in user (Alex, or another of its people a test names) signs in at once with the others as friends; graph calls, app requests and invites are answered from that user.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,31 +77,44 @@ namespace Facebook.Unity
     /// <summary>Callbacks run synchronously, before the call returns.</summary>
     public static class FB
     {
-        private const string UserId = "10000000000001";
         private const int PictureSize = 50;
 
-        private static readonly Dictionary<string, object> Profile = new Dictionary<string, object>
+        /// <summary>The stand-in's people: the one signed in and, all the others, that one's friends.</summary>
+        private static readonly (string Id, string Name)[] People =
         {
-            { "id", UserId },
-            { "name", "Alex Sample" },
-            { "first_name", "Alex" },
-            { "last_name", "Sample" },
-            { "email", "alex.sample@mail.localhost" },
-            { "gender", "male" },
-            { "link", "http://facebook.localhost/" + UserId },
-            { "locale", "en_US" },
-            { "updated_time", "2016-01-01T00:00:00+0000" },
-            { "birthday", "01/31/1990" },
-            { "timezone", 0L },
-            { "verified", true }
-        };
-
-        private static readonly (string Id, string Name)[] Friends =
-        {
+            ("10000000000001", "Alex Sample"),
             ("10000000000002", "Bea Sample"),
             ("10000000000003", "Carl Sample"),
             ("10000000000004", "Dana Sample")
         };
+
+        /// <summary>Who signs in: Alex, unless a test's own call names another of the people.</summary>
+        public static string StandInUserId = People[0].Id;
+
+        private static (string Id, string Name)[] Friends
+        {
+            get { return People.Where(p => p.Id != StandInUserId).ToArray(); }
+        }
+
+        private static Dictionary<string, object> Profile()
+        {
+            var name = People.Single(p => p.Id == StandInUserId).Name;
+            return new Dictionary<string, object>
+            {
+                { "id", StandInUserId },
+                { "name", name },
+                { "first_name", name.Split(' ')[0] },
+                { "last_name", name.Split(' ')[1] },
+                { "email", name.ToLowerInvariant().Replace(' ', '.') + "@mail.localhost" },
+                { "gender", "male" },
+                { "link", "http://facebook.localhost/" + StandInUserId },
+                { "locale", "en_US" },
+                { "updated_time", "2016-01-01T00:00:00+0000" },
+                { "birthday", "01/31/1990" },
+                { "timezone", 0L },
+                { "verified", true }
+            };
+        }
 
         private static long _lastId;
 
@@ -121,9 +134,9 @@ namespace Facebook.Unity
             {
                 var login = (Dictionary<string, object>)MiniJSON.Json.Deserialize(authResponse);
                 var expiration = DateTimeOffset.FromUnixTimeSeconds((long)login["expiration_timestamp"]).UtcDateTime;
-                if ((string)login["user_id"] == UserId && expiration > DateTime.UtcNow)
+                if ((string)login["user_id"] == StandInUserId && expiration > DateTime.UtcNow)
                 {
-                    AccessToken.CurrentAccessToken = new AccessToken((string)login["access_token"], UserId, expiration,
+                    AccessToken.CurrentAccessToken = new AccessToken((string)login["access_token"], StandInUserId, expiration,
                         ((List<object>)login["permissions"]).Cast<string>());
                 }
             }
@@ -193,12 +206,12 @@ namespace Facebook.Unity
             var granted = IsLoggedIn ? AccessToken.CurrentAccessToken.Permissions.ToList() : new List<string>();
             granted.AddRange((permissions ?? Enumerable.Empty<string>()).Except(granted));
             var expiration = DateTime.UtcNow.AddDays(60);
-            var token = new AccessToken("fb-" + UserId + "-" + Guid.NewGuid().ToString("N"), UserId, expiration, granted);
+            var token = new AccessToken("fb-" + StandInUserId + "-" + Guid.NewGuid().ToString("N"), StandInUserId, expiration, granted);
             AccessToken.CurrentAccessToken = token;
 
             var result = Answer(new
             {
-                user_id = UserId,
+                user_id = StandInUserId,
                 access_token = token.TokenString,
                 expiration_timestamp = new DateTimeOffset(expiration).ToUnixTimeSeconds(),
                 permissions = granted
@@ -222,7 +235,7 @@ namespace Facebook.Unity
             {
                 string fields;
                 var wanted = arguments.TryGetValue("fields", out fields) ? fields.Split(',') : new[] { "name" };
-                return Answer(Profile.Where(p => p.Key == "id" || wanted.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value));
+                return Answer(Profile().Where(p => p.Key == "id" || wanted.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value));
             }
             if (method == HttpMethod.GET && path == "me/picture")
                 return new Result { RawResult = string.Empty, Texture = new Texture2D(PictureSize, PictureSize) };
@@ -234,7 +247,7 @@ namespace Facebook.Unity
                     return Failed("(#200) Requires extended permission: publish_actions");
                 if (formData == null || formData.Count == 0)
                     return Failed("(#100) The post has no content");
-                return Answer(new { id = UserId + "_" + (++_lastId) });
+                return Answer(new { id = StandInUserId + "_" + (++_lastId) });
             }
             return Failed("(#2500) Unknown path components: /" + path);
         }

@@ -20,9 +20,10 @@ namespace GameServer
     /// <summary>
     /// Logs users in by social id (making their account on first sight) and answers each
     /// extension request with the reply its handler builds, under the request's service name and
-    /// uuid, in the BaseCommand form the client's SmartFoxProxy reads.
+    /// uuid, in the BaseCommand form the client's SmartFoxProxy reads. The web stand-ins know
+    /// users and credit coins through its accounts.
     /// </summary>
-    public partial class Server : ISFSServer
+    public partial class Server : ISFSServer, Web.IGameAccounts
     {
         private const double StartChips = 5000;
         private const long ExperiencePerLevel = 1000;
@@ -51,7 +52,7 @@ namespace GameServer
 
         /// <summary>
         /// A new server with fresh state, registered at the tcp endpoint of the network config
-        /// shipped next to the program (it replaces any server there).
+        /// shipped next to the program (it replaces any server there), whose accounts it hands to the web stand-ins.
         /// </summary>
         public static Server Start()
         {
@@ -62,6 +63,7 @@ namespace GameServer
                 .Descendants("endpoint").First(e => (string)e.Attribute("type") == "tcp");
             var server = new Server((string)endpoint.Element("host"), (int)endpoint.Element("port"));
             ServerRegistry.Register(server._host, server._port, server);
+            Web.WebServer.Accounts = server;
             return server;
         }
 
@@ -180,6 +182,23 @@ namespace GameServer
                 Send(player, ServiceType.PROFILE, new ProgressDataPush(profile.UserBalance, transaction, amount,
                     profile.PreviousExperience, profile.NextLevel, profile.NextExperience, unlocked ?? new ArrayList()));
             }
+        }
+
+        public string SocialId(string userId)
+        {
+            lock (_lock)
+                return AccountOf(userId).Profile.UserProfile.SocialNumberId;
+        }
+
+        public void Credit(string userId, long coins, string transaction)
+        {
+            lock (_lock)
+                Credit(AccountOf(userId), coins, (BalanceTransactionType)Enum.Parse(typeof(BalanceTransactionType), transaction));
+        }
+
+        private Account AccountOf(string userId)
+        {
+            return _accounts.Values.First(a => a.Profile.UserId.ToString() == userId);
         }
 
         private Account NewAccount(string socialId, string firstName, string lastName, SocialNetworkType network, int level = 1, double chips = StartChips)

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Web
 {
-    /// <summary>Gifts between users, each user keyed by the userId field; a gift's receiver names that key.</summary>
+    /// <summary>Gifts between users, each user known by the social id of the account whose game userId is sent; a gift's receiver names that id.</summary>
     internal static class CouponServer
     {
         private const long UserToUserGroup = 1;
@@ -37,7 +37,7 @@ namespace Web
         {
             lock (Accounts)
             {
-                var user = fields["userId"];
+                var user = WebServer.Accounts.SocialId(fields["userId"]);
                 var account = AccountOf(user);
                 switch (request)
                 {
@@ -86,6 +86,7 @@ namespace Web
                         if (coupon == null)
                             return WebServer.Fail("404 Not Found", "no uncollected coupon " + token + " for user " + user);
                         coupon.Collected = true;
+                        WebServer.Accounts.Credit(fields["userId"], GiftCoins, "COLLECT_GIFT");
                         return WebServer.Json(new { token = coupon.Token, senderSnId = coupon.Sender, groupId = UserToUserGroup, typeId = coupon.TypeId });
                     case "createSend":
                         var receiver = fields["receiver"];
@@ -129,7 +130,7 @@ namespace Web
         }
     }
 
-    /// <summary>One payment page of coin offers; transactions are opened by create-transaction and closed once by update-transaction.</summary>
+    /// <summary>One payment page of coin offers; transactions are opened by create-transaction and closed once by update-transaction, which credits the coins bought.</summary>
     internal static class PaymentServer
     {
         private const long PageId = 1;
@@ -146,6 +147,7 @@ namespace Web
         private class Transaction
         {
             public string User;
+            public long Coins;
             public bool Completed;
         }
 
@@ -185,7 +187,7 @@ namespace Web
                         var option = long.Parse(fields["paymentOptionId"]);
                         if (long.Parse(fields["paymentPageId"]) != PageId || Offers.All(o => o.Id != option))
                             return Reply(Refused, new { status = "INVALID_OPTION" });
-                        Transactions.Add(++_lastTicket, new Transaction { User = user });
+                        Transactions.Add(++_lastTicket, new Transaction { User = user, Coins = Offers.First(o => o.Id == option).Coins });
                         return Reply(Ok, new { status = "CREATED", transactionTicket = _lastTicket });
                     case "update-transaction":
                         long ticket;
@@ -195,6 +197,7 @@ namespace Web
                         if (transaction.Completed)
                             return Reply(Refused, new { status = "ALREADY_COMPLETED" });
                         transaction.Completed = true;
+                        WebServer.Accounts.Credit(user, transaction.Coins, "BUY_CHIPS");
                         return Reply(Ok, new { status = "COMPLETED" });
                     default:
                         return WebServer.Fail("404 Not Found", request);

@@ -19,8 +19,21 @@ namespace Web
         public string Error;
     }
 
+    /// <summary>The game server's accounts, handed to the web stand-ins by the game server stand-in when it starts.</summary>
+    public interface IGameAccounts
+    {
+        /// <summary>The social network id (the Facebook id once connected) of the account with the game user id.</summary>
+        string SocialId(string userId);
+
+        /// <summary>Adds the coins to that account's balance as the named BalanceTransactionType, and tells its sessions.</summary>
+        void Credit(string userId, long coins, string transaction);
+    }
+
     public static class WebServer
     {
+        /// <summary>The accounts the coupon and payment servers know users by and credit.</summary>
+        public static IGameAccounts Accounts;
+
         /// <summary>
         /// The network config the config server serves: null serves network-config.xml next to the
         /// running assembly, an empty string makes the config server unreachable.

@@ -46,7 +46,7 @@ namespace Game.Tests
     public class LobbyTests
     {
         [Fact]
-        public void LobbyStartShowsThePlayersGamesAndALevelUpScrollsToTheGamesItUnlocks()
+        public void LobbyStartShowsThePlayersGamesALevelUpScrollsToTheGamesItUnlocksAndAnAffordableOneStarts()
         {
             GameTemplateScroll scroll = null;
             UserBar bar = null;
@@ -78,14 +78,23 @@ namespace Game.Tests
                 Frames(5);
                 Assert.Equal(new[] { "Beginner Duel", "Lucky Jackpot", "Rookie Cup", "Pro Duel" }, Shown(scroll));
                 Assert.Equal(new[] { 0, 1 }, model.RequestedPages);
+
+                Press(Slots(scroll).Single(b => b.GameTemplate.Title == "Beginner Duel"), "_button");
+                Assert.Equal("Beginner Duel", model.SelectedGame.Title);
+                Assert.Equal("HeadToHeadGameplay", lobby.Host.Loaded.Last());
             }
         }
 
         [Fact]
-        public void SelectingAGameTheCoinsDoNotCoverOpensThePaymentPageAndAnAffordableOneItsScene()
+        public void SelectingAGameTheCoinsDoNotCoverOpensThePaymentPageWhosePaidBuyStartsIt()
         {
             GameTemplateScroll scroll = null;
-            using (var lobby = new Lobby(root => scroll = Carousel(root)))
+            UserBar bar = null;
+            using (var lobby = new Lobby(root =>
+            {
+                scroll = Carousel(root);
+                bar = Build<UserBar>(root, "UserBar");
+            }))
             {
                 PaymentPage();
                 Popup<PurchaseSuccessView>(Widget.PurchaseSuccess);
@@ -103,9 +112,16 @@ namespace Game.Tests
                 Assert.Null(Get<Action>(lobby.Host.Get<IPaymentsService>(), "BuyItemFailed"));
                 Assert.Equal("Lobby", lobby.Host.Loaded.Last());
 
-                Press(Slots(scroll).Single(b => b.GameTemplate.Title == "Beginner Duel"), "_button");
-                Assert.Equal("Beginner Duel", lobby.Host.Get<ILobbyModel>().SelectedGame.Title);
-                Assert.Equal("HeadToHeadGameplay", lobby.Host.Loaded.Last());
+                // Paid, the 1,000 chips bought reach the balance and the game starts (its scene replaces the user bar).
+                Press(failure, "_confirmButton");
+                Press(lobby.Popups.GetComponentInChildren<PaymentPageView>(), "_closeButton");
+                Press(Slots(scroll).Single(b => b.GameTemplate.Title == "Lucky Jackpot"), "_button");
+                OnePF.OpenIAB.PayNextPurchase = true;
+                Offers(lobby)[2].onClick.Invoke();
+                Frames(10);
+                Assert.Equal(1150, lobby.Host.Get<IUserModel>().CoinsBalance);
+                Assert.Equal("Lucky Jackpot", lobby.Host.Get<ILobbyModel>().SelectedGame.Title);
+                Assert.Equal("JackpotGameplay", lobby.Host.Loaded.Last());
             }
         }
 
@@ -233,14 +249,20 @@ namespace Game.Tests
         public void FacebookConnectFromTheGiftsPopupMergesTheGuestAndItsGiftsAreCollectedAndSent()
         {
             LobbyBottomPanelView panel = null;
-            using (var lobby = new Lobby(root => panel = Build<LobbyBottomPanelView>(root, "BottomPanel")))
+            UserBar bar = null;
+            Action<GameObject> views = root =>
+            {
+                panel = Build<LobbyBottomPanelView>(root, "BottomPanel");
+                bar = Build<UserBar>(root, "UserBar");
+            };
+            using (var lobby = new Lobby(views))
             {
                 Popup<GiftsDialogView>(Widget.GiftsPopup);
                 Popup<FbSuccessView>(Widget.FbSuccess);
                 Popup<Dialog>(Widget.Dialog);
-                // Bea's client sends Eve (user 3) a coupon.
+                // Bea's client (user 1) sends a coupon to Alex, the Facebook account Eve connects.
                 Web.WebServer.Handle(RuntimeConfig.NetworkConfig.GetServiceConfig<CouponConfig>().GetRequestUrl(CouponConfig.RequestType.CreateSend),
-                    new Dictionary<string, string> { { "userId", "10000000000002" }, { "sessionId", "1" }, { "firstName", "Bea" }, { "lastName", "Sample" }, { "typeId", "1" }, { "receiver", "3" } });
+                    new Dictionary<string, string> { { "userId", "1" }, { "sessionId", "1" }, { "firstName", "Bea" }, { "lastName", "Sample" }, { "typeId", "1" }, { "receiver", "10000000000001" } });
                 Press(panel, "_giftsButton", 5);
                 Press(lobby.Popups.GetComponentInChildren<GiftsDialogView>(), "_fbConnectButton");
                 Press(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn");
@@ -260,8 +282,11 @@ namespace Game.Tests
                 var coupon = collect.GetComponentsInChildren<GiftCollectItemView>().Single();
                 Assert.Equal(new[] { "Carl Sample", "Bea Sample", "Bea" }, daily.Select(d => Get<TextMeshProUGUI>(d, "_name").text)
                     .Append(Get<TextMeshProUGUI>(coupon, "_name").text));
-                Get<Button>(daily[0], "_collectButton").onClick.Invoke();
-                Press(coupon, "_collectGiftButton", 5);
+                Assert.Equal("10000000000002", coupon.Coupon.senderSnId);
+                Press(daily[0], "_collectButton", 70);
+                Assert.Equal("1,250", Get<TextMeshProUGUI>(bar, "_balance").text);
+                Press(coupon, "_collectGiftButton", 70);
+                Assert.Equal("1,350", Get<TextMeshProUGUI>(bar, "_balance").text);
                 Assert.True(daily[0].IsCollected && coupon.IsCollected && friends[1].IsSent);
                 Assert.Equal("1", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
 
@@ -274,6 +299,22 @@ namespace Game.Tests
                 reopened.SetSendGifts();
                 Frames(5);
                 Assert.True(Get<GameObject>(Get<GiftsSendView>(reopened, "_sendContent"), "_allGiftsWereSent").activeSelf);
+            }
+
+            // Carl, who got Alex's gift above, logs in with Facebook on his own device and collects it.
+            using (var carl = new Lobby(views, "10000000000003"))
+            {
+                Popup<GiftsDialogView>(Widget.GiftsPopup);
+                Press(panel, "_giftsButton", 5);
+                var gifts = carl.Popups.GetComponentInChildren<GiftsDialogView>();
+                gifts.SetCollectGifts();
+                Frames(5);
+                var coupon = Get<GiftsCollectView>(gifts, "_collectContent").GetComponentsInChildren<GiftCollectItemView>().Single();
+                Assert.Equal("Alex", Get<TextMeshProUGUI>(coupon, "_name").text);
+                Assert.Equal("10000000000001", coupon.Coupon.senderSnId);
+                Assert.Equal("54,000", Get<TextMeshProUGUI>(bar, "_balance").text);
+                Press(coupon, "_collectGiftButton", 70);
+                Assert.Equal("54,100", Get<TextMeshProUGUI>(bar, "_balance").text);
             }
         }
 
@@ -295,12 +336,14 @@ namespace Game.Tests
                 Assert.True(Get<GameObject>(success, "_successContent").activeSelf);
                 Assert.Equal("15,000", Get<TextMeshProUGUI>(success, "_amount").text);
                 Assert.Null(lobby.Popups.GetComponentInChildren<PaymentPageView>());
+                Frames(60);
+                Assert.Equal("15,150", Get<TextMeshProUGUI>(bar, "_balance").text);
 
                 Press(success, "_confirmButton", 5);
                 Press(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect");
                 Press(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn", 70);
                 Assert.Equal(PlatformType.Facebook, lobby.Host.Get<ISocialPlatformProxy>().ActivePlatformType);
-                Assert.Equal("1,150", Get<TextMeshProUGUI>(bar, "_balance").text);
+                Assert.Equal("16,150", Get<TextMeshProUGUI>(bar, "_balance").text);
                 Assert.False(Get<Button>(bar, "_fbConnectButton").gameObject.activeSelf);
                 Assert.True(Get<FacebookConnectFsm>(lobby.Root.GetComponent<LobbyScreenView>()).IsInState(FacebookConnectFsm.FbState.Idle));
             }
@@ -388,12 +431,15 @@ namespace Game.Tests
             public readonly PopupContainer Popups;
             public readonly List<string> Log = new List<string>();
             public GameObject Root;
+            private readonly string _standInUser = FB.StandInUserId;
 
-            public Lobby(Action<GameObject> sceneViews = null)
+            /// <summary>With a Facebook user, that user's device instead: a Facebook login from a new data folder.</summary>
+            public Lobby(Action<GameObject> sceneViews = null, string facebookUser = null)
             {
                 EngineHost.Logged += OnLogged;
                 FB.LogOut();
-                Host = new TestHost(NewDataPath(DataKey.GuestAuthToken, "guest-eve"));
+                FB.StandInUserId = facebookUser ?? _standInUser;
+                Host = new TestHost(facebookUser == null ? NewDataPath(DataKey.GuestAuthToken, "guest-eve") : null);
                 Popups = OverlayPopups();
                 Host.Layouts["Lobby"] = root =>
                 {
@@ -405,7 +451,7 @@ namespace Game.Tests
                     Set(view, "_dropdownMenu", Build<DropdownMenu>(root, "Menu"));
                     sceneViews?.Invoke(root);
                 };
-                Host.LogIn();
+                Host.LogIn(facebookUser != null);
             }
 
             private void OnLogged(LogType type, string message)
@@ -416,6 +462,7 @@ namespace Game.Tests
             public void Dispose()
             {
                 EngineHost.Logged -= OnLogged;
+                FB.StandInUserId = _standInUser;
                 Host.Dispose();
             }
         }
