@@ -375,8 +375,11 @@ namespace Game.Tests
                 Assert.Null(Shown<Transform>(Widget.WaitingOpponent));
                 Until(() => InState(root, GameplayState.Turn));
                 Assert.Equal(4, root.GetComponentsInChildren<TournamentPlayerInfo>().Length);
+                Func<bool> rowsShowTheirPlayers = () => root.GetComponentsInChildren<TournamentPlayerInfo>()
+                    .All(p => Get<TextMeshProUGUI>(p, "_score").text == p.Player.Score.ToString("N0"));
 
-                // Three turns, each banking three 1s; then we watch the others finish.
+                // Three turns, each banking three 1s; then we watch the others finish, and as scores
+                // reorder the bar each row shows the score of the player it holds.
                 var controls = root.GetComponentInChildren<ControlsBar>();
                 for (var turn = 0; turn < 3; turn++)
                 {
@@ -389,11 +392,16 @@ namespace Game.Tests
                     Tap(root, 1);
                     controls.ButtonSave.onClick.Invoke();
                     Frames(5);
+                    Assert.True(rowsShowTheirPlayers());
                 }
                 Assert.True(InState(root, GameplayState.Observe));
                 Assert.Equal("3,000", Get<TextMeshProUGUI>(Shown<FinishTournamentRoundDialog>(Widget.EndTournamentRoundPopup), "_score").text);
                 Assert.Contains(root.GetComponentsInChildren<TournamentPlayerInfo>(), p => Get<TextMeshProUGUI>(p, "_score").text == "3,000");
-                Until(() => Shown<FinishTournamentGameDialog>(Widget.FinishTournamentIngamePopup) != null);
+                Until(() =>
+                {
+                    Assert.True(rowsShowTheirPlayers());
+                    return Shown<FinishTournamentGameDialog>(Widget.FinishTournamentIngamePopup) != null;
+                });
                 var place = (int)user.User.GetVariable("PLACE").Value + 1;
                 var result = Shown<FinishTournamentGameDialog>(Widget.FinishTournamentIngamePopup);
                 Assert.StartsWith(place + "'", Get<TextMeshProUGUI>(result, "_placeText").text);

@@ -35,14 +35,13 @@ namespace com.telrania.zonk.king.view.gameplay.tournament.round.components
             }
 
             // Detaches from the previous player so a reused container stops reacting to that
-            // player's score and place.
+            // player's place. The score is only set here: the mediator hands every row its player
+            // again on each score change.
             if (Player != null)
             {
-                Player.ScoreChanged -= SetScore;
                 Player.PlaceChanged -= SetPlace;
             }
 
-            player.ScoreChanged += SetScore;
             player.PlaceChanged += SetPlace;
             Player = player;
         }
