@@ -11,11 +11,13 @@ using com.telrania.dice.legends;
 using com.telrania.dice.legends.controller.social.facebook;
 using com.telrania.dice.legends.model.config;
 using com.telrania.dice.legends.model.dto;
+using com.telrania.dice.legends.model.leaderboard.api;
 using com.telrania.dice.legends.model.lobby.api;
 using com.telrania.dice.legends.model.user.api;
 using com.telrania.dice.legends.service.lobby.api;
 using com.telrania.dice.legends.service.lobby.impl;
 using com.telrania.dice.legends.service.payments.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.impl;
 using com.telrania.dice.legends.service.userservice.api;
 using com.telrania.dice.legends.service.userservice.platform.facebook;
@@ -352,8 +354,10 @@ namespace Game.Tests
         [Fact]
         public void FacebookConnectFromTheMenuThenAShareAndTheLogoutBackToTheGuest()
         {
-            using (var lobby = new Lobby())
+            LobbyBottomPanelView panel = null;
+            using (var lobby = new Lobby(root => panel = Build<LobbyBottomPanelView>(root, "BottomPanel")))
             {
+                Popup<LeaderboardView>(Widget.LeaderboardPopup);
                 Popup<FbConnectView>(Widget.FbConnect);
                 Popup<FbSuccessView>(Widget.FbSuccess);
                 Popup<Dialog>(Widget.Dialog);
@@ -374,12 +378,46 @@ namespace Game.Tests
                 Assert.True(menu.FbDisconnectButton.gameObject.activeSelf);
                 menu.FbDisconnectButton.onClick.Invoke();
                 Frames(5);
-                Press(lobby.Popups.GetComponentInChildren<Dialog>(), "_confirm", 20);
+                Press(lobby.Popups.GetComponentInChildren<Dialog>(), "_confirm", 0);
+                // The leaderboard opened while the guest logs in again gets its list once that login is done.
+                var server = lobby.Host.Get<IGameServer>();
+                while (server.IsLoggedIn) Frames(1);
+                var lists = 0;
+                lobby.Host.Get<ILeaderboardModel>().GotList += list => lists++;
+                Press(panel, "_friendsButton", 20);
+                Assert.Equal(1, lists);
                 Assert.Equal(PlatformType.Guest, lobby.Host.Get<ISocialPlatformProxy>().ActivePlatformType);
                 Assert.Equal("guest-eve", lobby.Host.Get<IUserModel>().User.Name);
                 Assert.False(FB.IsLoggedIn);
                 menu.gameObject.SetActive(true);
                 Assert.True(menu.FbConnectButton.gameObject.activeSelf);
+                // A later login (Facebook again, already merged) asks for no list.
+                menu.FbConnectButton.onClick.Invoke();
+                Frames(20);
+                Assert.Equal("10000000000001", lobby.Host.Get<IUserModel>().User.Name);
+                Assert.Equal(1, lists);
+            }
+        }
+
+        [Fact]
+        public void FacebookConnectTheServerRefusesShowsTheErrorAndKeepsTheGuest()
+        {
+            using (var lobby = new Lobby())
+            {
+                Popup<FbConnectView>(Widget.FbConnect);
+                Popup<ErrorDialog>(Widget.ErrorPopup);
+                // The guest token the device keeps is one the server does not know.
+                lobby.Host.Get<IPersistentStorage<DataKey>>().SaveData(DataKey.GuestAuthToken, "guest-gone");
+                var menu = lobby.Root.GetComponentsInChildren<DropdownMenu>(true).Single();
+                menu.gameObject.SetActive(true);
+                menu.FbConnectButton.onClick.Invoke();
+                Frames(5);
+                Press(lobby.Popups.GetComponentInChildren<FbConnectView>(), "_connect");
+
+                Assert.True(Get<FacebookConnectFsm>(lobby.Root.GetComponent<LobbyScreenView>()).IsInState(FacebookConnectFsm.FbState.ErrorPopup));
+                Assert.NotNull(lobby.Popups.GetComponentInChildren<ErrorDialog>());
+                Assert.Equal("guest-eve", lobby.Host.Get<IUserModel>().User.Name);
+                Assert.Equal(3, lobby.Host.Get<IUserModel>().UserId);
             }
         }
 

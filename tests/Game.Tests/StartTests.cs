@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using com.telrania.dice.legends;
@@ -81,6 +82,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FractionalConfigVariableReadsTheSameOnACommaDecimalDevice()
+        {
+            Start(ShippedConfig().Replace("value=\"750\"", "value=\"1.5\""));
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5, RuntimeConfig.NetworkConfig.GetServerVariable<double>(ServerVariables.BlueBoxPollingRate));
+                Assert.Equal(1.5f, RuntimeConfig.NetworkConfig.GetServerVariable<float>(ServerVariables.BlueBoxPollingRate));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void UnreachableConfigIsReportedAndStopsTheChain()
         {
             Start(string.Empty);
@@ -114,6 +132,12 @@ namespace Game.Tests
             Assert.Equal(1f.ToString("P0"), _progress.text);
             Assert.True(machine.IsInState(ApplicationStateMachine.State.Idle));
             Assert.Equal(Scene.Debug, _host.Root.CurrentScene);
+
+            // Return goes back to the scene the history holds (Login loads silently, outside it).
+            machine.Fire(ApplicationStateMachine.Trigger.Return);
+            Frames(5);
+            Assert.True(machine.IsInState(ApplicationStateMachine.State.Idle));
+            Assert.Equal(Scene.Preloader, _host.Root.CurrentScene);
         }
 
         [Fact]

@@ -239,6 +239,10 @@ namespace Game.Tests
 
             readBack.Deserialize(null);
             Assert.Empty(readBack.PassedTutorials);
+
+            var built = new TutorialState(new[] { "intro" }, new System.Collections.Generic.Dictionary<string, int> { { "jackpot", 3 } });
+            built.PassTutorial("jackpot");
+            Assert.Equal(new[] { "intro", "jackpot" }, built.PassedTutorials);
         }
     }
 

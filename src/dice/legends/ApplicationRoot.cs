@@ -100,6 +100,7 @@ namespace com.telrania.dice.legends
             // an empty history.
             Scene previousScene = _sceneTransitionHistory.Pop();
             AssetProvider.LoadScene(previousScene.ToString(), () => ApplicationStateMachine.Fire(ApplicationStateMachine.Trigger.Complete));
+            CurrentScene = previousScene;
         }
 
         public void OnApplicationPause(bool pauseStatus)

@@ -25,14 +25,30 @@ namespace com.telrania.dice.legends.controller.lobby
             if(GameServer.IsConnected && GameServer.IsLoggedIn)
                 SendRequest();
             else {
-                // These handlers are never unsubscribed, so they stay attached to the server
-                // events after this command finishes.
-                GameServer.LoginSuccess += u => SendRequest();
-                GameServer.LoginFail += () => {
-                    Fail();
-                    Release();
-                };
+                // Release unsubscribes both, so a later login does not reach this finished
+                // command.
+                GameServer.LoginSuccess += OnLoginSuccess;
+                GameServer.LoginFail += OnLoginFail;
             }
+        }
+
+        private void OnLoginSuccess(Sfs2X.Entities.User user)
+        {
+            SendRequest();
+        }
+
+        private void OnLoginFail()
+        {
+            Fail();
+            Release();
+        }
+
+        public override void Release()
+        {
+            GameServer.LoginSuccess -= OnLoginSuccess;
+            GameServer.LoginFail -= OnLoginFail;
+
+            base.Release();
         }
 
         private void SendRequest()

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace com.telrania.dice.legends.model.config
 {
@@ -79,8 +80,8 @@ namespace com.telrania.dice.legends.model.config
 		}
 
 		/// <summary>
-		/// Uses the current culture for float and double, so "1.5" can fail on comma-decimal
-		/// locales. Any unlisted T throws.
+		/// Reads float and double with the invariant culture, so "1.5" reads the same on every
+		/// device. Any unlisted T throws.
 		/// </summary>
 		private T ParseVariable<T>(string value)
 		{
@@ -89,11 +90,11 @@ namespace com.telrania.dice.legends.model.config
 			if(typeof(T) == typeof(int))
 				return (T)(object)int.Parse(value);
 			if(typeof(T) == typeof(float))
-				return (T)(object)float.Parse(value);
+				return (T)(object)float.Parse(value, CultureInfo.InvariantCulture);
 			if(typeof(T) == typeof(long))
 				return (T)(object)long.Parse(value);
 			if (typeof(T) == typeof(double))
-				return (T)(object)double.Parse(value);
+				return (T)(object)double.Parse(value, CultureInfo.InvariantCulture);
 			if(typeof(T) == typeof(bool))
 				return (T)(object)Boolean.Parse(value);
 			throw new NotImplementedException();

@@ -26,9 +26,9 @@ namespace com.telrania.dice.legends.model.ftue
 
 		public void PassTutorial(string tutorialName)
 		{
-			// Copies into a new list when the sequence isn't already a list. Re-passing a name
-			// adds a duplicate.
-			var tutorials = PassedTutorials as IList<string> ?? PassedTutorials.ToList();
+			// Copies into a new list when the sequence isn't already a List (an array is copied
+			// too, as it can't grow). Re-passing a name adds a duplicate.
+			var tutorials = PassedTutorials as List<string> ?? PassedTutorials.ToList();
 			tutorials.Add(tutorialName);
 			PassedTutorials = tutorials;
 			ActiveTutorialState.Remove(tutorialName);

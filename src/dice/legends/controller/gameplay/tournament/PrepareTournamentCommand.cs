@@ -39,6 +39,7 @@ namespace com.telrania.dice.legends.controller.gameplay.tournament
             ShowPopupSignal.Dispatch( new PopupData( Widget.WaitingOpponent, PopupAssetRegistry, new WaitingForOpponents.Args(30,"GAME STARTS IN:", "Waiting for other players...", string.Empty), PopupContainer.ScreenLockType.None));
             // A null callback means the reply to this ready request is not handled here.
             GameServer.SendRequest<ClientReadyRequest>( ServiceType.GAME_PLAY, new ClientReadyRequest(), null );
+            Release();
         }
     }
 }

@@ -52,16 +52,18 @@ namespace com.telrania.dice.legends.controller.social.facebook
         {
             GameServer.RemoveResponseHandler<LoginSocialNetworkAccountResponse>(ServiceType.PROFILE, OnResponse);
 
-            // Profile data is cleared before the error check, so it is gone even when the server
-            // reports an error.
-            UserModel.ClearProfileData();
-
             if (response.Result.ErrorCode != 0)
             {
                 Debug.LogError (string.Format("LoginSocialNetworkAccountResponse, errorCode: {0}, message: {1}", response.Result.ErrorCode, response.Result.ErrorMessage));
-                // On error the command throws and is never released or fired on.
-                throw new System.ArgumentOutOfRangeException();
+                // On error the flow shows its error popup and the sequence stops, the guest's
+                // session and profile kept.
+                ConnectFsm.Fire(FacebookConnectFsm.FbTrigger.Error);
+                Fail();
+                Release();
+                return;
             }
+            // Profile data is cleared only once the merge succeeded.
+            UserModel.ClearProfileData();
             // The server decides whether the connect flow goes to the bonus step or straight to
             // progress.
             ConnectFsm.Fire(response.ProvideBonus ? FacebookConnectFsm.FbTrigger.GotBonus : FacebookConnectFsm.FbTrigger.Complete);
