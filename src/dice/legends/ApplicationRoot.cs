@@ -55,7 +55,7 @@ namespace com.telrania.dice.legends
 
             GoogleAnalytics.StartTracking();
 
-            DlLogger.SetLogLevel(DlLogger.LogLevel.Info);
+            DlLogger.SetLogLevel(_logLevel);
             TimeTracker.StartTimer(TimeTracker.Elements.Initial);
                         
             context = new ApplicationContext(this, true);

@@ -46,6 +46,7 @@ namespace com.telrania.dice.legends.controller.application
             if (string.IsNullOrEmpty(www.error))
             {
                 RuntimeConfig.ParseNetworkConfig(www.text);
+                www.Dispose();
                 Release();
             }
             else
@@ -54,6 +55,7 @@ namespace com.telrania.dice.legends.controller.application
                 // The error is shown to the user on the preloader, and Fail stops the rest of the
                 // sequence.
                 Dispatcher.Dispatch(PreloaderEvent.LoadingError, "Error loading network config:\n" + www.error);
+                www.Dispose();
                 this.Fail();
                 Release();
             }

@@ -16,8 +16,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
             var settings = (Settings)evt.data;
             var to = settings.To;
             var title = settings.Title;
-            // MaxRecipients is never passed; the null argument is sent in its place.
-            FB.AppRequest(settings.Message, to, settings.Filters, settings.ExcludeIds, null, settings.Data, title, OnRequestSent);
+            FB.AppRequest(settings.Message, to, settings.Filters, settings.ExcludeIds, settings.MaxRecipients, settings.Data, title, OnRequestSent);
         }
 
         private void OnRequestSent(IAppRequestResult result)

@@ -27,7 +27,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
             Retain();
 		    var entity = new Dictionary<string, string>
 		    {
-		        { settings.OgObject, Uri.EscapeUriString(string.Format ("{0}{1}?user_name={2}&game_title={3}", ogBackendUrl, settings.OgStory, settings.UserName, settings.GameTitle)) },
+		        { settings.OgObject, string.Format ("{0}{1}?user_name={2}&game_title={3}", ogBackendUrl, settings.OgStory, Uri.EscapeDataString(settings.UserName ?? string.Empty), Uri.EscapeDataString(settings.GameTitle ?? string.Empty)) },
 		        { "fb:explicitly_shared", "true" }
 		    };
 

@@ -85,8 +85,9 @@ namespace com.telrania.dice.legends.model.game.tournament
             InjectionBinder.injector.Inject(rating);
             rating.SetUser(user);
             rating.ScoreChanged += PlayerScoreChanged;
-            // Indexer assignment, so a user who enters twice replaces the older rating. The older
-            // one stays subscribed to ScoreChanged.
+            // A user who enters twice replaces the older rating, which is removed and disposed.
+            IPlayerRating oldRating;
+            if (_playerRating.TryGetValue(user, out oldRating)) RemovePlayerRating(oldRating);
             _playerRating[user] = rating;
             UpdateRatingList();
         }
