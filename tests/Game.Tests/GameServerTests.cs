@@ -90,9 +90,15 @@ namespace Game.Tests
                 fromVariable = ProfileVariable();
             };
             Proxy.AddResponseHandler(ServiceType.PROFILE, handler);
+            // A once handler for the first request's id that unregisters itself when called.
+            var extension = Proxy.GetExtensionProxy(ServiceType.PROFILE);
+            Action<ProfileDataResponse> once = null;
+            once = response => extension.RemoveResponseHandler(once, "first");
+            extension.AddResponseHandler(once, "first", true);
 
-            Proxy.SendRequest(ServiceType.PROFILE, new ProfileDataRequest());
+            Proxy.SendRequest(ServiceType.PROFILE, new ProfileDataRequest(), "first");
             Frames();
+            Assert.Equal(1, replies);
             Proxy.SendRequest(ServiceType.PROFILE, new ProfileDataRequest());
             Frames();
 

@@ -26,7 +26,8 @@ namespace Game.Tests
                 "{\"resultCode\":0,\"result\":{\"paymentPage\":{\"pageId\":77,\"options\":[" +
                 "{\"optionId\":1,\"cost\":0.99,\"quantity\":1000,\"defaultOption\":false,\"mobileProductName\":\"chips_s\"}," +
                 "{\"optionId\":2,\"cost\":9.99,\"quantity\":15000,\"defaultOption\":true,\"mobileProductName\":\"chips_l\"}," +
-                "{\"optionId\":3,\"cost\":4.99,\"quantity\":6000,\"defaultOption\":false,\"mobileProductName\":\"chips_m\"}]}}}");
+                "{\"optionId\":3,\"cost\":4.99,\"quantity\":6000,\"defaultOption\":false,\"mobileProductName\":\"chips_m\"}],\"tierMultiplier\":2}," +
+                "\"paymentPageType\":1,\"additionalInfo\":{\"bonus\":\"x2\"}}}");
             var model = new PaymentPageModel();
             IList<CostItem> announced = null;
             model.ChipsChanged += chips => announced = chips;
@@ -37,6 +38,11 @@ namespace Game.Tests
             Assert.Equal(new[] { "chips_l", "chips_m", "chips_s" }, model.Chips.Select(c => c.Sku));
             Assert.Equal(new[] { 15000L, 6000L, 1000L }, model.Chips.Select(c => c.Amount));
             Assert.Same(model.Chips, announced);
+            Assert.Equal(2.0, response.PaymentPage.TierMultiplier);
+            Assert.Equal(1, response.PaymentPageType);
+            Assert.Equal("x2", ((IDictionary<string, object>)response.AdditionalInfo)["bonus"]);
+            // A reply without a page leaves PaymentPage null.
+            Assert.Null(BaseJsonDto.ExtractResult<GetPaymentPageResponse>("{\"resultCode\":0,\"result\":{\"paymentPageHash\":\"h\"}}").PaymentPage);
         }
 
         [Fact]
@@ -56,6 +62,8 @@ namespace Game.Tests
             Assert.Equal(new[] { false, true, true }, model.Gifts.Select(g => g.AlreadyCollected));
             Assert.Equal(new[] { 3, 4, 2, 1 }, counts);
             Assert.Empty(model.DailyGifts);
+            // A whole-number multiplier, as the coupon server's JSON gives it.
+            Assert.Equal(2.0, new CouponInfo((Dictionary<string, object>)Facebook.MiniJSON.Json.Deserialize("{\"token\":\"c\",\"multiplier\":2}")).multiplier);
         }
 
         private static CouponInfo Coupon(string token, long createdDate)

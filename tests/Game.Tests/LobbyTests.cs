@@ -16,6 +16,7 @@ using com.telrania.dice.legends.model.user.api;
 using com.telrania.dice.legends.service.lobby.api;
 using com.telrania.dice.legends.service.lobby.impl;
 using com.telrania.dice.legends.service.payments.api;
+using com.telrania.dice.legends.service.payments.dto;
 using com.telrania.dice.legends.service.persistentstorageproxy.impl;
 using com.telrania.dice.legends.service.userservice.api;
 using com.telrania.dice.legends.service.userservice.platform.facebook;
@@ -346,6 +347,45 @@ namespace Game.Tests
                 Assert.Equal("16,150", Get<TextMeshProUGUI>(bar, "_balance").text);
                 Assert.False(Get<Button>(bar, "_fbConnectButton").gameObject.activeSelf);
                 Assert.True(Get<FacebookConnectFsm>(lobby.Root.GetComponent<LobbyScreenView>()).IsInState(FacebookConnectFsm.FbState.Idle));
+            }
+        }
+
+        [Fact]
+        public void RecoveryConfirmsThePurchasesTheStoreStillHoldsAndEndsOnceThoughTheServerRefusesOne()
+        {
+            UserBar bar = null;
+            using (var lobby = new Lobby(root => bar = Build<UserBar>(root, "UserBar")))
+            {
+                PaymentPage();
+                Popup<PurchaseSuccessView>(Widget.PurchaseSuccess);
+                Press(bar, "_getChipsButton", 5);
+                var payments = lobby.Host.Get<IPaymentsService>();
+                var recovered = 0;
+                payments.RecoveryComplete += () => recovered++;
+                // An earlier run paid two offers in the store and ended before consuming them; the server had confirmed the first.
+                var capi = RuntimeConfig.NetworkConfig.GetServiceConfig<CApiConfig>();
+                var user = new Dictionary<string, string> { { "userId", lobby.Host.Get<IUserModel>().UserId.ToString() }, { "paymentPageId", "1" } };
+                foreach (var (option, sku) in new[] { ("1", "coins_1000"), ("3", "coins_15000") })
+                {
+                    var created = Web.WebServer.Handle(capi.GetRequestUrl(CApiConfig.RequestType.CreateTransaction), new Dictionary<string, string>(user) { { "paymentOptionId", option } });
+                    var ticket = BaseJsonDto.ExtractResult<CreateTransactionResponse>(System.Text.Encoding.UTF8.GetString(created.Body)).TransactionTicket.ToString();
+                    OnePF.OpenIAB.PayNextPurchase = true;
+                    OnePF.OpenIAB.purchaseProduct(sku, ticket);
+                    if (option == "1")
+                        Web.WebServer.Handle(capi.GetRequestUrl(CApiConfig.RequestType.UpdateTransaction), new Dictionary<string, string>(user) { { "transactionTicket", ticket } });
+                }
+
+                payments.RecoveryPurchases();
+                Frames(10);
+                Assert.Equal(1, recovered);
+                Assert.Equal(16150, lobby.Host.Get<IUserModel>().CoinsBalance);
+
+                // A later buy is no part of the recovery.
+                OnePF.OpenIAB.PayNextPurchase = true;
+                Offers(lobby)[2].onClick.Invoke();
+                Frames(10);
+                Assert.Equal(17150, lobby.Host.Get<IUserModel>().CoinsBalance);
+                Assert.Equal(1, recovered);
             }
         }
 

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.telrania.dice.legends;
 using com.telrania.dice.legends.model.application;
 using com.telrania.dice.legends.model.config;
+using com.telrania.dice.legends.service.persistentstorageproxy.api;
+using com.telrania.dice.legends.service.persistentstorageproxy.impl;
 using com.telrania.dice.legends.service.userservice.api;
 using com.telrania.dice.legends.service.userservice.platform;
 using com.telrania.dice.legends.view.common.widgets;
@@ -68,6 +71,8 @@ namespace Game.Tests
             Assert.Equal(9933, config.GetSfsEndPoints(NetworkConfig.ConnectionType.Tcp).Single().Port);
             // The manifest loaded: the state machine left Preloader.
             Assert.True(_host.Root.ApplicationStateMachine.IsInState(ApplicationStateMachine.State.Idle));
+            // The manifest's bundle hashes, stored for the next start, load back as the dictionary saved.
+            Assert.Empty(_host.Get<IPersistentStorage<DataKey>>().LoadData<Dictionary<string, string>>(DataKey.AssetBundleManifest));
         }
 
         [Fact]

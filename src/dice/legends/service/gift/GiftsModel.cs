@@ -98,8 +98,8 @@ namespace com.telrania.dice.legends.service.gift {
             if (SocialPlatform.localUser.friends == null)
             {
                 // Friends are loaded first when missing, and validation runs from the load
-                // callback whatever its result.
-                SocialPlatform.localUser.LoadFriends(b => ValidateFriends());
+                // callback once the load succeeded.
+                SocialPlatform.localUser.LoadFriends(b => { if (b) ValidateFriends(); });
             }
             else
             {

@@ -39,7 +39,7 @@ namespace com.telrania.dice.legends.service.payments
         public IUserModel UserModel { get; set; }
 
         /// <summary>
-        /// Number of recovered purchases still waiting for server confirmation; zero when no
+        /// Number of recovered purchases still waiting for the server's answer; zero when no
         /// recovery is running, which is how normal buys are told apart from recovery.
         /// </summary>
         private int _pendingTransactionsCount;
@@ -169,7 +169,8 @@ namespace com.telrania.dice.legends.service.payments
 
                 GetPaymentPageResponse paymentPage = BaseJsonDto.ExtractResult<GetPaymentPageResponse>(www.text);
 
-                Model.SetPaymentPage(paymentPage);
+                // A reply without a payment page leaves the model's page as it was.
+                if (paymentPage.PaymentPage != null) Model.SetPaymentPage(paymentPage);
             }
             else
             {
@@ -303,6 +304,8 @@ namespace com.telrania.dice.legends.service.payments
                 if (response.ResultCode != 0)
                 {
                     CompletePurchase(false, "Update Transaction Error: " + response.Status);
+                    if (_pendingTransactionsCount > 0 && --_pendingTransactionsCount == 0 && null != RecoveryComplete)
+                        RecoveryComplete();
                     return;
                 }
                 else
@@ -317,7 +320,7 @@ namespace com.telrania.dice.legends.service.payments
                         return;
 
                     // RecoveryComplete fires once, when the last recovered purchase has been
-                    // confirmed. A purchase that fails its update never decrements the counter.
+                    // answered. A purchase that fails its update counts down as well.
                     if (--_pendingTransactionsCount == 0 && null != RecoveryComplete)
                         RecoveryComplete();
                 }
@@ -325,6 +328,8 @@ namespace com.telrania.dice.legends.service.payments
             else
             {
                 CompletePurchase(false, "Payment Server Updating Transaction Error: " + www.error);
+                if (_pendingTransactionsCount > 0 && --_pendingTransactionsCount == 0 && null != RecoveryComplete)
+                    RecoveryComplete();
             }
         }
 

@@ -57,9 +57,8 @@ namespace com.telrania.dice.legends.service.gift.dto {
             senderLastName = data.TryGetValue("senderLastName", out datum) ? (string)datum : string.Empty;
             userToUser = data.TryGetValue("userToUser", out datum) && (bool)datum;
             quantity = data.TryGetValue("quantity", out datum) ? (long) datum : -1L;
-            // The cast needs a double. A whole-number multiplier arrives from MiniJSON as a long
-            // and fails the cast.
-            multiplier = data.TryGetValue("multiplier", out datum) ? (double)datum : 1;
+            // A whole-number multiplier arrives from MiniJSON as a long, a fraction as a double.
+            multiplier = data.TryGetValue("multiplier", out datum) ? Convert.ToDouble(datum) : 1;
             createdDate = data.TryGetValue("createdDate", out datum) ? (long)datum : -1L;
             couponId = data.TryGetValue("couponId", out datum) ? (long)datum : -1L;
         }

@@ -82,7 +82,7 @@ namespace com.telrania.dice.legends.service.network.impl
                 return;
             }
 
-            // Walks backwards so RemoveAt does not shift handlers not yet visited.
+            // Walks backwards so a removal does not shift handlers not yet visited.
             for (var i = handlers.Count - 1; i >= 0; i--)
             {
                 var handler = handlers[i];
@@ -98,10 +98,11 @@ namespace com.telrania.dice.legends.service.network.impl
                     handler.Invoke(response);
 
                     // A Once handler is dropped after its matching reply and will not see later
-                    // replies.
+                    // replies. It is removed by reference, as its callback may have removed it
+                    // already.
                     if (handler.Once)
                     {
-                        handlers.RemoveAt(i);
+                        handlers.Remove(handler);
                     }
                 }
             }

@@ -28,10 +28,9 @@ namespace com.telrania.dice.legends.service.payments.dto
             PaymentPageHash = document.TryGetValue("paymentPageHash", out hashObj) ? (string) hashObj : string.Empty;
 
             object paymentPageObj;
-            // A missing paymentPage leaves the value null, which is passed on to ExtractInstance
-            // unchanged.
+            // A missing paymentPage leaves PaymentPage null.
             document.TryGetValue("paymentPage", out paymentPageObj);
-            PaymentPage = BaseJsonDto.ExtractInstance<PaymentPageDto>(paymentPageObj);
+            PaymentPage = paymentPageObj != null ? BaseJsonDto.ExtractInstance<PaymentPageDto>(paymentPageObj) : null;
 
             object userTierObj;
             UserTier = document.TryGetValue("userTier", out userTierObj) ? (long)userTierObj : -1;
@@ -42,9 +41,7 @@ namespace com.telrania.dice.legends.service.payments.dto
                                        : -1;
 
             object additionalInfo;
-            // This reads the paymentPageType key, the same one PaymentPageType uses, so
-            // AdditionalInfo holds that value whenever it is present.
-            AdditionalInfo = document.TryGetValue("paymentPageType", out additionalInfo) ? additionalInfo : null;
+            AdditionalInfo = document.TryGetValue("additionalInfo", out additionalInfo) ? additionalInfo : null;
         }
 
         /// <summary>
@@ -87,7 +84,7 @@ namespace com.telrania.dice.legends.service.payments.dto
 
                 object tierMultiplierObj;
                 TierMultiplier = document.TryGetValue("tierMultiplier", out tierMultiplierObj)
-                                         ? (double) tierMultiplierObj
+                                         ? System.Convert.ToDouble(tierMultiplierObj)
                                          : -1.0;
 
                 // options is indexed directly, unlike the other keys, so a page without options

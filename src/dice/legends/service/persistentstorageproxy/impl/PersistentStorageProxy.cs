@@ -214,7 +214,8 @@ namespace com.telrania.dice.legends.service.persistentstorageproxy.impl {
         private void SetEnumerable(string name, Object obj) {
             var en = (IEnumerable) obj;
             var array = en.Cast<object>().ToArray();
-            SetObject(name, array);
+            // A serializable collection is kept as itself, so it loads back as the type saved.
+            SetObject(name, obj.GetType().IsSerializable ? obj : array);
         }
     }
 }
