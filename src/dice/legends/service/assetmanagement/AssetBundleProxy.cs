@@ -44,9 +44,8 @@ namespace com.telrania.dice.legends.service.assetmanagement
         /// </summary>
         private IEnumerator LoadingLoop()
         {
-            // All stops at the first loader still busy, so loaders after it are not updated that
-            // frame.
-            while (!_assetBundles.Values.All(l => l.Update()))
+            // Count updates every loader each frame, also those after one still busy.
+            while (_assetBundles.Values.Count(l => !l.Update()) > 0)
             {
                 // Average of per-loader progress; e.g. 1.0 and 0.5 give 0.75.
                 var progress = _assetBundles.Values.Sum(l => l.Progress) / _assetBundles.Values.Count;

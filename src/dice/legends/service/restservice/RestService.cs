@@ -20,7 +20,7 @@ namespace com.telrania.dice.legends.service.restservice {
 
         public void Get(string url, Dictionary<string, string> parameters, Action<WWW> complete) {
             string requestUri = url + "?";
-            requestUri = parameters.Aggregate(requestUri, (current, arg) => current + string.Format("{0}={1}&", arg.Key, arg.Value));
+            requestUri = parameters.Aggregate(requestUri, (current, arg) => current + string.Format("{0}={1}&", Uri.EscapeDataString(arg.Key), Uri.EscapeDataString(arg.Value)));
             var www = new WWW(requestUri);
             Root.StartCoroutine(WaitLoadingComplete(www, complete));
         }
@@ -60,6 +60,7 @@ namespace com.telrania.dice.legends.service.restservice {
         private static IEnumerator WaitLoadingComplete(WWW www, Action<WWW> complete) {
             yield return www;
             complete(www);
+            www.Dispose();
         }
     }
 }

@@ -63,8 +63,13 @@ namespace com.telrania.dice.legends.service.network.impl
         {
             foreach (var variableChangePayload in variables)
             {
-                // Enum.Parse is case-sensitive. It throws ArgumentException for a name with no
-                // member, which stops the rest of the batch.
+                // Enum.Parse is case-sensitive. A name with no member is skipped, so the rest of
+                // the batch still reaches its handlers.
+                if (!Enum.IsDefined(typeof(TVariable), variableChangePayload.Name))
+                {
+                    continue;
+                }
+
                 var variable = (TVariable) Enum.Parse(typeof(TVariable), variableChangePayload.Name);
 
                 IHandler handler;
