@@ -80,25 +80,28 @@ namespace Facebook.Unity
         private const int PictureSize = 50;
 
         /// <summary>The stand-in's people: the one signed in and, all the others, that one's friends.</summary>
-        private static readonly (string Id, string Name)[] People =
+        private static readonly (string Id, string Name, double Timezone)[] People =
         {
-            ("10000000000001", "Alex Sample"),
-            ("10000000000002", "Bea Sample"),
-            ("10000000000003", "Carl Sample"),
-            ("10000000000004", "Dana Sample")
+            ("10000000000001", "Alex Sample", 0),
+            ("10000000000002", "Bea Sample", 0),
+            ("10000000000003", "Carl Sample", 0),
+            ("10000000000004", "Dana Sample", 5.5)
         };
 
         /// <summary>Who signs in: Alex, unless a test's own call names another of the people.</summary>
         public static string StandInUserId = People[0].Id;
 
-        private static (string Id, string Name)[] Friends
+        /// <summary>The permissions the user declines in the login dialogs: none, unless a test's own call names some.</summary>
+        public static string[] StandInDeclined = new string[0];
+
+        private static (string Id, string Name, double Timezone)[] Friends
         {
             get { return People.Where(p => p.Id != StandInUserId).ToArray(); }
         }
 
         private static Dictionary<string, object> Profile()
         {
-            var name = People.Single(p => p.Id == StandInUserId).Name;
+            var (_, name, timezone) = People.Single(p => p.Id == StandInUserId);
             return new Dictionary<string, object>
             {
                 { "id", StandInUserId },
@@ -111,7 +114,7 @@ namespace Facebook.Unity
                 { "locale", "en_US" },
                 { "updated_time", "2016-01-01T00:00:00+0000" },
                 { "birthday", "01/31/1990" },
-                { "timezone", 0L },
+                { "timezone", timezone },
                 { "verified", true }
             };
         }
@@ -204,7 +207,7 @@ namespace Facebook.Unity
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             var granted = IsLoggedIn ? AccessToken.CurrentAccessToken.Permissions.ToList() : new List<string>();
-            granted.AddRange((permissions ?? Enumerable.Empty<string>()).Except(granted));
+            granted.AddRange((permissions ?? Enumerable.Empty<string>()).Except(granted).Except(StandInDeclined));
             var expiration = DateTime.UtcNow.AddDays(60);
             var token = new AccessToken("fb-" + StandInUserId + "-" + Guid.NewGuid().ToString("N"), StandInUserId, expiration, granted);
             AccessToken.CurrentAccessToken = token;

@@ -352,8 +352,10 @@ namespace Game.Tests
         [Fact]
         public void FacebookConnectFromTheMenuThenAShareAndTheLogoutBackToTheGuest()
         {
+            string data;
             using (var lobby = new Lobby())
             {
+                data = EngineHost.PersistentDataPath;
                 Popup<FbConnectView>(Widget.FbConnect);
                 Popup<FbSuccessView>(Widget.FbSuccess);
                 Popup<Dialog>(Widget.Dialog);
@@ -365,6 +367,14 @@ namespace Game.Tests
                 Press(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn");
                 Assert.Equal("10000000000001", lobby.Host.Get<IUserModel>().User.Name);
 
+                // The first share's permission dialog is declined: nothing is posted.
+                FB.StandInDeclined = new[] { "publish_actions" };
+                ((LobbyService)lobby.Host.Get<ILobbyService>()).Dispatcher.Dispatch(typeof(FbShareOgCommand),
+                    new FbShareOgCommand.OgActionObject("/me/dicelegends:won", "jackpot", "Alex", "Lucky Jackpot"));
+                Frames(5);
+                Assert.Contains(lobby.Log, line => line.EndsWith("publish_actions permission approved: False"));
+                Assert.DoesNotContain(lobby.Log, line => line.StartsWith("OgSharing"));
+                FB.StandInDeclined = new string[0];
                 ((LobbyService)lobby.Host.Get<ILobbyService>()).Dispatcher.Dispatch(typeof(FbShareOgCommand),
                     new FbShareOgCommand.OgActionObject("/me/dicelegends:won", "jackpot", "Alex", "Lucky Jackpot"));
                 Frames(5);
@@ -380,6 +390,12 @@ namespace Game.Tests
                 Assert.False(FB.IsLoggedIn);
                 menu.gameObject.SetActive(true);
                 Assert.True(menu.FbConnectButton.gameObject.activeSelf);
+            }
+
+            // The next start on Eve's device logs in by itself as the guest she went back to.
+            using (var host = new TestHost(data))
+            {
+                Assert.Equal("guest-eve", host.Get<IUserModel>().User.Name);
             }
         }
 
@@ -463,6 +479,7 @@ namespace Game.Tests
             {
                 EngineHost.Logged -= OnLogged;
                 FB.StandInUserId = _standInUser;
+                FB.StandInDeclined = new string[0];
                 Host.Dispose();
             }
         }

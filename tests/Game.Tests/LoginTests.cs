@@ -52,6 +52,21 @@ namespace Game.Tests
                 Assert.Equal("Alex", user.Name);
                 Assert.Equal("TutorialJackpotGameplay", host.Loaded.Last());
             }
+
+            // Dana's profile gives her timezone with a fraction of an hour.
+            Facebook.Unity.FB.StandInUserId = "10000000000004";
+            try
+            {
+                using (var host = new TestHost())
+                {
+                    host.LogIn(facebook: true);
+                    Assert.Equal("Dana", host.Get<IUserModel>().Name);
+                }
+            }
+            finally
+            {
+                Facebook.Unity.FB.StandInUserId = "10000000000001";
+            }
         }
 
         [Fact]

@@ -42,6 +42,7 @@ namespace com.telrania.dice.legends.service.userservice.platform {
         public ISocialPlatform GetPlatform(PlatformType platformType) {
             ISocialPlatform platform;
             if (_platforms.TryGetValue(platformType, out platform)) {
+                PersistentStorage.SaveData(DataKey.ActiveLoginType, (int) platformType);
                 if (PlatformInitialized != null) {
                     PlatformInitialized();
                 }

@@ -114,8 +114,8 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
 
         public void RequestPublishPermission() {
 
-            // Same outcome handling as Authenticate, but reported through
-            // PublishPermissionReceived rather than a callback.
+            // Same outcome handling as Authenticate, but PublishPermissionReceived reports whether
+            // the publish permissions were granted.
             FacebookDelegate<ILoginResult> loginCallback = r => {
 
                 if (string.IsNullOrEmpty(r.Error)) {
@@ -149,7 +149,7 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
                 }
                 
                 if (PublishPermissionReceived != null) {
-                    PublishPermissionReceived(authenticated);
+                    PublishPermissionReceived(authenticated && _publishPermissions.All(r.AccessToken.Permissions.Contains));
                 }
             };
            

@@ -19,7 +19,7 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
         public string Locale { get; set; }
         public string UpdatedTime { get; set; }
         public string Birthday { get; set; }
-        public long Timezone { get; set; }
+        public double Timezone { get; set; }
         public bool Verified { get; set; }
 
         /// <summary>
@@ -43,9 +43,8 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
             Locale = dic.TryGetValue("locale", out o) ? (string) o : string.Empty;
             UpdatedTime = dic.TryGetValue("updated_time", out o) ? (string) o : string.Empty;
             Birthday = dic.TryGetValue("birthday", out o) ? (string) o : string.Empty;
-            // The JSON parser gives integers as long, so the cast assumes a whole number; a
-            // fractional value would fail the unbox.
-            Timezone = dic.TryGetValue("timezone", out o) ? (long) o : 0L;
+            // The JSON parser gives whole numbers as long and fractional ones as double.
+            Timezone = dic.TryGetValue("timezone", out o) ? System.Convert.ToDouble(o) : 0d;
             Verified = dic.TryGetValue("verified", out o) && (bool) o;
             
             SetUserID((string) dic["id"]);
