@@ -52,8 +52,10 @@ namespace com.telrania.dice.legends.service.userservice.platform {
             }
 
             // Reset before subscribing, so the check below sees only an init signal raised by this
-            // GetPlatform call.
+            // GetPlatform call; a previous selection's handlers still waiting for its init go too.
             _activePlatformInitialized = false;
+            PlatformFactory.PlatformInitialized -= OnPlatformInitialized;
+            PlatformFactory.PlatformInitialized -= DispatchPlatformInitializedAsync;
 
             // platform factory cant create null platform
             // set null platform manually

@@ -92,6 +92,7 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
                     break;
                 case FbTrigger.FireGifts:
                     _sourceState = FbState.GiftsPopup;
+                    _transitState = FbState.GiftsPopup;
                     break;
                 case FbTrigger.FireLeaderboard:
                     _sourceState = FbState.LeaderboardPopup;

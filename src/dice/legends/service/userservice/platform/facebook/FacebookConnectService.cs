@@ -92,7 +92,7 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook  {
         }
 
         private void OnReminderExit() {
-            HidePopupSignal.Dispatch(Widget.FbConnect);
+            HidePopupSignal.Dispatch(Widget.FbReminder);
         }
 
         #endregion

@@ -159,9 +159,13 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
         public void LoadFriends(Action<bool> callback) 
         {
             FacebookDelegate<IGraphResult> gameFriendsCallback = (IGraphResult result) => {
-                // Expects a "data" array of objects with "name" and "id"; a missing key or an
-                // error response throws here, and callback(true) is then never invoked.
+                // Expects a "data" array of objects with "name" and "id"; an error response or a
+                // missing key reports false and keeps the friends loaded before.
                 var dict = (IDictionary) Json.Deserialize(result.RawResult);
+                if (!string.IsNullOrEmpty(result.Error) || dict["data"] == null) {
+                    callback(false);
+                    return;
+                }
                 var friendList = ((IEnumerable) dict["data"]).Cast<IDictionary>();
 
                 friends = friendList.Select(f => new UnityEngine.SocialPlatforms.Impl.UserProfile((string)f["name"], (string)f["id"], true)).Cast<IUserProfile>().ToArray();

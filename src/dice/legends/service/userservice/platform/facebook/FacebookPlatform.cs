@@ -79,14 +79,17 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
         private void Autenticated(bool done, Action<bool> callback) {
             
             if (done) {
-                // Login success and the callback wait for profile data; a new handler is added on
-                // each login and never removed, so repeated logins raise the event again.
-                LocalUser.UserDataReceived += () => {
+                // Login success and the callback wait for profile data; the handler removes itself,
+                // so a later login does not raise the event again.
+                Action onUserData = null;
+                onUserData = () => {
+                    LocalUser.UserDataReceived -= onUserData;
                     if (LoginSuccess != null) {
                         LoginSuccess();
                     }
                     callback(localUser.authenticated);
                 };
+                LocalUser.UserDataReceived += onUserData;
                 LocalUser.LoadUserProfile();
             }
             else {       
