@@ -409,6 +409,14 @@ namespace Game.Tests
                 Press(lobby.Popups.GetComponentInChildren<FbSuccessView>(), "_okBtn");
                 Assert.Equal("10000000000001", lobby.Host.Get<IUserModel>().User.Name);
 
+                // The first share's permission dialog is declined: nothing is posted.
+                FB.StandInDeclined = new[] { "publish_actions" };
+                ((LobbyService)lobby.Host.Get<ILobbyService>()).Dispatcher.Dispatch(typeof(FbShareOgCommand),
+                    new FbShareOgCommand.OgActionObject("/me/dicelegends:won", "jackpot", "Alex", "Lucky Jackpot"));
+                Frames(5);
+                Assert.Contains(lobby.Log, line => line.EndsWith("publish_actions permission approved: False"));
+                Assert.DoesNotContain(lobby.Log, line => line.StartsWith("OgSharing"));
+                FB.StandInDeclined = new string[0];
                 ((LobbyService)lobby.Host.Get<ILobbyService>()).Dispatcher.Dispatch(typeof(FbShareOgCommand),
                     new FbShareOgCommand.OgActionObject("/me/dicelegends:won", "jackpot", "Alex", "Lucky Jackpot"));
                 Frames(5);
@@ -431,6 +439,8 @@ namespace Game.Tests
                 Assert.False(FB.IsLoggedIn);
                 menu.gameObject.SetActive(true);
                 Assert.True(menu.FbConnectButton.gameObject.activeSelf);
+                // The next start on Eve's device logs in as the guest she went back to.
+                Assert.Equal((int) PlatformType.Guest, lobby.Host.Get<IPersistentStorage<DataKey>>().LoadData<int>(DataKey.ActiveLoginType));
                 // A later login (Facebook again, already merged) asks for no list.
                 menu.FbConnectButton.onClick.Invoke();
                 Frames(20);
@@ -541,6 +551,7 @@ namespace Game.Tests
             {
                 EngineHost.Logged -= OnLogged;
                 FB.StandInUserId = _standInUser;
+                FB.StandInDeclined = new string[0];
                 Host.Dispose();
             }
         }

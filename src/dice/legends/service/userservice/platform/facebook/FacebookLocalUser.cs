@@ -114,8 +114,8 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
 
         public void RequestPublishPermission() {
 
-            // Same outcome handling as Authenticate, but reported through
-            // PublishPermissionReceived rather than a callback.
+            // Same outcome handling as Authenticate, but PublishPermissionReceived reports whether
+            // the publish permissions were granted.
             FacebookDelegate<ILoginResult> loginCallback = r => {
 
                 if (string.IsNullOrEmpty(r.Error)) {
@@ -149,7 +149,7 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
                 }
                 
                 if (PublishPermissionReceived != null) {
-                    PublishPermissionReceived(authenticated);
+                    PublishPermissionReceived(authenticated && _publishPermissions.All(r.AccessToken.Permissions.Contains));
                 }
             };
            
@@ -159,9 +159,13 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
         public void LoadFriends(Action<bool> callback) 
         {
             FacebookDelegate<IGraphResult> gameFriendsCallback = (IGraphResult result) => {
-                // Expects a "data" array of objects with "name" and "id"; a missing key or an
-                // error response throws here, and callback(true) is then never invoked.
+                // Expects a "data" array of objects with "name" and "id"; an error response or a
+                // missing key reports false and keeps the friends loaded before.
                 var dict = (IDictionary) Json.Deserialize(result.RawResult);
+                if (!string.IsNullOrEmpty(result.Error) || dict["data"] == null) {
+                    callback(false);
+                    return;
+                }
                 var friendList = ((IEnumerable) dict["data"]).Cast<IDictionary>();
 
                 friends = friendList.Select(f => new UnityEngine.SocialPlatforms.Impl.UserProfile((string)f["name"], (string)f["id"], true)).Cast<IUserProfile>().ToArray();
