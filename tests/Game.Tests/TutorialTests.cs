@@ -194,6 +194,16 @@ namespace Game.Tests
                 Enter(new Checkpoint(), animator, "SelectGame");
                 Assert.Equal("GameplayTutorial,LobbyTutorial:" + animator.GetCurrentAnimatorStateInfo(0).shortNameHash, ServerStatus(host));
 
+                // Released while the carousel is past the duel's button, the step ends with nothing to put back.
+                var scroll = SceneRoot<GameTemplateScroll>().GetComponent<ScrollRect>();
+                scroll.horizontalNormalizedPosition = 1;
+                Frames(2);
+                var early = new SelectGameGuide();
+                Enter(early, animator, "SelectGame", "_gameType", GameType.H2H, "_highlightedBackground", EngineHost.NewPrefab("Highlighted"));
+                early.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                scroll.horizontalNormalizedPosition = 0;
+                Frames(2);
+
                 // The guide lifts the level-1 duel's button above the lock with a highlighted background.
                 var guide = new SelectGameGuide();
                 Enter(guide, animator, "SelectGame", "_gameType", GameType.H2H, "_highlightedBackground", EngineHost.NewPrefab("Highlighted"));

@@ -22,6 +22,7 @@ namespace com.telrania.dice.legends.view.ftue.statemachinebehaviour.lobby
         private GameTemplateButton _button;
         private GameObject _originalBackground;
         private GameObject _tutorialBackground;
+        private Coroutine _highlight;
 
         public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
@@ -32,18 +33,25 @@ namespace com.telrania.dice.legends.view.ftue.statemachinebehaviour.lobby
             var controller = animator.GetComponent<TutorialController>();
             // The button may not exist yet, so the search runs as a coroutine on the controller,
             // because a StateMachineBehaviour cannot run coroutines itself.
-            controller.StartCoroutine(HighlightButton());
+            _highlight = controller.StartCoroutine(HighlightButton());
         }
 
         public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             base.OnStateExit(animator, stateInfo, layerIndex);
 
-            // This expects the coroutine to have finished; otherwise the button and the
-            // backgrounds are still null.
+            // A step passed before the button was highlighted stops the search; there is nothing to
+            // put back.
+            animator.GetComponent<TutorialController>().StopCoroutine(_highlight);
+            if (_tutorialBackground == null)
+            {
+                return;
+            }
+
             UnbubbleGameObject(_button.gameObject);
             _originalBackground.SetActive(true);
             Destroy(_tutorialBackground);
+            _scroll.GetComponent<strange.extensions.mediation.impl.Mediator>().enabled = true;
         }
 
         private IEnumerator HighlightButton()
