@@ -182,12 +182,15 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>What the host registered under this bundle's name and the asset name, else a blank placeholder of type T.</summary>
+        /// <summary>
+        /// What the host registered under this bundle's name and the asset name (null where it registered
+        /// null: the bundle lacks that asset), else a blank placeholder of type T.
+        /// </summary>
         public T LoadAsset<T>(string name) where T : Object
         {
             var found = _registered.FirstOrDefault(e => string.Equals(e.Key.bundle, this.name, StringComparison.OrdinalIgnoreCase)
-                && SameAsset(e.Key.asset, name) && e.Value is T);
-            if (found.Value != null)
+                && SameAsset(e.Key.asset, name) && (e.Value is T || (object)e.Value == null));
+            if (found.Key.bundle != null)
             {
                 return (T)found.Value;
             }

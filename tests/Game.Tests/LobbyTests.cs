@@ -53,6 +53,8 @@ namespace Game.Tests
             using (var lobby = new Lobby(root =>
             {
                 scroll = Carousel(root);
+                // The Masters Cup's artwork is missing from its bundle: its button is built without it.
+                EngineHost.RegisterAsset("templates", "tournament_masters", null);
                 bar = Build<UserBar>(root, "UserBar");
             }))
             {

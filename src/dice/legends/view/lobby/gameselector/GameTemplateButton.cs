@@ -54,12 +54,12 @@ namespace com.telrania.dice.legends.view.lobby.gameselector
         }
 
         /// <summary>
-        /// Fills the texts and moves the header under the icon container. The template is assigned
-        /// before TemplateChanged fires so the mediator's lock check can read it.
+        /// Fills the texts and moves the header, if any, under the icon container. The template is
+        /// assigned before TemplateChanged fires so the mediator's lock check can read it.
         /// </summary>
         public void Setup(GameTemplate gameTemplate, GameObject header)
         {
-            _headerAnimator = header.GetComponent<Animator>();
+            _headerAnimator = header != null ? header.GetComponent<Animator>() : null;
             _cost.text = gameTemplate.Cost.ToString("N0");
             _level.text = gameTemplate.GameLevel.ToString();
             // Title, description and prize are optional per prefab; cost and level must be
@@ -76,7 +76,10 @@ namespace com.telrania.dice.legends.view.lobby.gameselector
             {
                 _prize.text = gameTemplate.Win.ToString("N0");
             }
-            header.transform.SetParent(_iconContainer.transform, false);
+            if (header != null)
+            {
+                header.transform.SetParent(_iconContainer.transform, false);
+            }
             GameTemplate = gameTemplate;
             if (TemplateChanged != null)
             {
@@ -87,15 +90,15 @@ namespace com.telrania.dice.legends.view.lobby.gameselector
         public void Unlock()
         {
             _button.interactable = true;
-            // Setup must have run first, since _headerAnimator is null until then.
-            if(_headerAnimator.isInitialized)
+            // Without a header (or before Setup) there is no animator to tell.
+            if(_headerAnimator != null && _headerAnimator.isInitialized)
                 _headerAnimator.SetBool("Enable", true);
         }
 
         public void Lock()
         {
             _button.interactable = false;
-            if(_headerAnimator.isInitialized)
+            if(_headerAnimator != null && _headerAnimator.isInitialized)
                 _headerAnimator.SetBool("Enable", false);
         }
     }
