@@ -83,6 +83,8 @@ namespace Game.Tests
             Assert.Equal("FREE COINS IN 0:00:02", text.text);
             RunSeconds(1);
             Assert.Equal("FREE COINS IN 0:00:01", text.text);
+            view.UpdateWaitingTime(-1);
+            Assert.Equal("COLLECT FREE CHIPS", text.text);
             RunSeconds(2);
             Assert.Equal("COLLECT FREE CHIPS", text.text);
         }

@@ -60,7 +60,7 @@ namespace com.telrania.dice.legends.view.lobby.bottompanel
             // hours or more wrap because "H" holds only the hour of the day.
             var targetTime = DateTime.MinValue;
             var timeSpan = new DateTime(targetTime.Ticks);
-            timeSpan = timeSpan.AddSeconds(seconds);
+            timeSpan = timeSpan.AddSeconds(Math.Max(seconds, 0));
             _timeText.text = string.Format("FREE COINS IN {0}", timeSpan.ToString("H:mm:ss"));
         }
 
