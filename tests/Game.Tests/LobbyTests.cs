@@ -292,6 +292,12 @@ namespace Game.Tests
                 Assert.True(daily[0].IsCollected && coupon.IsCollected && friends[1].IsSent);
                 Assert.Equal("1", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
 
+                // Another device of hers collects the last daily gift: this row's collect fails and is offered again.
+                lobby.Host.Get<IGameServer>().SendRequest<CollectDailyGiftRequest, CollectDailyGiftResponse>(ServiceType.GIFT, new CollectDailyGiftRequest(), r => { });
+                Press(daily[1], "_collectButton", 70);
+                Assert.True(Get<Button>(daily[1], "_collectButton").gameObject.activeSelf);
+                Assert.False(Get<GameObject>(daily[1], "_spinner").activeSelf || daily[1].IsCollected);
+
                 Press(gifts, "_inviteFriendsButton", 5);
                 var dialog = lobby.Popups.GetComponentInChildren<Dialog>();
                 Assert.Equal("Invite was sent successfully!", Get<Text>(dialog, "_message").text);

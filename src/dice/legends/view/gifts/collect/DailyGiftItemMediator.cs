@@ -56,13 +56,14 @@ namespace com.telrania.dice.legends.view.gifts.collect
         }
 
         /// <summary>
-        /// On any error code the item stays in its spinner state set by the click. Only success
-        /// marks it collected in the model and the view.
+        /// On any error code the item offers its collect button again. Only success marks it
+        /// collected in the model and the view.
         /// </summary>
         private void OnCollectDalyGift(CollectDailyGiftResponse response)
         {
             if (response.Result.ErrorCode != ErrorCode.OK)
             {
+                View.CollectFailed();
                 return;
             }
 

@@ -84,6 +84,16 @@ namespace com.telrania.dice.legends.view.gifts.collect
         
 
         /// <summary>
+        /// Takes the row back from the spinner to its collect button, so a failed collect can be
+        /// tried again.
+        /// </summary>
+        public void CollectFailed()
+        {
+            _collectButton.gameObject.SetActive(true);
+            _spinner.SetActive(false);
+        }
+
+        /// <summary>
         /// Raising CanRemove signals owners that the row may now be taken out.
         /// </summary>
         public void Collected()
