@@ -163,6 +163,13 @@ namespace Game.Tests
                 Frames(5);
                 Assert.Empty(Rows(leaderboard));
                 Assert.True(Get<Image>(leaderboard, "_logo").gameObject.activeSelf);
+
+                // Back to all players, away and back again before the first list came: one list shows.
+                friends.isOn = false;
+                friends.isOn = true;
+                friends.isOn = false;
+                Frames(5);
+                Assert.Equal(new[] { "Carl", "Bea", "Eve" }, Rows(leaderboard));
             }
         }
 

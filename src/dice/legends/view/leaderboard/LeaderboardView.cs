@@ -86,6 +86,11 @@ namespace com.telrania.dice.legends.view.leaderboard {
             } else {
                 _toggleAll.name = String.Format("All players({0})", list.Count);
             }
+            // Each list replaces the rows shown, so a late list of a filter left behind does not
+            // mix with the next one.
+            foreach (RectTransform item in _itemsContainer) {
+                Destroy(item.gameObject);
+            }
             // The sort works on a copy, so the caller's list keeps its order.
             var copy = list.ToList();
             copy.Sort(
