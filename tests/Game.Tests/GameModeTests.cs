@@ -305,6 +305,8 @@ namespace Game.Tests
                 // Again: six 1s collected win the jackpot's pot.
                 Press(_popups.GetComponentInChildren<GameplayResultDialog>(), "_replayButton");
                 Frames(30);
+                // No opponent joined the first game: its scene's panels left no handler on its model.
+                Assert.Null(Get<Action<IPlayerModel>>(model, "PlayerJoinRoom"));
                 root = SceneRoot<JackpotScreenView>();
                 root.FireAnimatorEvent(GameplayContextView.AnimatorEventType.AnimationComplete);
                 Frames(5);

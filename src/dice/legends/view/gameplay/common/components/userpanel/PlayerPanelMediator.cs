@@ -99,6 +99,7 @@ namespace com.telrania.dice.legends.view.gameplay.common.components.userpanel
             GameplayModel.TimerStart -= OnGameplayTimer;
             GameplayModel.TimerStop -= View.ResetTimer;
             GameplayModel.JoinGameplayRoom -= OnJoinGameplayRoom;
+            GameplayModel.PlayerJoinRoom -= OnPlayerJoinRoom;
             // _player stays null if the matching player never joined, so there is nothing to
             // unsubscribe.
             if (_player == null)

@@ -89,6 +89,7 @@ namespace com.telrania.dice.legends.view.gameplay.common.components.userpanel
 			}
 
 			// Caches the first `rounds` rows in sibling order. FillData indexes them as slots.
+			_history.Clear();
 			for (int i = 0; i < rounds; i++)
 			{
 				GameplayRoundHistoryItem item = _roundScoreContainer.GetChild(i).GetComponent<GameplayRoundHistoryItem>();
