@@ -34,13 +34,13 @@ namespace com.telrania.dice.legends.view.common.tween
 		}
 
 		/// <summary>
-		/// Sets the output range and samples at the current progress. Setup does not reset
-		/// _progress to 0.
+		/// Sets the output range and starts the tween over from its start.
 		/// </summary>
 		public void Setup(float t0, float t1)
 		{
 			_l0 = t0;
 			_l1 = t1;
+			_progress = 0;
 			Sample(0);
 		}
 
@@ -64,9 +64,8 @@ namespace com.telrania.dice.legends.view.common.tween
 					p = p - Mathf.Floor(p);
 					break;
 				case WrapMode.Clamp:
-					// Clamping to (_l0, _l1) assumes _l0 <= _l1. If they are reversed, Mathf.Clamp
-					// returns the wrong end.
-					p = Mathf.Clamp(_l0 + _progress * (_l1 - _l0), _l0, _l1);
+					// Clamps between the lower and the higher end, so a decreasing range tweens too.
+					p = Mathf.Clamp(_l0 + _progress * (_l1 - _l0), Mathf.Min(_l0, _l1), Mathf.Max(_l0, _l1));
 					break;
 				default:
 					throw new ArgumentOutOfRangeException();
