@@ -80,9 +80,9 @@ namespace com.telrania.dice.legends.view.common {
 		}
 
 		private void OnAboutButton() {
-			// The support page gets the user id and name as query parameters, inserted unescaped.
+			// The support page gets the user id and name as query parameters, the name escaped.
 			var popupData = new PopupData(Widget.AboutPopup, PopupAssetRegistry, new AboutDialog.Settings(
-				string.Format("{0}?user_id={1}&user_name={2}", "https://support.example/dice_legends_support_pc_main.do", UserModel.UserId, UserModel.Name)),
+				string.Format("{0}?user_id={1}&user_name={2}", "https://support.example/dice_legends_support_pc_main.do", UserModel.UserId, System.Uri.EscapeDataString(UserModel.Name))),
 				PopupContainer.ScreenLockType.Tint);
 
 			ShowPopupSignal.Dispatch(popupData);

@@ -96,6 +96,7 @@ namespace com.telrania.dice.legends.view.gifts.collect
             _giftInfo.text = string.Format("sent you {0} coins", (gift.quantity * gift.multiplier).ToString("N0"));
 
             Coupon = gift;
+            IsCollected = gift.AlreadyCollected;
             
             if (CouponReceived != null)
                 CouponReceived(Coupon);
@@ -112,9 +113,9 @@ namespace com.telrania.dice.legends.view.gifts.collect
             Coupon.Collected += Collected;
             Coupon.GiftBackSent += GiftBackDisallow;
 
-            // With gift-back allowed only the combined button shows. Otherwise GiftBackDisallow
-            // chooses plain collect, or no button once collected.
-            if (Coupon.isGiftBackAllowed)
+            // With gift-back allowed on an uncollected coupon only the combined button shows.
+            // Otherwise GiftBackDisallow chooses plain collect, or no button once collected.
+            if (Coupon.isGiftBackAllowed && !Coupon.AlreadyCollected)
             {
                 _collectGiftButton.gameObject.SetActive(true);
                 _collectButton.gameObject.SetActive(false);

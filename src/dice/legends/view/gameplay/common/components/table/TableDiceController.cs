@@ -28,9 +28,9 @@ namespace com.telrania.dice.legends.view.gameplay.common.components.table {
 			var allDice = _bones.ToList();
 
 			foreach (var die in dice) {
-				// Int Random.Range excludes its maximum, so the last remaining bone and the last
-				// roll animation are never chosen.
-				var bone = allDice[Random.Range(0, allDice.Count - 1)];
+				// Int Random.Range excludes its maximum, so any remaining bone and any roll
+				// animation can be chosen.
+				var bone = allDice[Random.Range(0, allDice.Count)];
 
 				allDice.Remove(bone);
 				die.transform.SetParent(bone, false);
@@ -38,7 +38,7 @@ namespace com.telrania.dice.legends.view.gameplay.common.components.table {
 				bone.gameObject.SetActive(false);
 			}
 
-			_animator.Play("Roll " + Random.Range(0, _animationCount - 1), 0, 0);
+			_animator.Play("Roll " + Random.Range(0, _animationCount), 0, 0);
 		}
 	}
 }
