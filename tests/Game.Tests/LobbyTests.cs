@@ -56,6 +56,8 @@ namespace Game.Tests
             using (var lobby = new Lobby(root =>
             {
                 scroll = Carousel(root);
+                // The Masters Cup's artwork is missing from its bundle: its button is built without it.
+                EngineHost.RegisterAsset("templates", "tournament_masters", null);
                 bar = Build<UserBar>(root, "UserBar");
             }))
             {
@@ -164,6 +166,13 @@ namespace Game.Tests
                 Frames(5);
                 Assert.Empty(Rows(leaderboard));
                 Assert.True(Get<Image>(leaderboard, "_logo").gameObject.activeSelf);
+
+                // Back to all players, away and back again before the first list came: one list shows.
+                friends.isOn = false;
+                friends.isOn = true;
+                friends.isOn = false;
+                Frames(5);
+                Assert.Equal(new[] { "Carl", "Bea", "Eve" }, Rows(leaderboard));
             }
         }
 
@@ -292,6 +301,12 @@ namespace Game.Tests
                 Assert.Equal("1,350", Get<TextMeshProUGUI>(bar, "_balance").text);
                 Assert.True(daily[0].IsCollected && coupon.IsCollected && friends[1].IsSent);
                 Assert.Equal("1", Get<TextMeshProUGUI>(panel, "_giftsCountText").text);
+
+                // Another device of hers collects the last daily gift: this row's collect fails and is offered again.
+                lobby.Host.Get<IGameServer>().SendRequest<CollectDailyGiftRequest, CollectDailyGiftResponse>(ServiceType.GIFT, new CollectDailyGiftRequest(), r => { });
+                Press(daily[1], "_collectButton", 70);
+                Assert.True(Get<Button>(daily[1], "_collectButton").gameObject.activeSelf);
+                Assert.False(Get<GameObject>(daily[1], "_spinner").activeSelf || daily[1].IsCollected);
 
                 Press(gifts, "_inviteFriendsButton", 5);
                 var dialog = lobby.Popups.GetComponentInChildren<Dialog>();
