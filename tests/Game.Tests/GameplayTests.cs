@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using com.telrania.dice.legends.Assets.Scripts.model.game.h2h;
+using com.telrania.dice.legends.model.dto;
 using com.telrania.dice.legends.model.game.common;
 using com.telrania.dice.legends.model.game.h2h;
 using com.telrania.dice.legends.model.game.tournament;
@@ -11,6 +12,7 @@ using com.telrania.dice.legends.service.gameplay.impl;
 using com.telrania.dice.legends.service.gameplay.impl.combinations;
 using com.telrania.zonk.king.model.game.api;
 using com.telrania.zonk.king.model.game.h2h.impl;
+using com.telrania.zonk.king.service.network.api;
 using strange.extensions.context.impl;
 using Xunit;
 
@@ -165,7 +167,8 @@ namespace Game.Tests
                 GameplayModel = Model,
                 RollDiceTrigger = new RollDiceTrigger { GameplayModel = Model },
                 StartGameTrigger = new HeadToHeadStartGameTrigger { GameplayModel = Model },
-                RestoreStateTrigger = new HeadToHeadRestoreStateTrigger { GameplayModel = Model },
+                RestoreStateTrigger = new HeadToHeadRestoreStateTrigger { GameplayModel = Model,
+                    RoomModel = Fake<ISfsRoomProxy<GameRoomVariable>>.Of(n => GameStatus.STARTED) },
             };
             machine.Configure();
             machine.Fire(GameplayTrigger.GameReady);
@@ -175,6 +178,9 @@ namespace Game.Tests
             Assert.True(machine.IsInState(GameplayState.Turn));
             machine.Update(0.2f);
             Assert.True(machine.IsInState(GameplayState.Synchronization));
+            // A trigger Synchronization does not permit (a second request's) restores the room's state.
+            machine.Fire(GameplayTrigger.Synchronize);
+            Assert.True(machine.IsInState(GameplayState.Turn));
         }
     }
 }

@@ -52,7 +52,8 @@ namespace com.telrania.zonk.king.model.game.h2h.impl
 				.Permit (GameplayTrigger.SwitchPlayer, GameplayState.Observe)
 				.Permit (GameplayTrigger.FinishGame, GameplayState.Finish)
 				.PermitDynamic (GameplayTrigger.RevertTransition, GetPreviousState)
-				.PermitDynamic (GameplayTrigger.RollDice, RollDiceTrigger.GetDestinationState);
+				.PermitDynamic (GameplayTrigger.RollDice, RollDiceTrigger.GetDestinationState)
+				.PermitDynamic (GameplayTrigger.Restore, RestoreStateTrigger.GetDestinationState);
 
 			Configure (GameplayState.Observe)
 				.SubstateOf (GameplayState.Gameplay)
