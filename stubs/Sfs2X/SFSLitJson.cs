@@ -33,6 +33,8 @@ namespace SFSLitJson
 
         public bool IsInt { get { return _data.IsInt; } }
 
+        public bool IsLong { get { return _data.IsLong; } }
+
         public int Count { get { return _data.Count; } }
 
         /// <summary>Throws KeyNotFoundException for a missing member.</summary>

@@ -1,7 +1,11 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using com.telrania.dice.legends.model.dto;
+using com.telrania.zonk.king.service.network.impl;
 using Sfs2X.Entities.Data;
 using Sfs2X.Protocol.Serialization;
+using SFSLitJson;
 using Xunit;
 
 namespace Game.Tests
@@ -53,6 +57,24 @@ namespace Game.Tests
             Assert.Equal("0.3.13", back.Options[0].ParameterValue);
             Assert.Equal(2, back.Options[1].ParameterValue);
             Assert.Null(back.Options[2].ParameterValue);
+        }
+
+        /// <summary>A body with a list of one of the numeric types the string serializer lists.</summary>
+        public class Odds : SerializableSFSType
+        {
+            private ArrayList chances = null;
+            public List<float> Chances { get { return chances.Cast<float>().ToList(); } }
+        }
+
+        [Fact]
+        public void StringBodiesReadNumbersIntoTheirFieldsNumericTypes()
+        {
+            var serializer = new StringSerializer();
+            var balance = (UserBalance) serializer.DeserializeType(JsonMapper.ToObject("{\"chips\":1500,\"level\":6,\"experience\":4200}"), typeof(UserBalance));
+            Assert.Equal(1500.0, balance.Chips);
+            Assert.Equal(6, balance.Level);
+            var odds = (Odds) serializer.DeserializeType(JsonMapper.ToObject("{\"chances\":[0.5,2]}"), typeof(Odds));
+            Assert.Equal(new[] { 0.5f, 2f }, odds.Chances);
         }
     }
 }

@@ -19,8 +19,8 @@ namespace com.telrania.zonk.king.service.network.impl
     public class StringSerializer : SmartFoxSerializer
     {
         /// <summary>
-        /// Element types of numeric ArrayList fields that are converted one item at a time. Any
-        /// other primitive element type is copied as raw JsonData.
+        /// Numeric types of fields and of ArrayList elements, which are converted one item at a time.
+        /// Any other primitive element type is copied as raw JsonData.
         /// </summary>
         private static readonly HashSet<Type> NumericTypes = new HashSet<Type>
         {
@@ -143,9 +143,7 @@ namespace com.telrania.zonk.king.service.network.impl
                             }
                             else
                             {
-                                var castMethod = GetCastOperator(elementType);
-
-                                nativeArray.Add(castMethod.Invoke(null, new object[] { itemData }));
+                                nativeArray.Add(ToNumber(itemData, elementType));
                             }
                         }
                         fieldInfo.SetValue(ret, nativeArray);
@@ -155,6 +153,10 @@ namespace com.telrania.zonk.king.service.network.impl
                         // Elements of other types stay as JsonData items.
                         fieldInfo.SetValue(ret, new ArrayList(fieldData));
                     }
+                }
+                else if (NumericTypes.Contains(fieldInfo.FieldType))
+                {
+                    fieldInfo.SetValue(ret, ToNumber(fieldData, fieldInfo.FieldType));
                 }
                 else
                 {
@@ -166,6 +168,16 @@ namespace com.telrania.zonk.king.service.network.impl
             }
 
             return ret;
+        }
+
+        /// <summary>
+        /// JsonData converts only to int, long and double, each only from the kind it holds, and
+        /// the parser holds a whole number as int or long. Example: 1500 for a double field is read
+        /// as int and converted to 1500.0.
+        /// </summary>
+        private static object ToNumber(JsonData data, Type targetType)
+        {
+            return Convert.ChangeType(data.IsInt ? (int) data : data.IsLong ? (object) (long) data : (double) data, targetType);
         }
 
         private static MethodInfo GetCastOperator(Type targetType)
