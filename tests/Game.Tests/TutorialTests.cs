@@ -125,6 +125,20 @@ namespace Game.Tests
                 int step;
                 Assert.True(host.Get<ITutorialService>().GetTutorialState("GameplayTutorial", out step));
                 Assert.Equal(animator.GetCurrentAnimatorStateInfo(0).shortNameHash, step);
+                // A step shows the combinations panel for a second and passes once, though its
+                // state updates on while the animator takes the transition (and its trigger).
+                var panelGuide = new StaticElementGuide();
+                Enter(panelGuide, animator, "Combinations", "_gameObjectName", "Combinations", "_exitTime", 1f);
+                Assert.Same(animator.transform, GameObject.Find("Combinations").transform.parent);
+                var triggers = Get<System.Collections.Generic.HashSet<string>>(animator, "_triggers");
+                for (var i = 0; i < 31; i++, Frames(1))
+                    panelGuide.OnStateUpdate(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                Assert.Contains("PassStep", triggers);
+                animator.ResetTrigger("PassStep");
+                panelGuide.OnStateUpdate(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                Assert.Empty(triggers);
+                panelGuide.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+                Assert.Same(root.transform, GameObject.Find("Combinations").transform.parent);
                 Enter(new EnableControls(), animator, "Roll", "_rollButton", true);
                 var guide = new ButtonGuide();
                 Enter(guide, animator, "Roll", "_buttonName", "Roll");

@@ -24,8 +24,8 @@ namespace com.telrania.zonk.king.view.ftue.statemachinebehaviour
         }
 
         /// <summary>
-        /// Once the timer runs out, this fires again on every frame until the animator leaves the
-        /// state.
+        /// Once the timer runs out, this passes the step once, though the state goes on updating
+        /// until the animator has left it.
         /// </summary>
         public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
@@ -34,6 +34,7 @@ namespace com.telrania.zonk.king.view.ftue.statemachinebehaviour
 
             UnbubbleGameObject(_gameObject);
             PassCurrentStep();
+            _timeLeft = float.PositiveInfinity;
         }
     }
 }
