@@ -196,6 +196,8 @@ namespace Game.Tests
                 host.Get<ILobbyService>().SelectGame(Template(host, 1));
                 start();
                 var model = Get<IGameplayModel>(root);
+                // The table camera is centred on its viewport, whose pivot is its centre.
+                Assert.Equal(root.GetComponentInChildren<TableViewPort>().transform.position, root.GetComponentInChildren<TableView>().transform.position);
 
                 // Roll, select and deselect, then a farkle rolling the rest with the cheat command.
                 roll(new[] { 1, 5, 5, 2, 3, 4 });

@@ -62,7 +62,7 @@ namespace com.telrania.zonk.king.view.gameplay.components
             var minSize = Mathf.Lerp(screenSize.x, screenSize.y, scaler.matchWidthOrHeight);
             var rectTransform = viewport.GetComponent<RectTransform>();
             var pivot = rectTransform.pivot;
-            var pivotOffset = Vector2.Scale(rectTransform.rect.size, new Vector2(pivot.x * 2 - 0.5f, pivot.y + 0.5f) - Vector2.one);
+            var pivotOffset = Vector2.Scale(rectTransform.rect.size, new Vector2(pivot.x + 0.5f, pivot.y + 0.5f) - Vector2.one);
             // Scales the table camera so the viewport's height in canvas units matches the UI
             // camera's orthographic size.
             _camera.orthographicSize = rectTransform.rect.height * rootCanvas.worldCamera.orthographicSize / minSize;
