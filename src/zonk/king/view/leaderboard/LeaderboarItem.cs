@@ -60,6 +60,7 @@ namespace com.telrania.zonk.king.view.leaderboard {
                 Debug.LogErrorFormat("Error loading Image: {0}", www.url);
             }
             _avatar.SetTexture(texture);
+            www.Dispose();
         }
     }
 }

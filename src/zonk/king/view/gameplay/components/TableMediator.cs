@@ -59,8 +59,8 @@ namespace com.telrania.zonk.king.view.gameplay.components
 		}
 
 		/// <summary>
-		/// The last group in dice holds the faces to show on the table; every other round die
-		/// should be set aside. A round die with no active instance is brought back, and any active
+		/// The last group in dice holds the current selection, set aside from the table; every other
+		/// round die stays on it. A round die with no active instance is brought back, and any active
 		/// instance left unmatched is hidden.
 		/// </summary>
 		private void OnSelectedDiceChanged(System.Collections.Generic.IEnumerable<System.Collections.Generic.IEnumerable<int>> dice)
@@ -69,7 +69,7 @@ namespace com.telrania.zonk.king.view.gameplay.components
 			var forSelect = GameplayModel.RoundDice.ToList();
 			var diceInstances = TableView.GetDice().Where(d => d.gameObject.activeSelf).ToList();
 			// Remove drops one matching face at a time, so duplicate faces are handled one for
-			// one. Example: round dice 1,1,5 with last group 1 leaves 1,5 to set aside.
+			// one. Example: round dice 1,1,5 with last group 1 leaves 1,5 on the table.
 			foreach (var i in forDeselect)
 			{
 				forSelect.Remove(i);
@@ -101,6 +101,7 @@ namespace com.telrania.zonk.king.view.gameplay.components
 			GameplayModel.ScoringCombinationsChanged -= OnDeckChanged;
 			GameplayModel.SelectedDiceChanged -= OnSelectedDiceChanged;
 			GameplayModel.Cleared -= OnRoundDiceChanged;
+			GameplayModel.DieSelected -= OnDieSelected;
 			ViewPort.OnTouch -= TableView.ProcessTouch;
 		}
 
