@@ -25,7 +25,7 @@ namespace Game.Tests
             var response = BaseJsonDto.ExtractResult<GetPaymentPageResponse>(
                 "{\"resultCode\":0,\"result\":{\"paymentPage\":{\"pageId\":77,\"options\":[" +
                 "{\"optionId\":1,\"cost\":0.99,\"quantity\":1000,\"defaultOption\":false,\"mobileProductName\":\"chips_s\"}," +
-                "{\"optionId\":2,\"cost\":9.99,\"quantity\":15000,\"defaultOption\":true,\"mobileProductName\":\"chips_l\"}," +
+                "{\"optionId\":2,\"cost\":20,\"quantity\":15000,\"defaultOption\":true,\"mobileProductName\":\"chips_l\"}," +
                 "{\"optionId\":3,\"cost\":4.99,\"quantity\":6000,\"defaultOption\":false,\"mobileProductName\":\"chips_m\"}],\"tierMultiplier\":2}," +
                 "\"paymentPageType\":1,\"additionalInfo\":{\"bonus\":\"x2\"}}}");
             var model = new PaymentPageModel();

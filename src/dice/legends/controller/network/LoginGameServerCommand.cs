@@ -61,7 +61,8 @@ namespace com.telrania.dice.legends.controller.network
         {
             var loginData = FillLoginData();
             loginData.Add(new OptionParameter("sn_type_id", 2));
-            loginData.Add(new OptionParameter("app_friends_count", user.friends.Length));
+            // A failed friends load leaves no friends to count.
+            loginData.Add(new OptionParameter("app_friends_count", user.friends != null ? user.friends.Length : 0));
             loginData.Add(new OptionParameter("client_type_id", 144));
             loginData.Add(new OptionParameter("platform_id", 2));
             loginData.Add(new OptionParameter("is_mobile", 1));

@@ -28,7 +28,7 @@ namespace com.telrania.dice.legends.service.payments.dto
             var rootDict = jsonData as IDictionary<string, object>;
 
             OptionId = (long) rootDict["optionId"];
-            Cost = (double) rootDict["cost"];
+            Cost = Convert.ToDouble(rootDict["cost"]);
             Amount = (long) rootDict["quantity"];
             DefaultOption = (bool) rootDict["defaultOption"];
 
