@@ -6,7 +6,7 @@ using com.telrania.dice.legends.view.overlay.popup;
 using com.telrania.dice.legends.view.pp;
 using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
-using service = com.telrania.dice.legends.service.payments.dto;
+using dto = com.telrania.dice.legends.service.payments.dto;
 
 namespace com.telrania.dice.legends.controller.payments
 {
@@ -28,7 +28,7 @@ namespace com.telrania.dice.legends.controller.payments
         public override void Execute()
         {
             Retain();
-            var args = (service::CostItem)evt.data;
+            var args = (dto::CostItem)evt.data;
 
             PaymentService.BuyItemStart += PurchaseProcessStart;
             PaymentService.BuyItemSuccess += Success;

@@ -5,7 +5,7 @@ using com.telrania.dice.legends.view.overlay.popup;
 using com.telrania.dice.legends.view.pp;
 using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
-using service = com.telrania.dice.legends.service.payments.dto;
+using dto = com.telrania.dice.legends.service.payments.dto;
 
 namespace com.telrania.dice.legends.controller.payments
 {
@@ -25,7 +25,7 @@ namespace com.telrania.dice.legends.controller.payments
         {
             GoogleAnalytics.Client.SendEventHit("Lobby", "PP Payment", string.Empty, -1, false);
 
-            var costItem = (service::CostItem)evt.data;
+            var costItem = (dto::CostItem)evt.data;
 
             GoogleAnalytics.Client.SendScreenHit ("Popup_PurchaseSuccess");
 
