@@ -14,9 +14,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
         {
             Retain();
             var settings = (Settings)evt.data;
-            var to = settings.To;
-            var title = settings.Title;
-            FB.AppRequest(settings.Message, to, settings.Filters, settings.ExcludeIds, settings.MaxRecipients, settings.Data, title, OnRequestSent);
+            FB.AppRequest(settings.Message, settings.To, settings.Filters, settings.ExcludeIds, settings.MaxRecipients, settings.Data, settings.Title, OnRequestSent);
         }
 
         private void OnRequestSent(IAppRequestResult result)
