@@ -91,8 +91,8 @@ namespace com.telrania.dice.legends.controller.network
             {
                 new OptionParameter("carrier", null),
                 new OptionParameter("game_type_id", 11),
-                new OptionParameter("client_version", "0.3.13"),
-                new OptionParameter("client_version_build", "0.3.13.1683"),
+                new OptionParameter("client_version", RuntimeConfig.Version),
+                new OptionParameter("client_version_build", RuntimeConfig.VersionLabel),
                 new OptionParameter("device", SystemInfo.deviceModel),
                 new OptionParameter("os", SystemInfo.operatingSystem),
                 new OptionParameter("tz", (byte) System.TimeZone.CurrentTimeZone.GetUtcOffset(System.DateTime.Now).Hours),
