@@ -41,10 +41,10 @@ namespace com.telrania
                         /// </summary>
                         public IList<string> UserVariables
                         {
-                            get { return System.Linq.Enumerable.ToList<string>(System.Linq.Enumerable.Cast<string>((System.Collections.IEnumerable) userVariables)); }
+                            get { return System.Linq.Enumerable.ToList<string>(System.Linq.Enumerable.Cast<string>(userVariables)); }
                             // Stores a copy of the given sequence. Later changes to the caller's
                             // list do not reach the message. Assigning null throws.
-                            set { userVariables = new System.Collections.ArrayList((System.Collections.ICollection) System.Linq.Enumerable.ToList<string>((IEnumerable<string>) value)); }
+                            set { userVariables = new System.Collections.ArrayList(System.Linq.Enumerable.ToList<string>(value)); }
                         }
 
                         /// <summary>

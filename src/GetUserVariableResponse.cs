@@ -36,10 +36,10 @@ namespace com.telrania
                         /// </summary>
                         public IList<byte> Variables
                         {
-                            get { return System.Linq.Enumerable.ToList<byte>(System.Linq.Enumerable.Cast<byte>((System.Collections.IEnumerable) variables)); }
+                            get { return System.Linq.Enumerable.ToList<byte>(System.Linq.Enumerable.Cast<byte>(variables)); }
                             // Copies the bytes into a fresh ArrayList, so the caller's list stays
                             // separate from the message.
-                            set { variables = new System.Collections.ArrayList((System.Collections.ICollection) System.Linq.Enumerable.ToList<byte>((IEnumerable<byte>) value)); }
+                            set { variables = new System.Collections.ArrayList(System.Linq.Enumerable.ToList<byte>(value)); }
                         }
 
                         /// <summary>

@@ -36,10 +36,10 @@ namespace com.telrania
                         /// </summary>
                         public IList<LiveFeed> LiveFeeds
                         {
-                            get { return System.Linq.Enumerable.ToList<LiveFeed>(System.Linq.Enumerable.Cast<LiveFeed>((System.Collections.IEnumerable) liveFeeds)); }
+                            get { return System.Linq.Enumerable.ToList<LiveFeed>(System.Linq.Enumerable.Cast<LiveFeed>(liveFeeds)); }
                             // Copies the given entries into a new ArrayList. Assigning null
                             // throws.
-                            set { liveFeeds = new System.Collections.ArrayList((System.Collections.ICollection) System.Linq.Enumerable.ToList<LiveFeed>((IEnumerable<LiveFeed>) value)); }
+                            set { liveFeeds = new System.Collections.ArrayList(System.Linq.Enumerable.ToList<LiveFeed>(value)); }
                         }
 
                         /// <summary>

@@ -139,9 +139,9 @@ namespace com.telrania
                         /// </summary>
                         public IList<OptionParameter> Options
                         {
-                            get { return System.Linq.Enumerable.ToList<OptionParameter>(System.Linq.Enumerable.Cast<OptionParameter>((System.Collections.IEnumerable) options)); }
+                            get { return System.Linq.Enumerable.ToList<OptionParameter>(System.Linq.Enumerable.Cast<OptionParameter>(options)); }
                             // Stores a copy of the given sequence. Assigning null throws.
-                            set { options = new System.Collections.ArrayList((System.Collections.ICollection) System.Linq.Enumerable.ToList<OptionParameter>((IEnumerable<OptionParameter>) value)); }
+                            set { options = new System.Collections.ArrayList(System.Linq.Enumerable.ToList<OptionParameter>(value)); }
                         }
                         
                     /// <summary>

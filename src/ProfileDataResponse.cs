@@ -83,9 +83,9 @@ namespace com.telrania
                         /// </summary>
                         public IList<UserItem> Items
                         {
-                            get { return System.Linq.Enumerable.ToList<UserItem>(System.Linq.Enumerable.Cast<UserItem>((System.Collections.IEnumerable) items)); }
+                            get { return System.Linq.Enumerable.ToList<UserItem>(System.Linq.Enumerable.Cast<UserItem>(items)); }
                             // Copies the value into a new ArrayList. Assigning null throws.
-                            set { items = new System.Collections.ArrayList((System.Collections.ICollection) System.Linq.Enumerable.ToList<UserItem>((IEnumerable<UserItem>) value)); }
+                            set { items = new System.Collections.ArrayList(System.Linq.Enumerable.ToList<UserItem>(value)); }
                         }
 
                         public long SessionId

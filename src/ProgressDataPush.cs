@@ -118,9 +118,9 @@ namespace com.telrania
                         /// </summary>
                         public IList<GameTemplate> UnlockGameTemplate
                         {
-                            get { return System.Linq.Enumerable.ToList<GameTemplate>(System.Linq.Enumerable.Cast<GameTemplate>((System.Collections.IEnumerable) unlockGameTemplate)); }
+                            get { return System.Linq.Enumerable.ToList<GameTemplate>(System.Linq.Enumerable.Cast<GameTemplate>(unlockGameTemplate)); }
                             // Stores a copy of the given templates. Assigning null throws.
-                            set { unlockGameTemplate = new System.Collections.ArrayList((System.Collections.ICollection) System.Linq.Enumerable.ToList<GameTemplate>((IEnumerable<GameTemplate>) value)); }
+                            set { unlockGameTemplate = new System.Collections.ArrayList(System.Linq.Enumerable.ToList<GameTemplate>(value)); }
                         }
 
                         public UserBalance getUserBalance()
