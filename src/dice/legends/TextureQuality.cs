@@ -39,7 +39,7 @@ namespace com.telrania.dice.legends
         public Quality GetQuality(int screenWidth, int screenHeight)
         {
             var minimalDistance = float.MaxValue;
-            Quality options = Quality.SD;
+            Quality closestQuality = Quality.SD;
             foreach (KeyValuePair<Quality, int[]> option in _resolutions)
             {
                 // Distance is the relative gap between tier height and screen height; width is
@@ -50,9 +50,9 @@ namespace com.telrania.dice.legends
                 if (distance >= minimalDistance)
                     continue;
                 minimalDistance = distance;
-                options = option.Key;
+                closestQuality = option.Key;
             }
-            return options;
+            return closestQuality;
         }
     }
 }
