@@ -78,8 +78,8 @@ namespace com.telrania.dice.legends.controller.lobby
                 _onComplete(index);
             } else {
                 // Page count rounds up, e.g. 45 templates with page size 20 gives 3 pages.
-                var maxPag = Mathf.CeilToInt(LobbyModel.TemplateCount/(float)_pageSize);
-                if(LobbyModel.RequestedPages.Count < maxPag) {
+                var maxPage = Mathf.CeilToInt(LobbyModel.TemplateCount/(float)_pageSize);
+                if(LobbyModel.RequestedPages.Count < maxPage) {
                     RequestNextPage();
                     return;
                 }
