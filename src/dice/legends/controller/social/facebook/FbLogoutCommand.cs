@@ -7,7 +7,7 @@ using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
 using com.telrania.zonk.king.view.common.components;
 using com.telrania.dice.legends.view.overlay.popup;
-using dl_data_keeper = com.telrania.dice.legends.service.persistentstorageproxy.impl.DataKey;
+using dl_data_key = com.telrania.dice.legends.service.persistentstorageproxy.impl.DataKey;
 using dl_widget = com.telrania.dice.legends.view.common.widgets.Widget;
 
 
@@ -23,7 +23,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
 
         [Inject] public IGameServer GameServer { get; set; }
 
-        [Inject] public IPersistentStorage<dl_data_keeper> PersistentStorage { get; set; }
+        [Inject] public IPersistentStorage<dl_data_key> PersistentStorage { get; set; }
 
         [Inject] public Signal<PopupData> ShowPopupSignal { get; set; }
 
@@ -55,7 +55,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
         {
             var userProfile = (IFacebookLocalUser)SocialPlatform.localUser;
             userProfile.Logout();
-            PersistentStorage.RemoveData<object>(dl_data_keeper.FacebookLoginData);
+            PersistentStorage.RemoveData<object>(dl_data_key.FacebookLoginData);
 
             GameServer.AddResponseHandler<LogoutSocialNetworkAccountResponse>(ServiceType.PROFILE, OnResponse);
             // The id is read from the profile after Logout and is still used in the request, so

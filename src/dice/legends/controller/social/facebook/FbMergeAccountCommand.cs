@@ -4,7 +4,7 @@ using com.telrania.zonk.king.service.network.api;
 using com.telrania.dice.legends.service.persistentstorageproxy.api;
 using com.telrania.dice.legends.service.userservice.api.facebook;
 using UnityEngine;
-using dl_data_keeper = com.telrania.dice.legends.service.persistentstorageproxy.impl.DataKey;
+using dl_data_key = com.telrania.dice.legends.service.persistentstorageproxy.impl.DataKey;
 
 using strange.extensions.command.impl;
 using com.telrania.dice.legends.service.userservice.platform.facebook;
@@ -23,7 +23,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
 
         [Inject] public UnityEngine.SocialPlatforms.ISocialPlatform SocialPlatform { get; set; }
 
-        [Inject] public IPersistentStorage<dl_data_keeper> PersistentStorage { get; set; }
+        [Inject] public IPersistentStorage<dl_data_key> PersistentStorage { get; set; }
 
         [Inject] public FacebookConnectFsm ConnectFsm { get; set; }
 
@@ -33,7 +33,7 @@ namespace com.telrania.dice.legends.controller.social.facebook
             var userProfile = (IFacebookLocalUser)SocialPlatform.localUser;
             // The guest token sent in the request lets the server merge the guest's progress into
             // the social account.
-            var guestAuthToken = PersistentStorage.LoadData<string>(dl_data_keeper.GuestAuthToken);
+            var guestAuthToken = PersistentStorage.LoadData<string>(dl_data_key.GuestAuthToken);
 
             GameServer.AddResponseHandler<LoginSocialNetworkAccountResponse>(ServiceType.PROFILE, OnResponse);
             GameServer.SendRequest(ServiceType.PROFILE,
