@@ -36,7 +36,7 @@ namespace com.telrania.dice.legends.model.game.common
         /// Player models keyed by SmartFox user id, created lazily by GetPlayerModel and reused
         /// afterwards.
         /// </summary>
-        protected readonly IDictionary<int, IPlayerModel> PlayerModel = new Dictionary<int, IPlayerModel>();
+        protected readonly IDictionary<int, IPlayerModel> PlayerModels = new Dictionary<int, IPlayerModel>();
         protected readonly IDictionary<User, IEnumerable<ScorePanel>> RoundHistory =
             new Dictionary<User, IEnumerable<ScorePanel>>();
 
@@ -220,7 +220,7 @@ namespace com.telrania.dice.legends.model.game.common
             IPlayerModel model;
             // Cache miss: build from the room's user, reusing an existing user model when one
             // exists.
-            if (PlayerModel.TryGetValue(userId, out model)) return model;
+            if (PlayerModels.TryGetValue(userId, out model)) return model;
             var sfsUser = RoomModel.Room.GetUserById(userId);
             IUserModel userModel;
             if (!UserService.TryGetUserModel(sfsUser, out userModel))
@@ -228,7 +228,7 @@ namespace com.telrania.dice.legends.model.game.common
                 userModel = UserService.CreateUserModel(sfsUser);
             }
 
-            return PlayerModel[userId] = new PlayerModel(userModel);
+            return PlayerModels[userId] = new PlayerModel(userModel);
         }
 
         public IPlayerModel GetPlayerModel(User user)

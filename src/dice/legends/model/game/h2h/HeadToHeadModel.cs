@@ -219,7 +219,7 @@ namespace com.telrania.dice.legends.model.game.h2h
 			var looser = winner.IsItMe ? GetPlayerModel (OpponentProxy.User).UserModel : GetPlayerModel (PlayerProxy.User).UserModel;
 
 			GameplayResult.Loser = looser;
-			GameplayResult.ScoreTable = PlayerModel.Values
+			GameplayResult.ScoreTable = PlayerModels.Values
 				.ToDictionary (p => p.UserModel, p => p.TotalScore);
 			GameplayResult.GameFinishType = RoomModel.GetVariable<GameFinishType> (GameRoomVariable.FINISH_TYPE);
 
