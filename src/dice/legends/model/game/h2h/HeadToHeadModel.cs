@@ -29,7 +29,7 @@ namespace com.telrania.dice.legends.model.game.h2h
 {
 	public class HeadToHeadModel : GameplayModel, IH2HGameplayModel
 	{
-		private PopupData _resulPopupData;
+		private PopupData _resultPopupData;
 
 		#region Events 
 
@@ -236,8 +236,8 @@ namespace com.telrania.dice.legends.model.game.h2h
 			var data = new GameplayResultDialog.Settings (SocialProxy.ActivePlatformType == PlatformType.Facebook, GameplayResult, UserModel, share => ReplayGame (winner.IsItMe, share), () => ExitGame (winner.IsItMe));
 			// The popup data is kept so that a replay can pass the same popup on to
 			// StartGameWithCheckCoins.
-			_resulPopupData = new PopupData (winner.IsItMe ? Widget.WinHeadToHeadPopup : Widget.LoseHeadToHeadPopup, PopupAssetRegistry, data, PopupContainer.ScreenLockType.Tint);
-			ShowPopupSignal.Dispatch (_resulPopupData);
+			_resultPopupData = new PopupData (winner.IsItMe ? Widget.WinHeadToHeadPopup : Widget.LoseHeadToHeadPopup, PopupAssetRegistry, data, PopupContainer.ScreenLockType.Tint);
+			ShowPopupSignal.Dispatch (_resultPopupData);
 		}
 
 		private void ReplayGame (bool win, bool share)
@@ -246,7 +246,7 @@ namespace com.telrania.dice.legends.model.game.h2h
 			if (share) {
 				Dispatcher.Dispatch (typeof(FbShareOgCommand), new FbShareOgCommand.OgActionObject ("/me/dicelegends:won", "head_to_head", UserModel.Name));
 			}
-			Dispatcher.Dispatch (typeof(StartGameWithCheckCoins), new StartGameWithCheckCoins.Settings (_resulPopupData, LobbyModel.SelectedGame));
+			Dispatcher.Dispatch (typeof(StartGameWithCheckCoins), new StartGameWithCheckCoins.Settings (_resultPopupData, LobbyModel.SelectedGame));
 		}
 
 		private void ExitGame (bool win)

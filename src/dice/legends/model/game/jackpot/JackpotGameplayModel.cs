@@ -33,7 +33,7 @@ namespace com.telrania.dice.legends.model.game.jackpot
 	/// </summary>
 	public class JackpotGameplayModel : GameplayModel, IJackpotGameplayModel
 	{
-		private PopupData _resulPopupData;
+		private PopupData _resultPopupData;
 
 	    public event Action<double> JackpotChanged;
 		public event Action<IEnumerable<LiveFeed>> LiveFeedChanged;
@@ -214,9 +214,9 @@ namespace com.telrania.dice.legends.model.game.jackpot
 		        () => ExitGame(isWin));
 
 		    // The popup data is kept so a replay can pass it on to StartGameWithCheckCoins.
-		    _resulPopupData = new PopupData(isWin ? Widget.WinJackpotPopup : Widget.LoseJackpotPopup, 
+		    _resultPopupData = new PopupData(isWin ? Widget.WinJackpotPopup : Widget.LoseJackpotPopup, 
                 PopupAssetRegistry, resultSettings, PopupContainer.ScreenLockType.Tint);
-		    ShowPopupSignal.Dispatch(_resulPopupData);
+		    ShowPopupSignal.Dispatch(_resultPopupData);
         }
 
         private void ReplayGame(bool win, bool share)
@@ -228,7 +228,7 @@ namespace com.telrania.dice.legends.model.game.jackpot
                 Dispatcher.Dispatch(typeof(FbShareOgCommand), 
 		            new FbShareOgCommand.OgActionObject("/me/dicelegends:won", "jackpot", UserModel.Name, LobbyModel.SelectedGame.Title));
             }
-            Dispatcher.Dispatch(typeof(StartGameWithCheckCoins), new StartGameWithCheckCoins.Settings(_resulPopupData, LobbyModel.SelectedGame));
+            Dispatcher.Dispatch(typeof(StartGameWithCheckCoins), new StartGameWithCheckCoins.Settings(_resultPopupData, LobbyModel.SelectedGame));
         }
 
         private void ExitGame(bool win)
