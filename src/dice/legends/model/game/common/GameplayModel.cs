@@ -424,14 +424,12 @@ namespace com.telrania.dice.legends.model.game.common
         {
             var diceList = dice.ToList();
             var sortedDice = new List<int>();
-            int destIndex = 0;
             foreach (var combinationDice in combinations.Select(c => c.Dice.ToList()))
             {
                 for (int i = 0; i < combinationDice.Count; ++i)
                 {
                     sortedDice.Add(combinationDice[i]);
                     diceList.Remove(combinationDice[i]);
-                    ++destIndex;
                 }
             }
 
@@ -461,7 +459,7 @@ namespace com.telrania.dice.legends.model.game.common
             diceList.Add(faceValue);
             ScoringCombinations = ScoringProcessor.GetBestScoringMatchSet(diceList);
             // When the processor returns null, the selection is kept unsorted.
-            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : (IEnumerable<int>)diceList;
+            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : diceList;
             if (DieSelected != null) DieSelected(faceValue);
             if (ScoringCombinationsChanged != null) ScoringCombinationsChanged();
         }
@@ -472,7 +470,7 @@ namespace com.telrania.dice.legends.model.game.common
             // Removes a single die with this face value, or nothing if none is selected.
             diceList.Remove(faceValue);
             ScoringCombinations = ScoringProcessor.GetBestScoringMatchSet(diceList);
-            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : (IEnumerable<int>)diceList;
+            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : diceList;
             if (DieDeselected != null) DieDeselected(faceValue);
             if (ScoringCombinationsChanged != null) ScoringCombinationsChanged();
         }
