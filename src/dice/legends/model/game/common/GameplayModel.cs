@@ -267,8 +267,7 @@ namespace com.telrania.dice.legends.model.game.common
             // players.
             try
             {
-                var player = GetPlayerModel(user);
-                PlayerJoinRoom(player);
+                PlayerJoinRoom(GetPlayerModel(user));
             }
             catch (Exception ex)
             {

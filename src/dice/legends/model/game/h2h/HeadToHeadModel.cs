@@ -114,8 +114,7 @@ namespace com.telrania.dice.legends.model.game.h2h
 			var panel = OpponentProxy.GetVariable<ISFSArray> (GameUserVariable.SCORE_PANEL).Cast<ScorePanel> ();
 			FillRoundResults (user, panel);
 			if (OpponentConnected != null) {
-				IPlayerModel playerModel = GetPlayerModel (user);
-				OpponentConnected (playerModel);
+				OpponentConnected (GetPlayerModel (user));
 			}
 		}
 
@@ -216,9 +215,7 @@ namespace com.telrania.dice.legends.model.game.h2h
 
 			GameplayResult.Winner = winner.UserModel;
 
-			var looser = winner.IsItMe ? GetPlayerModel (OpponentProxy.User).UserModel : GetPlayerModel (PlayerProxy.User).UserModel;
-
-			GameplayResult.Loser = looser;
+			GameplayResult.Loser = winner.IsItMe ? GetPlayerModel (OpponentProxy.User).UserModel : GetPlayerModel (PlayerProxy.User).UserModel;
 			GameplayResult.ScoreTable = PlayerModels.Values
 				.ToDictionary (p => p.UserModel, p => p.TotalScore);
 			GameplayResult.GameFinishType = RoomModel.GetVariable<GameFinishType> (GameRoomVariable.FINISH_TYPE);
