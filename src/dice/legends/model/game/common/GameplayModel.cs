@@ -36,7 +36,7 @@ namespace com.telrania.dice.legends.model.game.common
         /// Player models keyed by SmartFox user id, created lazily by GetPlayerModel and reused
         /// afterwards.
         /// </summary>
-        protected readonly IDictionary<int, IPlayerModel> PlayerModel = new Dictionary<int, IPlayerModel>();
+        protected readonly IDictionary<int, IPlayerModel> PlayerModels = new Dictionary<int, IPlayerModel>();
         protected readonly IDictionary<User, IEnumerable<ScorePanel>> RoundHistory =
             new Dictionary<User, IEnumerable<ScorePanel>>();
 
@@ -220,7 +220,7 @@ namespace com.telrania.dice.legends.model.game.common
             IPlayerModel model;
             // Cache miss: build from the room's user, reusing an existing user model when one
             // exists.
-            if (PlayerModel.TryGetValue(userId, out model)) return model;
+            if (PlayerModels.TryGetValue(userId, out model)) return model;
             var sfsUser = RoomModel.Room.GetUserById(userId);
             IUserModel userModel;
             if (!UserService.TryGetUserModel(sfsUser, out userModel))
@@ -228,7 +228,7 @@ namespace com.telrania.dice.legends.model.game.common
                 userModel = UserService.CreateUserModel(sfsUser);
             }
 
-            return PlayerModel[userId] = new PlayerModel(userModel);
+            return PlayerModels[userId] = new PlayerModel(userModel);
         }
 
         public IPlayerModel GetPlayerModel(User user)
@@ -267,8 +267,7 @@ namespace com.telrania.dice.legends.model.game.common
             // players.
             try
             {
-                var player = GetPlayerModel(user);
-                PlayerJoinRoom(player);
+                PlayerJoinRoom(GetPlayerModel(user));
             }
             catch (Exception ex)
             {
@@ -424,14 +423,12 @@ namespace com.telrania.dice.legends.model.game.common
         {
             var diceList = dice.ToList();
             var sortedDice = new List<int>();
-            int destIndex = 0;
             foreach (var combinationDice in combinations.Select(c => c.Dice.ToList()))
             {
                 for (int i = 0; i < combinationDice.Count; ++i)
                 {
                     sortedDice.Add(combinationDice[i]);
                     diceList.Remove(combinationDice[i]);
-                    ++destIndex;
                 }
             }
 
@@ -461,7 +458,7 @@ namespace com.telrania.dice.legends.model.game.common
             diceList.Add(faceValue);
             ScoringCombinations = ScoringProcessor.GetBestScoringMatchSet(diceList);
             // When the processor returns null, the selection is kept unsorted.
-            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : (IEnumerable<int>)diceList;
+            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : diceList;
             if (DieSelected != null) DieSelected(faceValue);
             if (ScoringCombinationsChanged != null) ScoringCombinationsChanged();
         }
@@ -472,7 +469,7 @@ namespace com.telrania.dice.legends.model.game.common
             // Removes a single die with this face value, or nothing if none is selected.
             diceList.Remove(faceValue);
             ScoringCombinations = ScoringProcessor.GetBestScoringMatchSet(diceList);
-            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : (IEnumerable<int>)diceList;
+            SelectedDice = ScoringCombinations != null ? SortDice(ScoringCombinations, diceList) : diceList;
             if (DieDeselected != null) DieDeselected(faceValue);
             if (ScoringCombinationsChanged != null) ScoringCombinationsChanged();
         }
