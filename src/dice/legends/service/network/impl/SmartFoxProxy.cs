@@ -153,7 +153,7 @@ namespace com.telrania.dice.legends.service.network.impl
         public void Login(string userId, LoginCommand loginCommand)
         {
             //package parameters into commands structure and serialize to SFSObject
-            var command = new BaseCommand((int)_protocolVersion, 0, loginCommand, string.Empty);
+            var command = new BaseCommand(_protocolVersion, ServiceType.LOGIN, loginCommand, string.Empty);
             var paramsObj = Serializer.Serialize(command);
 
             var zone = RuntimeConfig.NetworkConfig.GetServerVariable<string>(ServerVariables.Zone);
