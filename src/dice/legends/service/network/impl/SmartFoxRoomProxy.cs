@@ -63,7 +63,7 @@ namespace com.telrania.dice.legends.service.network.impl
         public override T GetVariable<T>(TVariable variable)
         {
             var val = Room.GetVariable(VariableNames[variable]);
-            return val != null ? (T)((UserVariable)val).Value : default(T);
+            return val != null ? (T)val.Value : default(T);
         }
 
         public override void SetVariable<T>(TVariable variable, T value)
@@ -117,7 +117,7 @@ namespace com.telrania.dice.legends.service.network.impl
             // Names with no local variable are skipped, so handlers only get variables that exist
             // in this room.
             IEnumerable<UserVariable> variables =
-                variableNames.Select(v => room.GetVariable(v)).Where(v => v != null).Cast<UserVariable>();
+                variableNames.Select(v => room.GetVariable(v)).Where(v => v != null);
 
             InvokeHandlers(variables);
         }
