@@ -289,14 +289,14 @@ namespace com.telrania.dice.legends.service.network.impl
 
             // If a frame reports x and y and then x, y and z, listeners get x and y first and then
             // only z. An empty list is still passed on.
-            ICollection<string> handleVariables;
+            ICollection<string> handledVariables;
             //SFS returns repeated variables, that might cause some unnecessary work on listeners, we need to filter them
-            var variables = _handledRoomVariables.TryGetValue(room, out handleVariables)
-                ? updatedVariables.Cast<string>().Except(handleVariables).ToList()
+            var variables = _handledRoomVariables.TryGetValue(room, out handledVariables)
+                ? updatedVariables.Cast<string>().Except(handledVariables).ToList()
                 : updatedVariables.Cast<string>().ToList();
             // Names are recorded even when a listener throws, so a failing listener doesn't get
             // the same names again that frame.
-            handleVariables = handleVariables ?? new HashSet<string>();
+            handledVariables = handledVariables ?? new HashSet<string>();
 
             try
             {
@@ -310,9 +310,9 @@ namespace com.telrania.dice.legends.service.network.impl
             }
 
             foreach (var variable in variables)
-                handleVariables.Add(variable);
+                handledVariables.Add(variable);
 
-            _handledRoomVariables[room] = handleVariables;
+            _handledRoomVariables[room] = handledVariables;
         }
 
         private void OnUserVariablesUpdate(BaseEvent evt)
@@ -445,9 +445,9 @@ namespace com.telrania.dice.legends.service.network.impl
         {
             try
             {
-                var protocolVersionUtil = new GameServerProtocolConfig();
-                _protocolVersion = protocolVersionUtil.ProtocolVersion;
-                _networkExtensions = protocolVersionUtil.NetworkExtensions;
+                var protocolConfig = new GameServerProtocolConfig();
+                _protocolVersion = protocolConfig.ProtocolVersion;
+                _networkExtensions = protocolConfig.NetworkExtensions;
 
             }
             catch (Exception e)
