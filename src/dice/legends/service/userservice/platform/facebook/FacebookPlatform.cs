@@ -73,10 +73,10 @@ namespace com.telrania.dice.legends.service.userservice.platform.facebook {
             localUser = user;
             // Replaces the user given at construction; LocalUser casts it, so it must implement
             // IFacebookLocalUser.
-            localUser.Authenticate(done => Autenticated(done, callback));
+            localUser.Authenticate(done => Authenticated(done, callback));
         }
 
-        private void Autenticated(bool done, Action<bool> callback) {
+        private void Authenticated(bool done, Action<bool> callback) {
             
             if (done) {
                 // Login success and the callback wait for profile data; the handler removes itself,
