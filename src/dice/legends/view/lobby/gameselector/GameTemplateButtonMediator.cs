@@ -36,12 +36,12 @@ namespace com.telrania.dice.legends.view.lobby.gameselector
             UpdateLock();
         }
 
-        private void OnUserBalanceChanged(double j)
+        private void OnUserBalanceChanged(double balance)
         {
             UpdateLock();
         }
 
-        private void OnUserLevelChanged(int j)
+        private void OnUserLevelChanged(int level)
         {
             UpdateLock();
         }
