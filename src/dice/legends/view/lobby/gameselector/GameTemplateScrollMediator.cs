@@ -182,10 +182,10 @@ namespace com.telrania.dice.legends.view.lobby.gameselector
 
 		private void LoadButtonPrefab(GameType gameType)
 		{
-			var bundleName = GameButtonPrefabs[gameType];
+			var assetName = GameButtonPrefabs[gameType];
 			AssetProvider.LoadAsset<GameObject>(
-				bundleName,
-				ButtonPrefabRegistry.GetAssetBundle(bundleName),
+				assetName,
+				ButtonPrefabRegistry.GetAssetBundle(assetName),
 				o =>
 				{
 					_buttonPrefabs[gameType] = o;
