@@ -58,10 +58,9 @@ namespace com.telrania.dice.legends.view.lobby.bottompanel
         {
             // Builds a clock time from zero, for example 3725 seconds gives "1:02:05". Spans of 24
             // hours or more wrap because "H" holds only the hour of the day.
-            var targetTime = DateTime.MinValue;
-            var timeSpan = new DateTime(targetTime.Ticks);
-            timeSpan = timeSpan.AddSeconds(Math.Max(seconds, 0));
-            _timeText.text = string.Format("FREE COINS IN {0}", timeSpan.ToString("H:mm:ss"));
+            var timeLeft = new DateTime(DateTime.MinValue.Ticks);
+            timeLeft = timeLeft.AddSeconds(Math.Max(seconds, 0));
+            _timeText.text = string.Format("FREE COINS IN {0}", timeLeft.ToString("H:mm:ss"));
         }
 
         private Coroutine _timerRoutine;
