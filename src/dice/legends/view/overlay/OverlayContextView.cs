@@ -14,9 +14,9 @@ namespace com.telrania.dice.legends.view.overlay
     {
       // Picks the first camera whose culling mask includes the UI layer; if none does, worldCamera
       // is set to null.
-      Camera overlayCamrea = FindObjectsOfType<Camera>()
+      Camera overlayCamera = FindObjectsOfType<Camera>()
         .FirstOrDefault(c => (c.cullingMask & (1 << LayerMask.NameToLayer("UI"))) > 0);
-      GetComponent<Canvas>().worldCamera = overlayCamrea;
+      GetComponent<Canvas>().worldCamera = overlayCamera;
 
       context = new OverlayContext(this, true);
       context.Start();
