@@ -27,7 +27,7 @@ namespace com.telrania.dice.legends.view.gameplay.common
     /// </summary>
     public class GameplayContext : MVCSContext
     {
-        public GameplayContext(GameplayContextView view, bool autoMapping) : base((MonoBehaviour) view, autoMapping)
+        public GameplayContext(GameplayContextView view, bool autoMapping) : base(view, autoMapping)
         {
             DlLogger.LogInfo(DlLogger.LogCategory.Main, "GamePlay context init");
             // Keeps the device from dimming or locking while a match runs; OnRemove restores the
