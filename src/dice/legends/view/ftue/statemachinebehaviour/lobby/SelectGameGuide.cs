@@ -57,7 +57,7 @@ namespace com.telrania.dice.legends.view.ftue.statemachinebehaviour.lobby
         private IEnumerator HighlightButton()
         {
             // Waits one frame at a time until the scroll has created a matching button.
-            while (!GetHeadToHeadButton(_scroll, out _button))
+            while (!GetGameButton(_scroll, out _button))
             {
                 yield return null;
             }
@@ -92,7 +92,7 @@ namespace com.telrania.dice.legends.view.ftue.statemachinebehaviour.lobby
             }
         }
 
-        private bool GetHeadToHeadButton(Component container, out GameTemplateButton button)
+        private bool GetGameButton(Component container, out GameTemplateButton button)
         {
             var buttons = container.GetComponentsInChildren<GameTemplateButton>();
             // A GameLevel of 1 or lower picks the entry-level table for this game type.
