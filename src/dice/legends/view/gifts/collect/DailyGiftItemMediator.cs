@@ -52,14 +52,14 @@ namespace com.telrania.dice.legends.view.gifts.collect
         private void OnCollect()
         {
             GameServer.SendRequest<CollectDailyGiftRequest, CollectDailyGiftResponse>
-                (ServiceType.GIFT, new CollectDailyGiftRequest(), OnCollectDalyGift);
+                (ServiceType.GIFT, new CollectDailyGiftRequest(), OnCollectDailyGift);
         }
 
         /// <summary>
         /// On any error code the item offers its collect button again. Only success marks it
         /// collected in the model and the view.
         /// </summary>
-        private void OnCollectDalyGift(CollectDailyGiftResponse response)
+        private void OnCollectDailyGift(CollectDailyGiftResponse response)
         {
             if (response.Result.ErrorCode != ErrorCode.OK)
             {

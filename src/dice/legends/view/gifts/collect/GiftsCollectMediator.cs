@@ -23,7 +23,7 @@ namespace com.telrania.dice.legends.view.gifts.collect
             base.OnRegister();
 
             Model.GiftsUpdated += OnGiftsUpdated;
-            Model.DailyGiftsUpdated += OnGotDalyGift;
+            Model.DailyGiftsUpdated += OnGotDailyGift;
             Model.StatsUpdated += OnStatsUpdated;
             Model.GiftsCountChanged += OnGiftsCountChanged;
 
@@ -58,7 +58,7 @@ namespace com.telrania.dice.legends.view.gifts.collect
         {
             base.OnRemove();
             Model.GiftsUpdated -= OnGiftsUpdated;
-            Model.DailyGiftsUpdated -= OnGotDalyGift;
+            Model.DailyGiftsUpdated -= OnGotDailyGift;
             Model.StatsUpdated -= OnStatsUpdated;
             Model.GiftsCountChanged -= OnGiftsCountChanged;
         }
@@ -67,9 +67,9 @@ namespace com.telrania.dice.legends.view.gifts.collect
         /// One-shot: only the first daily-gift list is added. Later updates are ignored for this
         /// mediator's lifetime.
         /// </summary>
-        private void OnGotDalyGift(System.Collections.Generic.IEnumerable<com.telrania.dice.legends.model.dto.DailyGift> gifts)
+        private void OnGotDailyGift(System.Collections.Generic.IEnumerable<com.telrania.dice.legends.model.dto.DailyGift> gifts)
         {
-            Model.DailyGiftsUpdated -= OnGotDalyGift;
+            Model.DailyGiftsUpdated -= OnGotDailyGift;
             View.AddDailyGifts(gifts);
         }
 
