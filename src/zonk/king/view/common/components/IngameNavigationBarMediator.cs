@@ -18,13 +18,13 @@ namespace com.telrania.zonk.king.view.common.components
 
         public override void OnRegister()
         {
-            View.LobbyClick += ShowDialog;
+            View.LobbyClick += OnLobbyClick;
             GameplayStateMachine.Configure(GameplayState.Entrance)
                 .OnEntry(() => View.SetLobbyButtonEnabled(false))
                 .OnExit(() => View.SetLobbyButtonEnabled(true));
         }
 
-        private void ShowDialog()
+        private void OnLobbyClick()
         {
             // Leaving the table is handed to ExitToLobbyCommand through the context dispatcher.
             dispatcher.Dispatch(typeof(ExitToLobbyCommand));
