@@ -24,7 +24,7 @@ namespace com.telrania.zonk.king.view.gameplay.components
 				return GetInteractable();
 			}
 			set {
-				SetItnteractable(value);
+				SetInteractable(value);
 			}
 		}
 
@@ -45,7 +45,7 @@ namespace com.telrania.zonk.king.view.gameplay.components
 			return _targetButton.transition == Selectable.Transition.Animation;
 		}
 
-		private void SetItnteractable(bool enable) {
+		private void SetInteractable(bool enable) {
 			if (enable) {
 				_targetButton.transition = Selectable.Transition.Animation;
 				_animator.SetTrigger(_targetButton.animationTriggers.normalTrigger);
