@@ -18,8 +18,7 @@ namespace com.telrania.zonk.king.service.network.impl
 
         public override BaseCommand Deserialize(ISFSObject data)
         {
-            var result = (BaseCommand)data.GetClass(DataField);
-            return result;
+            return (BaseCommand)data.GetClass(DataField);
         }
     }
 }
