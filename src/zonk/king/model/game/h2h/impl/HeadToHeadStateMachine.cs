@@ -61,7 +61,7 @@ namespace com.telrania.zonk.king.model.game.h2h.impl
 
 			Configure (GameplayState.Turn)
 				.SubstateOf (GameplayState.Gameplay)
-				.PermitIf (GameplayTrigger.ExitTime, GameplayState.Synchronization, () => StateTime >= GameplayModel.TurnTimeLimit / (double)1000)
+				.PermitIf (GameplayTrigger.ExitTime, GameplayState.Synchronization, () => StateTime >= GameplayModel.TurnTimeLimit / 1000)
 				.Permit (GameplayTrigger.SwitchPlayer, GameplayState.Observe)
 				.Permit (GameplayTrigger.Farkle, GameplayState.Farkle);
 
