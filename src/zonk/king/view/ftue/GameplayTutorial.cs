@@ -109,9 +109,9 @@ namespace com.telrania.zonk.king.view.ftue
             // owns them after HighlightScoringCombination.
             HighlightedDice = new int[0];
 
-            foreach (var dr in _combinationHighlights)
+            foreach (var highlight in _combinationHighlights)
             {
-                Destroy(dr);
+                Destroy(highlight);
             }
 
             _combinationHighlights.Clear();
