@@ -131,7 +131,7 @@ namespace com.telrania.zonk.king.view.gameplay.components
 		{
 			// Six dice are pooled; CreateDice pops from this pool, so a roll of more than six dice
 			// would throw.
-			TableView.PoolDice(6);
+			TableView.PoolDice(DeckView.DiceCount);
 		}
 
 		private void OnDieDeselected(int faceValue)
