@@ -13,7 +13,7 @@ namespace com.telrania.zonk.king.service.assetmanagement.api
         string Error { get; }
 
         /// <summary>
-        /// The returned bool reports whether the load is still in progress.
+        /// The returned bool reports whether the load has finished.
         /// </summary>
         bool Update();
     }
